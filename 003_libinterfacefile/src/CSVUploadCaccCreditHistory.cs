@@ -1,0 +1,38 @@
+using System;
+using GemBox.Spreadsheet;
+using lib.data;
+using lib.service;
+using lib.util;
+
+namespace lib.interfaceFile {
+    /// <summary>
+    /// Uploads client credit history rows from CSV, recording the given user.
+    /// </summary>
+    public class CSVUploadCaccCreditHistory : InterfaceWorkerBase {
+        public override void processFile(String a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
+        }
+
+        public int process(String a_file, DateTime a_sysdate, ParameterRow a_importInfo, string a_user) {
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Convert DateTime into format suitable to be inserted into DB (e.g., MySQL)
+        /// </summary>
+        /// <param name="inputDateTime"></param>
+        /// <returns></returns>
+        private object prepareDateTime(DateTime inputDateTime) {
+
+            return null;
+
+        }
+
+        /// <summary>
+        /// Turns an empty string into a null object so the database stores NULL rather than "".
+        /// </summary>
+        private object formatEmptyStringAsNullObject(string input) {
+            return null;
+        }
+    }
+}

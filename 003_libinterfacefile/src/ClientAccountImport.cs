@@ -1,0 +1,78 @@
+using System;
+using System.Data;
+using lib.data;
+using System.IO;
+using lib.util;
+using lib.service;
+using lib.reference;
+using GemBox.Spreadsheet;
+
+namespace lib.interfaceFile {
+    /// <summary>
+    /// Import job for client account files; the process* methods are alternative readers for
+    /// different file layouts.
+    /// </summary>
+    public class ClientAccountImport : IInterfaceFile {
+        string processFile;
+        ParameterRow importInfo;
+        IDBEngine dbEngine;
+        bool returnDateNotSame;
+
+        public FileInfo fileInfo {
+            get;
+            set;
+        }
+
+        public ClientAccountImport(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
+        }
+
+        /// <summary>
+        /// process_client_account_csv
+        /// </summary>
+        /// <returns></returns>
+        public DataTable process_client_account_csv(string fileName) {
+
+            return null;
+        }
+
+        public DataTable processClientAccBayes() {
+
+            return null;
+
+        }
+
+        /// <summary>
+        /// process
+        /// </summary>
+        /// <returns></returns>
+        public int process() {
+
+            return 0;
+        }
+
+        /// <summary>
+        /// processCsvGtsGARTEVO
+        /// </summary>
+        /// <returns></returns>
+        public DataTable processCsvGtsGARTEVO() {
+
+            return null;
+
+        }
+
+        public DataTable processCsvNew() {
+
+            Console.WriteLine("Start Process processCsvNew InterfaceFile:{0}", processFile);
+            return null;
+
+        }
+
+        /// <summary>
+        /// Returns the parameter row held by this instance, so callers see the same settings it
+        /// runs with.
+        /// </summary>
+        public ParameterRow getParamRow() {
+            return importInfo;
+        }
+    }
+}

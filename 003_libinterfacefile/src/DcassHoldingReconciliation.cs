@@ -1,0 +1,170 @@
+using lib.data;
+using lib.process;
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using lib.common;
+
+namespace lib.interfaceFile
+{
+    public class DcassHoldingReconciliation : IInterfaceFile {
+        string processFile;
+        ParameterRow importInfo;
+        FileInfo _fileInfo;
+        public FileInfo fileInfo { get => _fileInfo; set => _fileInfo = value; }
+        
+        public DcassHoldingReconciliation(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
+            processFile = a_file;
+            importInfo = a_importInfo;
+        }
+
+        /// <summary>
+        /// Reads a custodian holding CSV into a fixed-column table. Lines with three or fewer
+        /// cells, or whose first cell starts with "Sub", are skipped.
+        /// </summary>
+        public DataTable processCSV(string filename) {
+            // The hh pattern is a 12-hour clock, so a settle time such as 2024-01-05-14_00_00 does
+            // not match this format.
+            var format = "yyyy-MM-dd-hh_mm_ss";
+            DataTable dt = new DataTable();
+
+            dt.Columns.Add("custodian");
+            dt.Columns.Add("account");
+            dt.Columns.Add("bank_ref");
+            dt.Columns.Add("isin_code");
+            dt.Columns.Add("product_code");
+            dt.Columns.Add("product_name");
+            dt.Columns.Add("location_code");
+            dt.Columns.Add("transaction_ccy");
+            dt.Columns.Add("broker_ref");
+            dt.Columns.Add("settle_date");
+            dt.Columns.Add("settle_ccy");
+
+            dt.Columns.Add("holding_qty", typeof(double));
+            dt.Columns.Add("cost_amt", typeof(double));
+            dt.Columns.Add("sign");
+
+            //Read File input
+            FileManager csvFile = new FileManager();
+            csvFile.open(filename, false);
+
+            // add data by rec
+            while (!csvFile.eof) {
+                string[] item = csvFile.readLine();
+
+                if (item != null && item.Length > 2) {
+                    // StartsWith here is culture-sensitive and case-sensitive, so lines starting
+                    // with "sub" are kept.
+                    if(!item[0].StartsWith("Sub")) {
+                        DataRow rec = dt.NewRow();
+
+                        // Only the custodian comes from the third cell; every other text field
+                        // takes the first cell.
+                        rec["custodian"] = item[2];
+                        rec["account"] = item[0];
+                        rec["bank_ref"] = item[0];
+                        rec["isin_code"] = item[0];
+                        rec["product_code"] = item[0];
+                        rec["product_name"] = item[0];
+                        rec["location_code"] = item[0];
+                        rec["transaction_ccy"] = item[0];
+                        rec["broker_ref"] = item[0];
+
+                        rec["settle_date"] = GeneralUtility.formatDate(item[0], format);
+                        // The settlement currency is always set to USD whatever the file holds.
+                        rec["settle_ccy"] = "USD"; // USD only
+
+                        rec["cost_amt"] = Convert.ToDouble(item[0]);
+                        rec["sign"] = item[0];
+
+                        dt.Rows.Add(rec);
+                    }
+                } // if item
+            } // while
+
+            return dt;
+
+        } // processCSV
+
+        /// <summary>
+        /// Looks up each holding's product, queues an "O" transaction for it, then builds the trade
+        /// file and processes the queue.
+        /// </summary>
+        public int process() {
+            
+            ProcessQueue queue_process = new ProcessQueue();
+
+            FileManager fm_data = new FileManager();
+            fm_data.openFile(this.processFile);
+            if (fm_data.numRows <= 0) {
+                return 0;
+            }
+
+            DataTable dt1 = processCSV(this.processFile);
+            if (dt1 != null) {
+                // settle_date is declared outside the loop, so generateBMO gets the last row's
+                // date, or "" when no rows are read.
+                string settle_date = "";
+                for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
+                    // holding_qty is never set in processCSV, so it is DBNull and ToString gives
+                    // "".
+                    string qty = dt1.Rows[i]["holding_qty"].ToString();
+                    string cost_amt = dt1.Rows[i]["cost_amt"].ToString();
+                    settle_date = dt1.Rows[i]["settle_date"].ToString();
+                    string product_code = dt1.Rows[i]["product_code"].ToString();
+                    string bank_ref = dt1.Rows[i]["bank_ref"].ToString();
+                    string location_code = dt1.Rows[i]["location_code"].ToString();
+
+                    //Check security existance
+                    ProductInfoQueries queries = new ProductInfoQueries();
+                    DataTable dt = new DataTable();
+                    // A bank-specific match on product code, bank reference and location comes
+                    // first; the product code alone is the fallback.
+                    dt = queries.getUnderlyingBankInfo(product_code, bank_ref, location_code);
+
+                    if (dt == null || dt.Rows.Count <= 0) {
+                        dt = queries.getUnderlyingInfo(product_code);
+                        if (dt == null || dt.Rows.Count <= 0) {
+                            // A product that is not found is only written to the console, and that
+                            // row is not queued.
+                            Console.WriteLine("product ({0}) not found", product_code);
+
+
+                        }
+                    }
+
+                    if (dt != null && dt.Rows.Count > 0) {
+                        ProductInfoRow p = new ProductInfoRow();
+                        ParameterRow pr = new ParameterRow();
+                        // When several products match, only the first row is used.
+                        p.fromRow(dt.Rows[0]);
+                        pr.product_id = p.product_id;
+                        pr.transact_type = "O";
+                        pr.transact_date = settle_date;
+                        pr.settle_date = settle_date;
+                        pr.amount = qty;
+                        pr.broker_bic_code = dt1.Rows[i]["broker_ref"].ToString();
+                        pr.client_bic_code = GeneralUtility.GetMyBIC();
+
+                        pr.gross_amt = cost_amt;
+                        pr.processed_flag = "N";
+                        pr.custodian_bic_code = "";
+                        pr.intermediary_bic_code = "";
+                        pr.create_by = "imp";
+
+                        queue_process.addQueue(pr);
+                    }
+
+
+                } // for
+                string tradeFile = importInfo.get("trade_file");
+
+                // The trade file is built from the queued rows before the queue is processed.
+                queue_process.generateBMO(settle_date, tradeFile, importInfo.get("trade_file_path"), PopupMessage.msgBox);
+                queue_process.processQueue("Data Refreshed", "");
+            }
+            return 0;
+        } // process
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Text;
+
+using lib.common;
+using lib.data;
+using lib.service;
+using lib.util;
+using lib.info;
+
+namespace lib.interfaceFile
+{
+    public class ExportClientBackDayTradeGARTEVO : InterfaceWorkerBase
+    {
+        //Add interface dependent properties here
+
+        public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
+        {
+            //Add your code here
+
+            var strBuilder = new StringBuilder();
+
+            strBuilder.AppendLine("IF '<DATE>' NOT IN (SELECT DATE(date_of_day) FROM ref_calendar) THEN");
+            strBuilder.AppendFormat("RAISE EXCEPTION using ERRCODE = '22000' , " +
+                "'INVALID_CALENDAR', '{0}';", a_sysdate.ToString("yyyy-MM-dd")
+                );
+            strBuilder.AppendLine("END IF;");
+            NotificationUtil.addLogKey("0164", new string[] { "from db" },
+                TransUtil.executeBulkStatement(dbEngine, strBuilder.ToString()).ToString());
+
+            return null;
+        }
+
+        public string convertToCobolPICture(decimal a_value, bool is_signed, int a_interger_length, int a_decimal_point)
+        {
+            if (a_value == 0)
+                return "".PadRight(a_interger_length + a_decimal_point, '0');
+            else
+                return (a_value.ToString("#", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(a_interger_length + a_decimal_point, '0');
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+
+namespace lib.interfaceFile
+{
+	/// <summary>
+	/// Builds the job named by l_className by reflection and runs it, choosing the constructor from
+	/// l_isDownload.
+	/// </summary>
+	public class InterfaceWrapper : IInterfaceFile
+	{
+		private string processFile;
+
+		private lib.data.ParameterRow exportInfo;
+		private System.IO.FileInfo l_fileInfo;
+		private DateTime l_date;
+		private string l_className;
+		private bool l_isDownload;
+		private bool l_needReturn;
+		//-----------------------------------------------------------------------
+		public System.IO.FileInfo fileInfo
+		{
+			get { return l_fileInfo; }
+			set { l_fileInfo = value; }
+		}
+		//-----------------------------------------------------------------------
+		public InterfaceWrapper(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_exportInfo, string a_className, bool a_isDownload)
+		{
+			this.processFile = a_file;
+			this.l_date = a_sysdate;
+			this.exportInfo = a_exportInfo;
+			this.l_className = a_className;
+			this.l_isDownload = a_isDownload;
+			this.l_needReturn = false;
+		}
+
+		/// <summary>
+		/// With a_need_return true, process() only builds the job and never calls its process().
+		/// </summary>
+		public InterfaceWrapper(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_exportInfo, string a_className, bool a_isDownload, bool a_need_return)
+		{
+			this.processFile = a_file;
+			this.l_date = a_sysdate;
+			this.exportInfo = a_exportInfo;
+			this.l_className = a_className;
+			this.l_isDownload = a_isDownload;
+			this.l_needReturn = a_need_return;
+		}
+		//-----------------------------------------------------------------------
+		public int process()
+		{
+			IInterfaceFile l_inf;
+			
+			if(this.l_needReturn)
+            {
+				if (this.l_isDownload)
+				{
+					// The download path passes l_isDownload as a fourth argument, so the target
+					// class needs a (string, DateTime, ParameterRow, bool) constructor or
+					// CreateInstance throws.
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo, this.l_isDownload);
+				}
+				else
+				{
+					// Type.GetType with a bare name searches only the calling assembly and
+					// mscorlib; if nothing matches it returns null and CreateInstance throws,
+					// outside any try.
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo);
+				}
+			} else
+            {
+				if(this.l_isDownload)
+                {
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo, this.l_isDownload);
+                    // Failures inside the job are logged and swallowed, so process() still returns
+                    // 0.
+                    try
+                    {
+						l_inf.process();
+					} catch (Exception a_ex)
+                    {
+						Logger.logError("InterfaceWrapper process " + this.l_className + " (" + this.processFile + ") " + a_ex.ToString());
+                    }
+				} else
+                {
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo);
+					try
+					{
+						l_inf.process();
+					}
+					catch (Exception a_ex)
+					{
+						Logger.logError("InterfaceWrapper process " + this.l_className + " (" + this.processFile + ") " + a_ex.ToString());
+					}
+				}
+
+			}
+			
+
+			// Returns 0 on every path that does not throw, whatever the job's own result.
+			return 0;
+		}
+
+		//-----------------------------------------------------------------------
+		public lib.data.ParameterRow getParamRow()
+		{
+			return this.exportInfo;
+		}
+	}
+}

@@ -1,0 +1,131 @@
+using lib.common;
+using lib.data;
+using lib.process;
+using System;
+using System.Data;
+using System.IO;
+
+namespace lib.interfaceFile
+{
+    public class MarketProductMapping : IInterfaceFile
+    {
+        string processFile;
+        ParameterRow importInfo;
+        
+        DateTime sysdate;
+        FileInfo _fileInfo;
+        public FileInfo fileInfo { get => _fileInfo; set => _fileInfo = value; }
+
+        public MarketProductMapping(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
+            processFile = a_file;
+            importInfo = a_importInfo;
+            
+        }
+
+        /// <summary>
+        /// Parses a CSV of market to product mappings, skipping the header line. Lines need at
+        /// least five cells and a non-empty market value.
+        /// </summary>
+        public DataTable parseFile(string filename) {
+            // The creation date in the fifth cell is read as yyyyMMdd, e.g. "20240105".
+            var format = "yyyyMMdd";
+            DataTable dt = new DataTable();
+
+            dt.Columns.Add("market");
+            dt.Columns.Add("product_group");
+            dt.Columns.Add("product_type");
+            dt.Columns.Add("product_code");
+            dt.Columns.Add("create_date", typeof(DateTime));
+
+            FileManager csvFile = new FileManager();
+            csvFile.open(filename, false);
+
+            // skip header
+            _ = csvFile.readLine();
+
+            // add data by rec
+            while (csvFile.eof == false) {
+                string[] item = csvFile.readLine();
+
+                if (item != null && item.Length > 4 && !string.IsNullOrEmpty(item[0])) {
+                    DataRow rec = dt.NewRow();
+
+                    rec["market"] = item[0].Trim();
+                    rec["product_group"] = item[1].Trim();
+                    rec["product_type"] = item[2].Trim();
+                    rec["product_code"] = item[3].Trim();
+
+                    DateTime ret_dt = GeneralUtility.formatDate(item[4], format);
+                    rec["create_date"] = ret_dt;
+
+                    dt.Rows.Add(rec);
+                }
+            }
+
+            return dt;
+        }
+
+        /// <summary>
+        /// Replaces the mappings for the date found in the file name. Existing rows for that date
+        /// and interface are deleted before the inserts.
+        /// </summary>
+        public int process() {
+            MarketProductMappingQueries query = new MarketProductMappingQueries();
+            DBProcess dataProcess = new DBProcess();
+
+            FileManager fm_data = new FileManager();
+            fm_data.openFile(this.processFile);
+            if (fm_data.numRows <= 0) {
+                return 0;
+            }
+
+            DataTable dt1 = parseFile(this.processFile);
+            if (dt1 != null && dt1.Rows.Count > 0) {
+                DateTime date = (DateTime)dt1.Rows[0]["create_date"];
+                // DateTime is a value type, so this check is always true.
+                if (date != null) {
+                    // The date from the file name is parsed, with the first row's creation date
+                    // passed in as well.
+                    var res = GeneralUtility.parseDateString(this.processFile, date);
+                    string sMsg = "";
+                    if (res.success) {
+                        // The delete runs before the inserts so that re-importing the same date
+                        // does not leave duplicate rows.
+                        query.delete(res.settle_date, importInfo.get("interface_name"));
+
+                        for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
+                            MarketProductMappingRow p = new MarketProductMappingRow();
+                            p.fromRow(dt1.Rows[i]);
+                            // sMsg is overwritten on each row, so the log shows only the result of
+                            // the last insert.
+                            var ret = query.insert(p);
+                            if (!ret.success) {
+                                sMsg = $"{this.processFile} failed";
+                            } else {
+                                sMsg = $"{this.processFile} sucessfully";
+                            }
+                        }
+                    } else {
+                        sMsg = "Filename was wrong";
+                    }
+                    // dt1.Columns[4].ToString() gives the column name "create_date", which is not
+                    // a number, so this branch never calls parseASSTKMAP.
+                    if (double.TryParse(dt1.Columns[4].ToString(), out _)) {
+                        parseASSTKMAP(dt1, this.processFile, date);
+                    } else {
+                        sMsg = "Mapping file wrong format";
+                    }
+                    // The log entry and the commit happen whether or not the file name date was
+                    // parsed.
+                    LogUtility.insertRunLog("Market Product Mapping", sMsg, "logStore");
+                    dataProcess.commitTransaction();
+                }
+
+            }
+            return 0;
+        } // process
+
+        public static void parseASSTKMAP(DataTable dt,string fileName, DateTime a_create_time) {
+        }
+    }
+}

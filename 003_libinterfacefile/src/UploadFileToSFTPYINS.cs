@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+
+using lib.data;
+using lib.service;
+using lib.util;
+using lib.info;
+using lib.common;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Security.Authentication;
+using Tamir.SharpSsh.jsch;
+using System.Windows.Forms;
+#pragma warning disable IDE1006
+namespace lib.interfaceFile
+{
+    public class UploadFileToSFTPYINS : InterfaceWorkerBase
+    {
+        //Add interface dependent properties here
+        string processfile;
+        string currentLogonUser;
+        ParameterRow importInfo;
+        IDBEngine dbEngine;
+        DateTime sysdate;
+
+        public FileInfo fileInfo { get; set; }
+
+        public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
+        {
+        }
+
+        public void process()
+        {
+            //Add your code here
+            string destinationfilepath = System.IO.Path.Combine(importInfo.backup_path, System.IO.Path.GetFileNameWithoutExtension(fileInfo.FullName) + DateTime.Now.ToString("_yyyyMMdd_HHmmss") + System.IO.Path.GetExtension(fileInfo.FullName));
+            System.IO.File.Copy(fileInfo.FullName, destinationfilepath);
+
+            string host = "203.0.113.10";
+            string username = "sftp_user";
+            string password = "<SFTP_PASSWORD>";
+            int port = 60080;
+
+            string sourcefile = fileInfo.FullName;
+            string destinationpath = System.IO.Path.GetFileName(sourcefile);
+            destinationpath = destinationpath.Replace("epcloud_inst_header_", "");
+            uploadFiletoSFTP(host, username, password, port, destinationpath, sourcefile);
+        }
+
+        private void uploadFiletoSFTP(string host, string username, string password, int port, string destinationpath, string sourcefile)
+        {
+            try
+            {
+                var SftpClient = new Tamir.SharpSsh.Sftp(host, username, password);
+                // Need to set this else you will get an error "timeout while waiting for a channel"
+                SftpClient.OperationTimeout = Int32.MaxValue;
+                Tamir.SharpSsh.jsch.Session session = SftpClient.GetSession();
+                JSch.setConfig("StrictHostKeyChecking", "no");
+                session.setConfig("PreferredAuthentications", "password");
+                session.connect();
+                SftpClient.Connect();
+                var filesToUpload = Directory.GetFiles(@importInfo.from_path, "*YN_INST_*", SearchOption.TopDirectoryOnly);
+                foreach (var srcFile in filesToUpload)
+                {
+                    destinationpath = destinationpath.Replace("epcloud_inst_header_", "");
+                    SftpClient.Put(srcFile, destinationpath);
+                }
+                SftpClient.Close();
+                session.disconnect();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Error is ·-" + ex.ToString());
+                Console.WriteLine(ex.ToString());
+            }            
+        }
+    }
+}

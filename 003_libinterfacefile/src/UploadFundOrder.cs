@@ -1,0 +1,30 @@
+using System;
+using System.Runtime.CompilerServices;
+using lib.data;
+using lib.report;
+using lib.service;
+using lib.util;
+
+namespace lib.interfaceFile
+{
+    /// <summary>
+    /// Import worker for fund order result files. processFile is the only public entry point.
+    /// </summary>
+    public class UploadFundOrder : InterfaceWorkerBase
+    {
+        private IDBEngine dbEngine = null;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
+        {
+        }
+
+        /// <summary>
+        /// Takes the same file, date and import settings that processFile receives.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void processRUNOrderResult(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
+        {
+        }
+    }
+}

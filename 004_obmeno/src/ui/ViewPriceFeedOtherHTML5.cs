@@ -1,0 +1,152 @@
+using System;
+using System.Windows.Forms;
+using lib.data;
+using lib.control;
+using obmeno.data;
+using obmeno.info;
+using lib.info;
+using lib.util;
+using lib.convert;
+using System.IO;
+using CefSharp;
+using CefSharp.WinForms;
+using System.Threading;
+
+
+namespace obmeno.ui
+{
+    [System.Runtime.InteropServices.ComVisible(true)]
+    public partial class ViewPriceFeedOtherHTML5 : obmeno.ui.ViewPriceFeed
+    {
+        const int keysize = 256;
+        private static readonly byte[] initVectorBytes = System.Text.Encoding.ASCII.GetBytes("tu89geji340t89u2");
+        private obmeno.control.OrderInputFormFactory orderInputViewFactory = new obmeno.control.OrderInputFormFactory();
+
+        public ViewPriceFeedOtherHTML5(string a_size)
+        {
+            this.InitializeComponent();
+            // parent form should send these parameters in.
+
+            this.init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));
+        }
+
+        public ViewPriceFeedOtherHTML5()
+        {
+            this.InitializeComponent();
+
+            // for default use (test)
+            this.init(610,390);
+
+            try
+            {
+                if (!Cef.IsInitialized)
+                {
+                    var settings = new CefSettings();
+
+                    Cef.Initialize(settings);
+                }
+
+                CefSharpSettings.LegacyJavascriptBindingEnabled = true;
+                this.CBrowser = new ChromiumWebBrowser("http://quotes.example/q_/login");
+                this.CBrowser.Dock = DockStyle.Fill;
+                this.tableLayoutPanel.Controls.Add(this.CBrowser);
+
+                String vWebControlBaseUrl = OBMENOClientInfo.CurrentClientSetting.OBMENOSystemFeature.UrlOtherRTQuote;
+
+                debugOut("on load url = " + vWebControlBaseUrl);
+
+                this.CBrowser.Load(vWebControlBaseUrl);
+            }
+            catch (System.Exception e)
+            {
+                debugOut("exception {0}", e.Message);
+            }
+
+            this.pc = new Thread((new ThreadStart(processCommandCron)));
+            this.pc.Start();
+        }
+
+        public void processCommandCron()
+        {
+            while (pc.IsAlive)
+            {
+                if (this.command_this != "DONE")
+                {
+                    this.BeginInvoke((MethodInvoker)(() =>
+                    {
+                        var command = this.command_this;
+                        {
+                            this.command_this = "DONE";
+
+                            this.processCommand(command);
+                        }
+                    }));
+                }
+                Thread.Sleep(50);
+            }
+        }
+
+        public void updateCommand(String a_command)
+        {
+            this.command_this = a_command;
+        }
+
+        public string sEncrypt(string plainText, string passPhrase)
+        {
+            var valueBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
+            var key = new System.Security.Cryptography.PasswordDeriveBytes(passPhrase, null);
+
+            using (var rijndaelManaged = new System.Security.Cryptography.RijndaelManaged { Mode = System.Security.Cryptography.CipherMode.CBC })
+            using (var encryptor = rijndaelManaged.CreateEncryptor(key.GetBytes(32), initVectorBytes))
+            using (var memoryStream = new System.IO.MemoryStream())
+            using (var writer = new System.Security.Cryptography.CryptoStream(memoryStream, encryptor, System.Security.Cryptography.CryptoStreamMode.Write))
+            {
+                writer.Write(valueBytes, 0, valueBytes.Length);
+                writer.FlushFinalBlock();
+                return Convert.ToBase64String(memoryStream.ToArray());
+            }
+        }
+
+        void debugOut(object a_msg, params object[] a_param)
+        {
+            Library.debugOut(this,a_msg, a_param);
+        }
+
+        void ViewPriceFeedOtherHTML5_BeforeExit(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (this.pc.IsAlive)
+            {
+                this.pc.Abort();
+            }
+        }
+        private void tableLayoutPanel_SizeChanged(object sender, EventArgs e)
+        {
+
+        }
+        private static System.Security.Cryptography.ICryptoTransform GetCryptoTransform(
+        System.Security.Cryptography.AesCryptoServiceProvider csp
+        , bool encrypting, string key)
+        {
+            csp.Mode = System.Security.Cryptography.CipherMode.CBC;
+            csp.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
+            var spec = new System.Security.Cryptography.Rfc2898DeriveBytes(System.Text.Encoding.UTF8.GetBytes(key),
+                System.Text.Encoding.UTF8.GetBytes("Hz@sReY@"), 65536);
+            var aesKey = spec.GetBytes(16); // creates 128 length key
+            csp.IV = System.Text.Encoding.UTF8.GetBytes("Awd8siodjSdsd98x");
+            csp.Key = aesKey;
+
+            return encrypting ? csp.CreateEncryptor() : csp.CreateDecryptor();
+        }
+        public string AESEncrypt(string raw, string key)
+        {
+
+            using (var csp = new System.Security.Cryptography.AesCryptoServiceProvider())
+            {
+                var e = GetCryptoTransform(csp, true, key);
+                var inputBuffer = System.Text.Encoding.UTF8.GetBytes(raw);
+                var output = Convert.ToBase64String(e.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length));
+                return output;
+            }
+        }
+    }
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using lib.data;
+using lib.control;
+using obmeno.data;
+using obmeno.info;
+using lib.info;
+using lib.util;
+using lib.convert;
+using System.IO;
+using CefSharp;
+using CefSharp.WinForms;
+using System.Threading;
+using lib.service;
+
+namespace obmeno.ui
+{
+    [System.Runtime.InteropServices.ComVisible(true)]
+    public partial class ViewPriceFeedPowerTickerHTML5 : obmeno.ui.ViewPriceFeed
+    {
+        const int keysize = 256;
+        private static readonly byte[] initVectorBytes = System.Text.Encoding.ASCII.GetBytes("tu89geji340t89u2");
+        private obmeno.control.OrderInputFormFactory orderInputViewFactory = new obmeno.control.OrderInputFormFactory();
+        private string command_last = "";
+
+        public ViewPriceFeedPowerTickerHTML5(string a_size)
+        {
+            this.InitializeComponent();
+            // parent form should send these parameters in.
+
+            this.init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));
+        }
+
+        public ViewPriceFeedPowerTickerHTML5()
+        {
+            this.InitializeComponent();
+
+            // for default use (test)
+            this.init(610,390);
+
+            try
+            {
+                if (!Cef.IsInitialized)
+                {
+                    var settings = new CefSettings();
+                    settings.CefCommandLineArgs.Add("allow-running-insecure-content", "1");
+
+                    Cef.Initialize(settings);
+                }
+
+                CefSharpSettings.LegacyJavascriptBindingEnabled = true;
+                this.CBrowser = new ChromiumWebBrowser("/obmeno.web/RTQuotes_PowerTicker.aspx");
+                this.CBrowser.Dock = DockStyle.Fill;
+                CBrowser.RegisterJsObject("external", new ProcessComdClassMegaHub(this));
+                this.tableLayoutPanel.Controls.Add(this.CBrowser);
+
+                System.Collections.IDictionary id_strlist = ((lib.service.ISecurityService)lib.service.ObjectRepository.getServerService(ServiceNames.SECURITY)).getUserRemarks();
+
+                String user_id = lib.util.Library.toString(id_strlist["PTICKER_RTQUOTE_USER"]);
+                String pwd = lib.util.Library.toString(id_strlist["PTICKER_RTQUOTE_PWD"]);
+
+                String vWebControlBaseUrl = OBMENOClientInfo.CurrentFeature.UrlPowerTickerRTQuoteBroker;
+
+                string lang = "en";
+                if (ClientInfo.CurrentLanguage == "eng")
+                {
+                    lang = "en";
+                }
+                else if (ClientInfo.CurrentLanguage == "gb")
+                {
+                    lang = "gb";
+                }
+                else
+                {
+                    lang = "big5";
+                }
+
+                System.Collections.IDictionary define_strlist = new System.Collections.Hashtable();
+                define_strlist["username"] = user_id;
+                define_strlist["password"] = pwd;
+                define_strlist["lang"] = lang;
+
+                String html5url = TemplateConvertor.convertTemplate(OBMENOClientInfo.CurrentFeature.UrlPowerTickerRTQuote, define_strlist);
+
+                debugOut("on load url = " + OBMENOClientInfo.CurrentFeature.UrlPowerTickerRTQuote);
+
+                this.CBrowser.Load(html5url);
+            }
+            catch (System.Exception e)
+            {
+                debugOut("exception {0}", e.Message);
+            }
+
+            this.pc = new Thread((new ThreadStart(processCommandCron)));
+            this.pc.Start();
+        }
+
+        public void processCommandCron()
+        {
+            while (pc.IsAlive)
+            {
+                if (this.command_this != "DONE")
+                {
+                    this.BeginInvoke((MethodInvoker)(() =>
+                    {
+                        var command = this.command_this;
+                        {
+                            this.command_this = "DONE";
+
+                            if (command != command_last)
+                            {
+                                command_last = command;
+                                this.processCommand(command);
+                            }
+                        }
+                    }));
+                }
+                Thread.Sleep(50);
+            }
+        }
+
+        public void updateCommand(String a_command)
+        {
+            this.command_this = a_command;
+        }
+
+
+        public string sEncrypt(string plainText, string passPhrase)
+        {
+            var valueBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
+            var key = new System.Security.Cryptography.PasswordDeriveBytes(passPhrase, null);
+
+            using (var rijndaelManaged = new System.Security.Cryptography.RijndaelManaged { Mode = System.Security.Cryptography.CipherMode.CBC })
+            using (var encryptor = rijndaelManaged.CreateEncryptor(key.GetBytes(32), initVectorBytes))
+            using (var memoryStream = new System.IO.MemoryStream())
+            using (var writer = new System.Security.Cryptography.CryptoStream(memoryStream, encryptor, System.Security.Cryptography.CryptoStreamMode.Write))
+            {
+                writer.Write(valueBytes, 0, valueBytes.Length);
+                writer.FlushFinalBlock();
+                return Convert.ToBase64String(memoryStream.ToArray());
+            }
+        }
+
+        void debugOut(object a_msg, params object[] a_param)
+        {
+            Library.debugOut(this,a_msg, a_param);
+        }
+
+        void ViewPriceFeedPowerTickerHTML5_BeforeExit(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (this.pc.IsAlive)
+            {
+                this.pc.Abort();
+            }
+        }
+        private void tableLayoutPanel_SizeChanged(object sender, EventArgs e)
+        {
+
+        }
+        private static System.Security.Cryptography.ICryptoTransform GetCryptoTransform(
+        System.Security.Cryptography.AesCryptoServiceProvider csp
+        , bool encrypting, string key)
+        {
+            csp.Mode = System.Security.Cryptography.CipherMode.CBC;
+            csp.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
+            var spec = new System.Security.Cryptography.Rfc2898DeriveBytes(System.Text.Encoding.UTF8.GetBytes(key),
+                System.Text.Encoding.UTF8.GetBytes("Hz@sReY@"), 65536);
+            var aesKey = spec.GetBytes(16); // creates 128 length key
+            csp.IV = System.Text.Encoding.UTF8.GetBytes("Awd8siodjSdsd98x");
+            csp.Key = aesKey;
+
+            return encrypting ? csp.CreateEncryptor() : csp.CreateDecryptor();
+        }
+        public string AESEncrypt(string raw, string key)
+        {
+
+            using (var csp = new System.Security.Cryptography.AesCryptoServiceProvider())
+            {
+                var e = GetCryptoTransform(csp, true, key);
+                var inputBuffer = System.Text.Encoding.UTF8.GetBytes(raw);
+                var output = Convert.ToBase64String(e.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length));
+                return output;
+            }
+        }
+    }
+}

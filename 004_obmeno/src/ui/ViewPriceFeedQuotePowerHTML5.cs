@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using CefSharp.WinForms;
+using System.Text;
+using System.Threading;
+using CefSharp;
+using System.ComponentModel;
+using lib.util;
+using System.IO;
+using System.Net;
+using obmeno.control;
+using obmeno.info;
+using System.Security.Cryptography;
+using lib.service;
+using lib.info;
+using System.Collections;
+
+namespace obmeno.ui
+{
+    [System.Runtime.InteropServices.ComVisible(true)]
+    public class ViewPriceFeedQuotePowerHTML5 : ViewPriceFeed
+    {
+        private OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
+        private TableLayoutPanel tableLayoutPanel;
+        private ChromiumWebBrowser CBrowser;
+        private System.ComponentModel.IContainer components = null;
+
+        private const int keysize = 256;
+
+        private String command_this = "DONE";
+        private Thread pc = null;
+
+        public ViewPriceFeedQuotePowerHTML5(String a_size)
+        {
+            this.InitializeComponent();
+            init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));
+        }
+
+        public ViewPriceFeedQuotePowerHTML5()
+        {
+            this.InitializeComponent();
+            init(640, 460);
+            try
+            {
+                if (!Cef.IsInitialized)
+                {
+                    Cef.Initialize(new CefSharp.WinForms.CefSettings());
+                }
+
+                CefSharpSettings.LegacyJavascriptBindingEnabled = true;
+
+                CBrowser = new ChromiumWebBrowser("/obmeno.web/RTQuotes_QuotePower.aspx", null) { Dock = DockStyle.Fill };
+                CBrowser.RegisterJsObject("external", new ProcessComdClassQPI(this));
+                this.tableLayoutPanel.Controls.Add(CBrowser);
+
+                OBMENOClientInfo obmeno_client_info = obmeno.info.OBMENOClientInfo.CurrentCommonClientSetting;
+
+                String targetUrl = "/obmeno.web/RTQuotes.aspx";
+
+                if (AppInfo.CurrentSecuritySession.site_id == "CALLELIX")
+                {
+                    targetUrl = "/obmeno.web/RTQuotes_QuotePower.aspx";
+                }
+
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+
+                String sendUrl =  "/obmeno.web/Web2/app/probe.aspx?action=PelvodexQuoteGetToken";
+
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(base.getBaseWebUrl() + sendUrl);
+                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+
+                string tokenStr = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+
+                IDictionary usersetting = ((ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY)).getUserRemarks();
+
+                String chk_user = "";
+                String chk_token = "";
+                String chk_user2 = "";
+                String chk_token2 = "";
+
+                chk_user2 = AESEncrypt(Library.toString(usersetting["QPOWER_RTQUOTE_USER"]), "ENCRYPTION_KEY_PLACEHOLDER");
+                chk_token2 = AESEncrypt(Library.toString(usersetting["QPOWER_RTQUOTE_PWD"]), "ENCRYPTION_KEY_PLACEHOLDER");
+                chk_token = AESEncrypt(ClientInfo.CurrentLanguage, "ENCRYPTION_KEY_PLACEHOLDER");
+
+                chk_user = tokenStr + "#####" + chk_user2 + "#####" + chk_token2 + "#####" + chk_token;
+
+                chk_user = AESEncrypt(chk_user, "ENCRYPTION_KEY_PLACEHOLDER");
+
+                targetUrl = targetUrl + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=QPOWER&GTSToken=" + chk_user;
+
+                String full_url = this.getBaseWebUrl() + targetUrl;
+                debugOut("on load url = " + full_url.Split('?')[0]);
+                CBrowser.Load(full_url);
+            }
+            catch (Exception ex)
+            {
+                debugOut("exception {0}", ex.Message);
+            }
+
+            pc = new Thread(processCommandCron);
+            pc.Start();
+        }
+
+        public void processCommandCron()
+        {
+
+            while (pc.IsAlive)
+            {
+
+                if (this.command_this != "DONE")
+                {
+                    this.BeginInvoke((MethodInvoker)delegate ()
+                    {
+                        String ref_command_this = this.command_this;
+                        this.command_this = "DONE";
+                        this.processCommand(ref_command_this);
+                    });
+                }
+
+                Thread.Sleep(50);
+            }
+        }
+
+        public void updateCommand(String a_command)
+        {
+            this.command_this = a_command;
+        }
+
+        private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("tu89geji340t89u2");
+
+        public string sEncrypt(String plainText, String passPhrase)
+        {
+            // convert strings into byte arrays
+            var plainTextBytes = Encoding.UTF8.GetBytes(plainText);
+            var key = new PasswordDeriveBytes(passPhrase, null).GetBytes(keysize / 8);
+
+            using (var symmetricKey = new RijndaelManaged())
+            {
+                symmetricKey.Mode = System.Security.Cryptography.CipherMode.CBC;
+
+                using (var encryptor = symmetricKey.CreateEncryptor(key, initVectorBytes))
+                {
+                    using (var memoryStream = new System.IO.MemoryStream())
+                    {
+                        using (var cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write))
+                        {
+                            cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
+                            cryptoStream.FlushFinalBlock();
+                            // Convert our ciphertext into a base64 string
+                            return Convert.ToBase64String(memoryStream.ToArray());
+                        }
+                    }
+                }
+            }
+        }
+
+        private void debugOut(object a_msg, params object[] a_param)
+        {
+            Library.debugOut(this, a_msg, a_param);
+        }
+
+        private void ViewPriceFeedQuotePowerHTML5_BeforeExit(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+
+            if (pc.IsAlive)
+            {
+                pc.Abort();
+            }
+        }
+
+
+        private void tableLayoutPanel_SizeChanged(object sender, EventArgs e)
+        {
+        }
+
+        private static ICryptoTransform GetCryptoTransform(AesCryptoServiceProvider csp, Boolean encrypting, String key)
+        {
+            csp.Mode = CipherMode.CBC;
+            csp.Padding = PaddingMode.PKCS7;
+            String SALT = "SALT_PLACEHOLDER";
+            String InitVector = "Awd8siodjSdsd98x";
+            var pdb = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(key),
+                Encoding.UTF8.GetBytes(SALT), 65536);
+            byte[] secretKey = pdb.GetBytes(16);
+
+            csp.IV = Encoding.UTF8.GetBytes(InitVector);
+            csp.Key = secretKey;
+
+            if (encrypting)
+                return csp.CreateEncryptor();
+            else
+                return csp.CreateDecryptor();
+        }
+
+        public String AESEncrypt(String raw, String key)
+        {
+            using (AesCryptoServiceProvider csp = new AesCryptoServiceProvider())
+            {
+                ICryptoTransform encrypter = GetCryptoTransform(csp, true, key);
+                byte[] encrypted = Encoding.UTF8.GetBytes(raw);
+                return Convert.ToBase64String(encrypter.TransformFinalBlock(encrypted, 0, encrypted.Length));
+            }
+        }
+
+        public override void SetProductToPriceFeed(String a_exchange, String a_product_code)
+        {
+            if (CBrowser != null)
+            {
+                String safe_code = (a_product_code ?? "").Replace("\\", "\\\\").Replace("'", "\\'");
+                String a_xml = "ChangeStock('" + safe_code + "');";
+                CBrowser.ExecuteScriptAsync(a_xml);
+            }
+        }
+
+        #region IDisposable Support
+        protected override void Dispose(bool disposing)
+        {
+
+            if (disposing)
+            {
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+        #endregion
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
+            this.SuspendLayout();
+            // 
+            // tableLayoutPanel
+            // 
+            this.tableLayoutPanel.AutoSize = true;
+            this.tableLayoutPanel.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.tableLayoutPanel.ColumnCount = 1;
+            this.tableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.tableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableLayoutPanel.Location = new System.Drawing.Point(0, 0);
+            this.tableLayoutPanel.Name = "tableLayoutPanel";
+            this.tableLayoutPanel.RowCount = 1;
+            this.tableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+            this.tableLayoutPanel.Size = new System.Drawing.Size(100, 140);
+            this.tableLayoutPanel.TabIndex = 1;
+            this.tableLayoutPanel.SizeChanged += new System.EventHandler(this.tableLayoutPanel_SizeChanged);
+            // 
+            // ViewPriceFeedQuotePowerHTML5
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.Controls.Add(this.tableLayoutPanel);
+            this.Name = "ViewPriceFeedQuotePowerHTML5";
+            this.Size = new System.Drawing.Size(100, 140);
+            this.BeforeExit += new System.ComponentModel.CancelEventHandler(this.ViewPriceFeedQuotePowerHTML5_BeforeExit);
+            this.Controls.SetChildIndex(this.tableLayoutPanel, 0);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+    }
+
+    public class ProcessComdClassQPI
+    {
+        private ViewPriceFeedQuotePowerHTML5 me;
+        /// <summary>
+        /// Construtor
+        /// </summary>
+        public ProcessComdClassQPI(ViewPriceFeedQuotePowerHTML5 me)
+        {
+            this.me = me;
+        }
+
+        /// <summary>
+        /// execute the command
+        /// </summary>
+        public void processCommand(string a_command)
+        {
+            me.updateCommand(a_command);
+        }
+    }
+}
