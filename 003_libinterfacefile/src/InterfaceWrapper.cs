@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using lib.util;
 
 namespace lib.interfaceFile
 {

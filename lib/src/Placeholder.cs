@@ -1,0 +1,13 @@
+namespace lib.data { internal class TmpPlaceholder { } }
+namespace lib.util { internal class TmpPlaceholder { } }
+namespace lib.service { internal class TmpPlaceholder { } }
+namespace lib.service.impl { internal class TmpPlaceholder { } }
+namespace lib.reference { internal class TmpPlaceholder { } }
+namespace lib.info { internal class TmpPlaceholder { } }
+namespace lib.common { internal class TmpPlaceholder { } }
+namespace lib.process { internal class TmpPlaceholder { } }
+namespace lib.report { internal class TmpPlaceholder { } }
+namespace lib.query { internal class TmpPlaceholder { } }
+namespace lib.convert { internal class TmpPlaceholder { } }
+namespace lib.exception { internal class TmpPlaceholder { } }
+namespace lib.managedXLSX { internal class TmpPlaceholder { } }
