@@ -23,7 +23,6 @@ namespace lib.interfaceFile
         private System.IO.FileInfo fileInfoValue;
         private DateTime sysdate;
         private int currentSeq;
-        private IDBEngine dbEngine = null;
 
         public FileInfo fileInfo
         {

@@ -14,7 +14,6 @@ namespace lib.interfaceFile {
     /// Writes the client credit history export into an in-memory stream.
     /// </summary>
     public class CSVExportCaccCreditHistory : InterfaceWorkerBase {
-        IDBEngine dbEngine;
 
         public override MemoryStream getStream(String a_file, DateTime a_sysdate, ParameterRow a_exportInfo) {
             return null;

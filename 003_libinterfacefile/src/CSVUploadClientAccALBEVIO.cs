@@ -13,6 +13,7 @@ namespace lib.interfaceFile
     public class CSVUploadClientAccALBEVIO : IInterfaceFile
     {
         //Add interface dependent properties here
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         string processFile;
         ParameterRow importInfo;
 
@@ -165,6 +166,13 @@ namespace lib.interfaceFile
             }
 
             return 0;
+        }
+
+        /// <summary>The checksum stamped on this upload's rows of a_table: the MD5 of the file, under the table and key column.</summary>
+        string formChecksumString(string a_table, string a_keyColumn)
+        {
+            using (var l_md5 = System.Security.Cryptography.MD5.Create())
+                return a_table + "." + a_keyColumn + ":" + BitConverter.ToString(l_md5.ComputeHash(File.ReadAllBytes(processFile))).Replace("-", "");
         }
 
         bool checkClient(IDBEngine _dbEngine, string _client_id)

@@ -12,6 +12,7 @@ namespace lib.interfaceFile
     public class CSVUploadVisionShortsellTradingGroup : IInterfaceFile
     {
         //Add interface dependent properties here
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         string processFile;
         ParameterRow importInfo;
         DateTime l_date;

@@ -46,7 +46,7 @@ namespace lib.interfaceFile
         /// <summary>
         /// Database engine this upload uses for its writes.
         /// </summary>
-        private IDBEngine dbEngine;
+        private IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
 
         public System.IO.FileInfo fileInfo
         {
@@ -176,7 +176,7 @@ namespace lib.interfaceFile
         /// </summary>
         FileInfo de;
 
-        private IDBEngine dbEngine;
+        private IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
 
         public System.IO.FileInfo fileInfo
         {

@@ -15,7 +15,7 @@ namespace lib.interfaceFile {
     public class ClientAccountImport : IInterfaceFile {
         string processFile;
         ParameterRow importInfo;
-        IDBEngine dbEngine;
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         bool returnDateNotSame;
 
         public FileInfo fileInfo {

@@ -195,5 +195,17 @@ namespace lib.interfaceFile
             }
             return 0;
         } // process
+
+        /// <summary>The asset class of a product group, from the table product_group.</summary>
+        private object productStringToAssetClass(string a_product_group)
+        {
+            lib.service.IDBEngine l_engine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
+            var l_params = l_engine.createParameterList();
+            l_params.Add(l_engine.createParameter("product_group", a_product_group));
+            DataTable l_table = l_engine.qeryDataTable("SELECT ast_class FROM product_group WHERE product_group = @product_group", l_params);
+            return l_table.Rows.Count > 0 ? l_table.Rows[0]["ast_class"] : DBNull.Value;
+        }
+
+        public ParameterRow getParamRow() { return this.importInfo; }
     }
 }

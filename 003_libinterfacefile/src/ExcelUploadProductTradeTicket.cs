@@ -14,6 +14,7 @@ namespace lib.interfaceFile
     public class ExcelUploadProductTradeTicket : IInterfaceFile
     {
         //Add interface dependent properties here
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         string processFile;
         ParameterRow importInfo;
         DateTime l_date;

@@ -13,7 +13,6 @@ namespace lib.interfaceFile {
     /// Builds the B2H day-end export files into a memory stream, with the option to zip them.
     /// </summary>
     public class ExportB2HDayEndFiles : InterfaceWorkerBase {
-        IDBEngine dbEngine;
         IReportService report;
 
         public override MemoryStream getStream(String a_file, DateTime a_sysdate, ParameterRow a_exportInfo) {

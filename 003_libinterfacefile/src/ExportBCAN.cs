@@ -14,7 +14,6 @@ namespace lib.interfaceFile
     /// </summary>
     public class ExportBCAN : InterfaceWorkerBase
     {
-        private IDBEngine dbEngine = null;
         private IReportService report = null;
 
         /// <summary>

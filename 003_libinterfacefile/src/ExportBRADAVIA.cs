@@ -11,7 +11,7 @@ namespace lib.interfaceFile
 		private string processFile;
 
 		private lib.data.ParameterRow exportInfo;
-		lib.service.IDBEngine dbEngine;
+		lib.service.IDBEngine dbEngine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
 		private System.IO.FileInfo l_fileInfo;
 		//-----------------------------------------------------------------------
 		public System.IO.FileInfo fileInfo

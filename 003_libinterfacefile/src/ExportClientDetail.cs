@@ -18,6 +18,7 @@ namespace lib.interfaceFile
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             //Add your code here
+            string a_client_code = a_exportInfo.get("client_code");
             var tableExport = new DataTable();
             tableExport = dbEngine.qeryDataTable("exec proc_export_ClientDetails '" + (a_client_code ?? "").Replace("'", "''") + "'");
             CSVUtil csv = new CSVUtil();

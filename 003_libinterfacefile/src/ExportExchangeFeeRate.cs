@@ -13,7 +13,6 @@ namespace lib.interfaceFile
     {
         //Add interface dependent properties here
 
-        IDBEngine dbEngine;
 
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {

@@ -13,7 +13,6 @@ namespace lib.interfaceFile
     /// </summary>
     public class ExportFundOrder : InterfaceWorkerBase
     {
-        private IDBEngine dbEngine = null;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)

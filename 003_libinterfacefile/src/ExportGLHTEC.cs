@@ -14,7 +14,6 @@ namespace lib.interfaceFile
     public class ExportGLHTEC : InterfaceWorkerBase
     {
         //Add interface dependent properties here
-        IDBEngine dbEngine;
 
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
@@ -148,6 +147,15 @@ namespace lib.interfaceFile
             Buffer.BlockCopy(first, 0, result, 0, first.Length);
             Buffer.BlockCopy(second, 0, result, first.Length, second.Length);
             return result;
+        }
+
+        /// <summary>Hands each exchange-fee line, as generateHeader2 builds them, to a_write.</summary>
+        private void WriteExchangFee(Func<DataRow, bool> a_write, DateTime a_sysdate)
+        {
+            foreach (DataRow l_row in generateHeader2().Rows)
+            {
+                a_write(l_row);
+            }
         }
 
         private void exportExchangeFeeRateResult(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)

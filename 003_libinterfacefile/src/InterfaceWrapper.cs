@@ -56,23 +56,19 @@ namespace lib.interfaceFile
             {
 				if (this.l_isDownload)
 				{
-					// The download path passes l_isDownload as a fourth argument, so the target
-					// class needs a (string, DateTime, ParameterRow, bool) constructor or
-					// CreateInstance throws.
-					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo, this.l_isDownload);
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className, true, true), this.processFile, this.l_date, this.exportInfo);
 				}
 				else
 				{
-					// Type.GetType with a bare name searches only the calling assembly and
-					// mscorlib; if nothing matches it returns null and CreateInstance throws,
-					// outside any try.
-					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo);
+					// Type.GetType with a bare name searches only this assembly and mscorlib; the
+					// name is matched case-blind, as some jobs are declared in lib.interfacefile.
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className, true, true), this.processFile, this.l_date, this.exportInfo);
 				}
 			} else
             {
 				if(this.l_isDownload)
                 {
-					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo, this.l_isDownload);
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className, true, true), this.processFile, this.l_date, this.exportInfo);
                     // Failures inside the job are logged and swallowed, so process() still returns
                     // 0.
                     try
@@ -84,7 +80,7 @@ namespace lib.interfaceFile
                     }
 				} else
                 {
-					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className), this.processFile, this.l_date, this.exportInfo);
+					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className, true, true), this.processFile, this.l_date, this.exportInfo);
 					try
 					{
 						l_inf.process();

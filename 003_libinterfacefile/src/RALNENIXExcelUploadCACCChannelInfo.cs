@@ -25,6 +25,13 @@ namespace lib.interfaceFile
         /// </summary>
         Dictionary<DataTable, UploadTable> m_dict;
 
+        public RALNENIXExcelUploadCACCChannelInfo(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) : base(a_file, a_sysdate, a_importInfo)
+        {
+            processFile = a_file;
+            l_date = a_sysdate;
+            importInfo = a_importInfo;
+        }
+
         public int process()
         {
 

@@ -8,7 +8,6 @@ namespace lib.interfaceFile {
     /// Loads the B2H day-begin files: positions, product XML and settlement trade matching.
     /// </summary>
     public class UploadB2HDayBeginFiles : InterfaceWorkerBase {
-        IDBEngine dbEngine;
 
         public override void processFile(String a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
 

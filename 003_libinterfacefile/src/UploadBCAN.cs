@@ -12,7 +12,6 @@ namespace lib.interfaceFile
     /// </summary>
     public class UploadBCAN : InterfaceWorkerBase
     {
-        private IDBEngine dbEngine = null;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)

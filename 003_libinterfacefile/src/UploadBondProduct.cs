@@ -13,7 +13,7 @@ namespace lib.interfaceFile
 		private lib.data.ParameterRow importInfo;
 		private DateTime l_date;
 		private System.IO.FileInfo l_fileInfo;
-		lib.service.IDBEngine dbEngine;
+		lib.service.IDBEngine dbEngine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
 		//-----------------------------------------------------------------------
 		public System.IO.FileInfo fileInfo
 		{

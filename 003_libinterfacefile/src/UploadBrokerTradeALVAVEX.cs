@@ -19,7 +19,6 @@ namespace lib.interfaceFile
         string currentLogonUser;
         ParameterRow importInfo;
         DateTime sysdate;
-        IDBEngine dbEngine;
 
         public FileInfo fileInfo { get; set; }
 

@@ -10,7 +10,6 @@ namespace lib.interfaceFile
     public class UploadCashHold : InterfaceWorkerBase
     {
         //Add interface dependent properties here
-        IDBEngine dbEngine;
 
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {

@@ -25,7 +25,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Database handle starts as null, so it has to be set before any query runs.
         /// </summary>
-        private IDBEngine dbEngine = null;
 
         private DateTime bussDate1;
         private string dayend_performed;

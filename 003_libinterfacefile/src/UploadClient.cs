@@ -19,7 +19,6 @@ namespace lib.interfacefile
     /// </summary>
     public class UploadClient : InterfaceWorkerBase
     {
-        private IDBEngine dbEngine = null;
 
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
@@ -59,6 +58,12 @@ namespace lib.interfacefile
         /// Copies sheet rows into importData by column index. The first row is skipped as a header,
         /// and copying stops at the first row whose first cell is blank.
         /// </summary>
+        /// <summary>Stores a cell as it comes from the sheet, text trimmed.</summary>
+        private object handlehandleImportExcelDataCell(int a_row, int a_column, object a_value)
+        {
+            return a_value is string l_text ? l_text.Trim() : a_value;
+        }
+
         private void parseXlsx(DataTable importData, string a_file, int sheetIndex = 0)
         {
             ExcelFile xlFile = new ExcelFile();

@@ -12,7 +12,6 @@ namespace lib.interfaceFile {
     /// </summary>
     public class UploadDBFInterface : InterfaceWorkerBase {
         FormulaCalcCommon calc;
-        IDBEngine dbEngine;
 
         string l_upload_table_name;
 

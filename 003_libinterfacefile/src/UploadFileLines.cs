@@ -11,7 +11,6 @@ namespace lib.interfaceFile {
     /// Uploads a text file one line per row.
     /// </summary>
     public class UploadFileLines : InterfaceWorkerBase {
-        IDBEngine dbEngine;
 
         public override void processFile(String a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
         }

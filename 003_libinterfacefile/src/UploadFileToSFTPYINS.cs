@@ -20,7 +20,6 @@ namespace lib.interfaceFile
         string processfile;
         string currentLogonUser;
         ParameterRow importInfo;
-        IDBEngine dbEngine;
         DateTime sysdate;
 
         public FileInfo fileInfo { get; set; }

@@ -11,7 +11,6 @@ namespace lib.interfaceFile {
     /// Uploads investor identification files: results, full image, mappings and client types.
     /// </summary>
     public class UploadHKIDR : InterfaceWorkerBase {
-        IDBEngine dbEngine;
 
         public override void processFile(String a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
         }

@@ -11,7 +11,6 @@ namespace lib.interfaceFile
     public class UploadInSqlInterface : InterfaceWorkerBase
     {
         //Add interface dependent properties here
-        IDBEngine dbEngine;
         FormulaCalcCommon calc;
 
         string l_upload_table_name;

@@ -23,7 +23,6 @@ namespace lib.interfacefile
         private DateTime l_time;
         DataTable l_excel = new DataTable();
 
-        private IDBEngine dbEngine;
 
         int cols;
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {

@@ -18,7 +18,6 @@ namespace lib.interfacefile
         private int l_start_row;
         private DateTime l_time;
 
-        private IDBEngine dbEngine;
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
 
             // All the work is done in processProductMoveInternal, so processFile keeps the same

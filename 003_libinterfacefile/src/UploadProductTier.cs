@@ -16,7 +16,6 @@ namespace lib.interfacefile
     /// </summary>
     public class UploadProductTier : InterfaceWorkerBase
     {
-        private IDBEngine dbEngine;
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             // The upload program code PROD101 is fixed here, so every file this worker handles is

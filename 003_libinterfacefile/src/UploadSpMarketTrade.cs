@@ -22,7 +22,6 @@ namespace lib.interfacefile
         string[] l_upload_tables = { "DRANONO_SP_MARKET_TRADE", "SP_MARKET_TRADE" };
         DateTime l_time;
         DataTable l_excel;
-        private IDBEngine dbEngine;
 
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {

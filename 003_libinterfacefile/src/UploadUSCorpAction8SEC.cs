@@ -21,7 +21,6 @@ namespace lib.interfaceFile
         DateTime sysdate;
         int currentSeq;
         DataTable us_holiday;
-        IDBEngine dbEngine;
 
         public FileInfo fileInfo { get; set; }
 

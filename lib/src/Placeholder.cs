@@ -1,13 +1,9 @@
-namespace lib.data { internal class TmpPlaceholder { } }
-namespace lib.util { internal class TmpPlaceholder { } }
-namespace lib.service { internal class TmpPlaceholder { } }
-namespace lib.service.impl { internal class TmpPlaceholder { } }
-namespace lib.reference { internal class TmpPlaceholder { } }
-namespace lib.info { internal class TmpPlaceholder { } }
-namespace lib.common { internal class TmpPlaceholder { } }
-namespace lib.process { internal class TmpPlaceholder { } }
-namespace lib.report { internal class TmpPlaceholder { } }
-namespace lib.query { internal class TmpPlaceholder { } }
-namespace lib.convert { internal class TmpPlaceholder { } }
-namespace lib.exception { internal class TmpPlaceholder { } }
-namespace lib.managedXLSX { internal class TmpPlaceholder { } }
+// Namespaces that using lines of the jobs name while no type of them is used: each needs a type to exist.
+namespace lib.service.impl { internal class NamespaceMarker { } }
+namespace lib.report { internal class NamespaceMarker { } }
+namespace lib.query { internal class NamespaceMarker { } }
+namespace lib.convert { internal class NamespaceMarker { } }
+namespace lib.exception { internal class NamespaceMarker { } }
+namespace lib.util.bcan { internal class NamespaceMarker { } }
+namespace lib.Helper { internal class NamespaceMarker { } }
+namespace lib.business { internal class NamespaceMarker { } }

@@ -22,7 +22,7 @@ namespace stubs
             }
             l_sql = Regex.Replace(l_sql, @"\bdbo\.", "", RegexOptions.IgnoreCase);
             l_sql = Regex.Replace(l_sql, @"\[(\w[\w ]*)\]", "`$1`");
-            l_sql = Regex.Replace(l_sql, @"\bSYSDATE\b(?!\s*\()", "SYSDATE()", RegexOptions.IgnoreCase);
+            l_sql = Regex.Replace(l_sql, @"(?<!@)\bSYSDATE\b(?!\s*\()", "SYSDATE()", RegexOptions.IgnoreCase);
             l_sql = Regex.Replace(l_sql, @"\bGETDATE\(\)\s*([+-])\s*(\d+)", "DATE_ADD(GETDATE(), INTERVAL $1$2 DAY)", RegexOptions.IgnoreCase);
             l_sql = Regex.Replace(l_sql, @"\bFROM\s+DUAL\b", "", RegexOptions.IgnoreCase);
             l_sql = function(l_sql, "ISNULL", a => "IFNULL(" + a[0] + ", " + a[1] + ")");

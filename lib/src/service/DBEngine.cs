@@ -68,7 +68,11 @@ namespace lib.service
             return l_row;
         }
 
-        public ParameterRow qerySingleDataStatement(string a_sql) { return firstRow(qeryDataTable(a_sql)); }
+        public DataRow qerySingleDataStatement(string a_sql)
+        {
+            DataTable l_table = qeryDataTable(a_sql);
+            return l_table.Rows.Count == 0 ? null : l_table.Rows[0];
+        }
 
         public ParameterRow qerySingleDataParameter(string a_sql, List<DbParameter> a_parameters) { return firstRow(qeryDataTable(a_sql, a_parameters)); }
 

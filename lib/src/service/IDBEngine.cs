@@ -11,7 +11,7 @@ namespace lib.service
         DbConnection m_connection { get; }
         DataTable qeryDataTable(string a_sql);
         DataTable qeryDataTable(string a_sql, List<DbParameter> a_parameters);
-        ParameterRow qerySingleDataStatement(string a_sql);
+        DataRow qerySingleDataStatement(string a_sql);
         ParameterRow qerySingleDataParameter(string a_sql, List<DbParameter> a_parameters);
         object getScalar(string a_sql);
         int executeNonQueryStatement(string a_sql);
