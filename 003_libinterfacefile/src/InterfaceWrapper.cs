@@ -51,6 +51,7 @@ namespace lib.interfaceFile
 		public int process()
 		{
 			IInterfaceFile l_inf;
+			int l_result = 0;
 			
 			if(this.l_needReturn)
             {
@@ -73,7 +74,7 @@ namespace lib.interfaceFile
                     // 0.
                     try
                     {
-						l_inf.process();
+						l_result = l_inf.process();
 					} catch (Exception a_ex)
                     {
 						Logger.logError("InterfaceWrapper process " + this.l_className + " (" + this.processFile + ") " + a_ex.ToString());
@@ -83,7 +84,7 @@ namespace lib.interfaceFile
 					l_inf = (IInterfaceFile)Activator.CreateInstance(Type.GetType("lib.interfaceFile." + this.l_className, true, true), this.processFile, this.l_date, this.exportInfo);
 					try
 					{
-						l_inf.process();
+						l_result = l_inf.process();
 					}
 					catch (Exception a_ex)
 					{
@@ -94,8 +95,8 @@ namespace lib.interfaceFile
 			}
 			
 
-			// Returns 0 on every path that does not throw, whatever the job's own result.
-			return 0;
+			// The job's own result: the rows it handled (0 when it was only built, or failed).
+			return l_result;
 		}
 
 		//-----------------------------------------------------------------------
