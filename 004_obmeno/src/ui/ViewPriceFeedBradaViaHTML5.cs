@@ -8,6 +8,7 @@ using obmeno.info;
 using lib.info;
 using lib.util;
 using lib.convert;
+using lib.service;
 using System.Net;
 using System.IO;
 using CefSharp;
@@ -53,8 +54,6 @@ namespace obmeno.ui
                 this.CBrowser.Dock = DockStyle.Fill;
                 CBrowser.RegisterJsObject("external", new ProcessComdClassBradaVia(this));
                 this.tableLayoutPanel.Controls.Add(this.CBrowser);
-
-                System.Collections.IDictionary common_strlist = OBMENOClientInfo.CurrentCommonClientSetting;
 
                 String vWebControlBaseUrl = "/obmeno.web/RTQuotes.aspx";
 

@@ -56,7 +56,6 @@ namespace obmeno.ui
                 };
                 CBrowser.RegisterJsObject("external", new ProcessComdClassBradaVia_SS(this));
                 tableLayoutPanel.Controls.Add(CBrowser);
-                obmeno.common.CommonClientSetting a_common_client_setting = obmeno.info.OBMENOClientInfo.CurrentCommonClientSetting;
 
                 string ls_url = "/obmeno.web/RTQuotes.aspx";
 

@@ -49,7 +49,6 @@ namespace obmeno.ui
                     Dock = DockStyle.Fill
                 };
                 tableLayoutPanel.Controls.Add(CBrowser);
-                obmeno.common.CommonClientSetting a_common_client_setting = obmeno.info.OBMENOClientInfo.CurrentCommonClientSetting;
                 
                 string ls_url = obmeno.info.OBMENOClientInfo.CurrentFeature.UrlDelayQuote_big5;
                 string ls_lang = lib.info.ClientInfo.CurrentLanguage;

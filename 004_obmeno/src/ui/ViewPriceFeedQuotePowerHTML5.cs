@@ -55,8 +55,6 @@ namespace obmeno.ui
                 CBrowser.RegisterJsObject("external", new ProcessComdClassQPI(this));
                 this.tableLayoutPanel.Controls.Add(CBrowser);
 
-                OBMENOClientInfo obmeno_client_info = obmeno.info.OBMENOClientInfo.CurrentCommonClientSetting;
-
                 String targetUrl = "/obmeno.web/RTQuotes.aspx";
 
                 if (AppInfo.CurrentSecuritySession.site_id == "CALLELIX")

@@ -28,7 +28,7 @@ namespace obmeno.ui.sp
         /// null and setExchangeProduct fails on Load.
         /// </summary>
         private ChromiumWebBrowser CBrowser;
-        private PriceFeedDZHI feed = new PriceFeedDZHI();
+        private PriceFeedDZHI2 feed = new PriceFeedDZHI2();
 
 
         public ViewDZHIChart2()
