@@ -219,3 +219,811 @@ INSERT INTO sys_command (command_name, command) VALUES
     ('PatsOrderRouter.GetProductGroupMapping', 'SELECT exchange_code, product_group, mapping_exchange, mapping_product_group FROM product_group_mapping WHERE mapping_code = @mapping_code'),
     ('DzhiMktData.GetPriceQuoteAccess', 'SELECT iv_code, login_id, password, iv_broker_code, iv_param, rt_quote_page_url FROM price_quote_access WHERE user_code = @cacc_user_code'),
     ('RTQuotes.GetURL', 'SELECT iv_broker_code, iv_param, rt_quote_page_url FROM rt_quote_url WHERE iv_code = @iv_code AND url_rank = @rank AND exchange_code = @exchange_code');
+
+-- ============================================================================ issue 9
+-- ============================================================================ issue 9
+-- The Excel uploads: CACC channel info, currencies, cash positions, client accounts, portfolio,
+-- products and trading groups.
+
+-- The profile settings these jobs read by name.
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS custodian_code VARCHAR(50) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS channel_type VARCHAR(20) NULL;        -- ExcelUploadPortfolio
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS a_channel_type VARCHAR(20) NULL;      -- ExcelUploadProductStock
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS trading_group_code VARCHAR(200) NULL; -- comma-separated
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS portfolio_file VARCHAR(200) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS sheet_name VARCHAR(100) NULL;         -- ExcelUploadProductInfo
+
+-- ExcelUploadCACCChannelInfo and RALNENIXExcelUploadCACCChannelInfo (CaccChannelInfoRow.TABLE_NAME).
+CREATE TABLE IF NOT EXISTS cacc_channel_info (
+    acct_no      VARCHAR(50)  NULL,
+    channel_code VARCHAR(50)  NULL,
+    channel_name VARCHAR(200) NULL
+);
+
+-- ExcelUploadCCY: currencies.
+CREATE TABLE IF NOT EXISTS excel_upload_ccy (
+    ccy      VARCHAR(10)   NOT NULL,
+    ccy_name VARCHAR(100)  NULL,
+    rate     DECIMAL(20,8) NULL
+);
+
+-- ExcelUploadCCYPOSANG: currency positions.
+CREATE TABLE IF NOT EXISTS excel_upload_ccy_posang (
+    acct_no  VARCHAR(50)   NOT NULL,
+    ccy      VARCHAR(10)   NULL,
+    position_amt DECIMAL(20,2) NULL
+);
+
+-- ExcelUploadCashPosition: cash positions.
+CREATE TABLE IF NOT EXISTS excel_upload_cash_position (
+    acct_code    VARCHAR(50)   NOT NULL,
+    ccy          VARCHAR(10)   NULL,
+    cash_balance DECIMAL(20,2) NULL
+);
+
+-- ExcelUploadClientAcc: client accounts (and, for GARTEVO BOS SMS, their phones).
+CREATE TABLE IF NOT EXISTS excel_upload_clientacc (
+    client_code  VARCHAR(50)  NOT NULL,
+    acct_code    VARCHAR(50)  NULL,
+    acct_name    VARCHAR(200) NULL,
+    phone_type   VARCHAR(10)  NULL,
+    phone_no     VARCHAR(50)  NULL,
+    contact_desc VARCHAR(50)  NULL
+);
+
+-- ExcelUploadPortfolio: the product look-ups, the BOS custodian, the trading groups, and the
+-- queue its holding records are stored in (lib's ProcessQueue).
+CREATE TABLE IF NOT EXISTS product (
+    product_id            BIGINT       NOT NULL PRIMARY KEY,
+    product_code          VARCHAR(50)  NULL,
+    product_name          VARCHAR(200) NULL,
+    isin_code             VARCHAR(20)  NULL,
+    bank_ref              VARCHAR(50)  NULL,
+    location_code         VARCHAR(20)  NULL,
+    product_group         VARCHAR(40)  NULL,
+    product_sub_type_code VARCHAR(40)  NULL,
+    region_id             VARCHAR(20)  NULL,
+    ccy                   VARCHAR(10)  NULL,
+    iu                    VARCHAR(20)  NULL
+);
+CREATE TABLE IF NOT EXISTS product_group (
+    product_group VARCHAR(40) NOT NULL PRIMARY KEY,
+    ast_class     VARCHAR(20) NULL
+);
+CREATE TABLE IF NOT EXISTS custodian_code (
+    custodian_code VARCHAR(50) NOT NULL PRIMARY KEY,
+    bic_code       VARCHAR(20) NULL
+);
+-- ExcelUploadTradingGroup fills it (TradingGroupRow.TABLE_NAME).
+CREATE TABLE IF NOT EXISTS trading_group (
+    tg_code          VARCHAR(50)  NOT NULL PRIMARY KEY,
+    acct_centre_code VARCHAR(50)  NULL,
+    acct_centre_desc VARCHAR(200) NULL
+);
+CREATE TABLE IF NOT EXISTS process_queue (
+    queue_date DATETIME     NULL,
+    remark     VARCHAR(200) NULL,
+    row_data   TEXT         NULL
+);
+
+-- ExcelUploadProductBonds: bonds.
+CREATE TABLE IF NOT EXISTS excel_upload_product_bonds (
+    product_code  VARCHAR(50)   NOT NULL,
+    isin_code     VARCHAR(20)   NULL,
+    coupon        DECIMAL(10,4) NULL,
+    maturity_date DATE          NULL
+);
+
+-- ExcelUploadProductDailyStat: a product's statistics of a day.
+CREATE TABLE IF NOT EXISTS excel_upload_product_daily_stat (
+    stat_date    DATE          NULL,
+    product_code VARCHAR(50)   NOT NULL,
+    volume       DECIMAL(20,4) NULL,
+    turnover     DECIMAL(20,2) NULL
+);
+
+-- ExcelUploadProductMonthlyStat: a product's statistics of a month (sheet "Portfolio").
+CREATE TABLE IF NOT EXISTS excel_upload_product_monthly_stat (
+    stat_month   VARCHAR(6)    NULL,   -- yyyyMM
+    product_code VARCHAR(50)   NOT NULL,
+    volume       DECIMAL(20,4) NULL,
+    turnover     DECIMAL(20,2) NULL
+);
+
+-- ExcelUploadProductEligible: the products eligible (Y/N).
+CREATE TABLE IF NOT EXISTS excel_upload_product_eligible (
+    product_code  VARCHAR(50) NOT NULL,
+    eligible_flag CHAR(1)     NULL
+);
+
+-- ExcelUploadProductInfo: product information (sheet named by the profile's sheet_name).
+CREATE TABLE IF NOT EXISTS excel_upload_product_info (
+    product_code  VARCHAR(50)  NOT NULL,
+    product_name  VARCHAR(200) NULL,
+    isin_code     VARCHAR(20)  NULL,
+    ccy           VARCHAR(10)  NULL,
+    product_group VARCHAR(40)  NULL
+);
+
+-- ExcelUploadProductStock: products with their GARDENOR type and sub-type (ToGARDENORProductType).
+CREATE TABLE IF NOT EXISTS excel_upload_product_stock (
+    product_code     VARCHAR(50)  NOT NULL,
+    product_name     VARCHAR(200) NULL,
+    product_type     VARCHAR(40)  NULL,
+    product_sub_type VARCHAR(40)  NULL
+);
+
+-- ExcelUploadProductTradeTicket (the table its code names).
+CREATE TABLE IF NOT EXISTS csv_upload_product_trade_ticket (
+    ticket_no    VARCHAR(50)   NOT NULL,
+    trade_date   DATE          NULL,
+    client_code  VARCHAR(50)   NULL,
+    product_code VARCHAR(50)   NULL,
+    side         CHAR(1)       NULL,
+    qty          DECIMAL(20,4) NULL,
+    price        DECIMAL(20,6) NULL
+);
+
+-- ============================================================================ issue 10
+-- ============================================================================ issue 10
+-- The GARTEVO and CYVILOR exports, client statements and reports.
+
+-- getDateLookup of the GARTEVO/CYVILOR exports: the days added to the run date to give the date exported
+-- (the first day of the history, for ExportClientTradeHistoryGARTEVO).
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS sql_param_value VARCHAR(20) NULL;
+
+-- The business days (TransUtil, ExportClientBackDayTradeGARTEVO's calendar check).
+CREATE TABLE IF NOT EXISTS ref_calendar (
+    date_of_day DATE NOT NULL PRIMARY KEY
+);
+
+-- ExportAuditTrailListingGARTEVO: what the users did, listed by day.
+CREATE TABLE IF NOT EXISTS audit_trail (
+    audit_time    DATETIME     NOT NULL,
+    user_code     VARCHAR(50)  NULL,
+    function_code VARCHAR(50)  NULL,
+    action        VARCHAR(20)  NULL,
+    description   VARCHAR(200) NULL
+);
+
+-- The clients' cash in (I) and out (O), between their bank account and their securities account:
+-- ExportCashInOutGARTEVO, ExportClientFundTransactionForGLPostingGARTEVO, ExportClientReportsGARTEVO,
+-- ExportClientStatement, ExportBatchBankToSecCYVILOR (I), ExportBatchSecToBankCYVILOR (O).
+CREATE TABLE IF NOT EXISTS cash_in_out (
+    ref_no       VARCHAR(50)   NOT NULL,
+    client_code  VARCHAR(50)   NULL,
+    txn_date     DATE          NULL,
+    in_out       CHAR(1)       NULL,
+    ccy          VARCHAR(10)   NULL,
+    amount       DECIMAL(18,2) NULL,
+    bank_acct_no VARCHAR(50)   NULL
+);
+
+-- The clients' trades (B buy, S sell): ExportClientTradeHistoryGARTEVO, ExportClientStatement.
+CREATE TABLE IF NOT EXISTS client_trade (
+    trade_no     VARCHAR(50)   NOT NULL,
+    client_code  VARCHAR(50)   NULL,
+    trade_date   DATE          NULL,
+    product_code VARCHAR(50)   NULL,
+    buy_sell     CHAR(1)       NULL,
+    qty          DECIMAL(18,0) NULL,
+    price        DECIMAL(18,4) NULL,
+    amount       DECIMAL(18,2) NULL,
+    ccy          VARCHAR(10)   NULL
+);
+
+-- The clients' holdings and cash balances: ExportClientReportsGARTEVO, and the named command
+-- Client_ProductPosition_by_Currency of ExportClientCashPositionCyvilor.
+CREATE TABLE IF NOT EXISTS client_product_position (
+    client_code  VARCHAR(50)   NOT NULL,
+    product_code VARCHAR(50)   NOT NULL,
+    ccy          VARCHAR(10)   NULL,
+    qty          DECIMAL(18,0) NULL,
+    market_value DECIMAL(18,2) NULL
+);
+CREATE TABLE IF NOT EXISTS client_cash_balance (
+    client_code VARCHAR(50)   NOT NULL,
+    ccy         VARCHAR(10)   NOT NULL,
+    balance     DECIMAL(18,2) NULL
+);
+
+-- ExportClientCashPositionCyvilor: the positions by currency of each business date (yyyyMMdd).
+CREATE TABLE IF NOT EXISTS Export_ClientCashPosition (
+    buss_date   CHAR(8)       NOT NULL,
+    client_code VARCHAR(50)   NULL,
+    ccy         VARCHAR(10)   NULL,
+    amount      DECIMAL(18,2) NULL
+);
+
+-- ExportClientInterestStatementGARTEVO: the interest of each client's balance, day by day.
+CREATE TABLE IF NOT EXISTS client_interest (
+    client_code   VARCHAR(50)   NOT NULL,
+    ccy           VARCHAR(10)   NOT NULL,
+    interest_date DATE          NOT NULL,
+    balance       DECIMAL(18,2) NULL,
+    interest_rate DECIMAL(9,6)  NULL,
+    interest_amt  DECIMAL(18,2) NULL
+);
+
+-- ExportOrderGARTEVO: the clients' orders.
+CREATE TABLE IF NOT EXISTS client_order (
+    order_no               VARCHAR(50)   NOT NULL,
+    client_code            VARCHAR(50)   NULL,
+    order_date             DATE          NULL,
+    product_code           VARCHAR(50)   NULL,
+    buy_sell               CHAR(1)       NULL,
+    qty                    DECIMAL(18,0) NULL,
+    price                  DECIMAL(18,4) NULL,
+    order_type             VARCHAR(20)   NULL,
+    hold_release_condition VARCHAR(20)   NULL,
+    last_release_condition VARCHAR(20)   NULL,
+    order_status           VARCHAR(20)   NULL
+);
+
+-- ExportClientStatement: each client's cash in/out and trades of a day, as money in (+) and out (-).
+CREATE OR REPLACE PROCEDURE proc_export_ClientStatement(IN p_date DATE)
+    SELECT client_code, txn_date AS statement_date, ref_no, IF(in_out = 'I', 'CASH IN', 'CASH OUT') AS description,
+           ccy, IF(in_out = 'I', amount, -amount) AS amount
+      FROM cash_in_out WHERE txn_date = p_date
+    UNION ALL
+    SELECT client_code, trade_date, trade_no, CONCAT(IF(buy_sell = 'B', 'BUY ', 'SELL '), qty, ' ', product_code, ' @ ', price),
+           ccy, IF(buy_sell = 'B', -amount, amount)
+      FROM client_trade WHERE trade_date = p_date
+    ORDER BY client_code, ref_no;
+
+-- ============================================================================ issue 5
+-- ============================================================================ issue 5
+-- CACC credit, transaction balance, cash-move, cash-out, user-list and CME audit-trail jobs.
+
+-- CSVUploadCaccCredit fills it (upload_table_name), CSVExportCaccCredit writes it out.
+CREATE TABLE IF NOT EXISTS cacc_credit (
+    acct_no      VARCHAR(50)   NULL,
+    ccy          VARCHAR(10)   NULL,
+    credit_limit DECIMAL(18,2) NULL,
+    expiry_date  DATE          NULL,
+    remark       VARCHAR(200)  NULL,
+    create_by    VARCHAR(50)   NULL,
+    create_time  DATETIME      NULL
+);
+
+-- CSVUploadCaccCreditHistory fills it (upload_table_name), CSVExportCaccCreditHistory writes it out.
+CREATE TABLE IF NOT EXISTS cacc_credit_history (
+    credit_date  DATE          NULL,
+    acct_no      VARCHAR(50)   NULL,
+    ccy          VARCHAR(10)   NULL,
+    credit_limit DECIMAL(18,2) NULL,
+    remark       VARCHAR(200)  NULL,
+    create_by    VARCHAR(50)   NULL,
+    create_time  DATETIME      NULL
+);
+
+-- CSVUploadCaccTranBal: CACC transaction balances of a business date (upload_table_name).
+CREATE TABLE IF NOT EXISTS cacc_tran_bal (
+    buss_date DATE          NULL,
+    acct_no   VARCHAR(50)   NULL,
+    ccy       VARCHAR(10)   NULL,
+    tran_bal  DECIMAL(18,2) NULL,
+    create_by VARCHAR(50)   NULL
+);
+
+-- CSVGTSCaccCashMoveExportGARTEVO / SELVINIA: the day's CACC cash moves (D debit, C credit) and their result.
+CREATE TABLE IF NOT EXISTS cacc_cash_move (
+    move_date DATE          NOT NULL,
+    ref_no    VARCHAR(50)   NOT NULL,
+    acct_no   VARCHAR(50)   NULL,
+    ccy       VARCHAR(10)   NULL,
+    dbcr      CHAR(1)       NULL,
+    amount    DECIMAL(18,2) NULL,
+    status    VARCHAR(20)   NULL
+);
+
+-- CSVCashOutExportQUASATIX: cash-out records.
+CREATE TABLE IF NOT EXISTS cash_out (
+    ref_no       VARCHAR(50)   NOT NULL,
+    out_date     DATE          NULL,
+    client_code  VARCHAR(50)   NULL,
+    ccy          VARCHAR(10)   NULL,
+    amount       DECIMAL(18,2) NULL,
+    bank_acct_no VARCHAR(50)   NULL
+);
+
+-- CSVCMEExportAuditTrail: the CME Globex audit trail of a trade date, one column a heading of l_header.
+CREATE TABLE IF NOT EXISTS cme_audit_trail (
+    trade_date                 DATE         NOT NULL,
+    `Sending Timestamps`       VARCHAR(30)  NULL,
+    `Receiving Timestamps`     VARCHAR(30)  NULL,
+    `Message Direction`        VARCHAR(30)  NULL,
+    `Operator ID`              VARCHAR(30)  NULL,
+    `Self-Match Prevention ID` VARCHAR(30)  NULL,
+    `Account Number`           VARCHAR(30)  NULL,
+    `Session ID`               VARCHAR(30)  NULL,
+    `Executing Firm ID`        VARCHAR(30)  NULL,
+    `Manual Order Identifier`  VARCHAR(30)  NULL,
+    `Message Type`             VARCHAR(30)  NULL,
+    `Customer Type Indicator`  VARCHAR(30)  NULL,
+    `Origin`                   VARCHAR(30)  NULL,
+    `CME Globex Message ID`    VARCHAR(30)  NULL,
+    `Message Link ID`          VARCHAR(30)  NULL,
+    `Order Flow ID`            VARCHAR(30)  NULL,
+    `Spread/Leg Link ID`       VARCHAR(30)  NULL,
+    `Instrument Description`   VARCHAR(200) NULL,
+    `Market Segment ID`        VARCHAR(30)  NULL,
+    `Client Order ID`          VARCHAR(30)  NULL,
+    `CME Globex Order ID`      VARCHAR(30)  NULL,
+    `Buy/Sell Indicator`       VARCHAR(30)  NULL,
+    `Quantity`                 VARCHAR(30)  NULL,
+    `Limit Price`              VARCHAR(30)  NULL,
+    `Stop Price`               VARCHAR(30)  NULL,
+    `Order Type`               VARCHAR(30)  NULL,
+    `Order Qualifier`          VARCHAR(30)  NULL,
+    `IFM Flag`                 VARCHAR(30)  NULL,
+    `Display Quantity`         VARCHAR(30)  NULL,
+    `Minimum Quantity`         VARCHAR(30)  NULL,
+    `Country of Origin`        VARCHAR(30)  NULL,
+    `Fill Price`               VARCHAR(30)  NULL,
+    `Fill Quantity`            VARCHAR(30)  NULL,
+    `Cumulative Quantity`      VARCHAR(30)  NULL,
+    `Remaining Quantity`       VARCHAR(30)  NULL,
+    `Aggressor Flag`           VARCHAR(30)  NULL,
+    `Source of Cancellation`   VARCHAR(30)  NULL,
+    `Reject Reason`            VARCHAR(30)  NULL,
+    `Processed Quotes`         VARCHAR(30)  NULL,
+    `Cross ID`                 VARCHAR(30)  NULL,
+    `Quote Request ID`         VARCHAR(30)  NULL,
+    `Message Quote ID`         VARCHAR(30)  NULL,
+    `Quote Entry ID`           VARCHAR(30)  NULL,
+    `Bid Price`                VARCHAR(30)  NULL,
+    `Bid Size`                 VARCHAR(30)  NULL,
+    `Offer Price`              VARCHAR(30)  NULL,
+    `Offer Size`               VARCHAR(30)  NULL
+);
+
+-- ============================================================================ issue 6
+-- ============================================================================ issue 6
+-- Margin tiers, Vision short-sell trading groups and client-account files.
+-- CSVUploadMarginTier checks each tier's product in `product` (created by issue 9's schema).
+
+-- CSVUploadMarginTier fills it (upload_table_name), CSVExportMarginTier writes it out.
+CREATE TABLE IF NOT EXISTS margin_tier (
+    product_code VARCHAR(50) NOT NULL,
+    margin_tier  VARCHAR(20) NULL,
+    buss_date    DATE        NULL,
+    create_time  DATETIME    NULL,
+    create_user  VARCHAR(50) NULL
+);
+
+-- CSVUploadVisionShortsellTradingGroup (upload_table_name): the trading groups that may sell short on Vision.
+CREATE TABLE IF NOT EXISTS vision_shortsell_trading_group (
+    tg_code VARCHAR(50) NOT NULL
+);
+
+-- CSVUploadClientAccALBEVIO: the client accounts of the ALBEVIO (FoxPro) file; checksum marks the file.
+CREATE TABLE IF NOT EXISTS csv_upload_clientacc (
+    client_id           VARCHAR(50)  NULL,
+    client_control_acct VARCHAR(50)  NULL,
+    dc_flag             VARCHAR(10)  NULL,
+    DEMAPP              VARCHAR(10)  NULL,
+    create_time         DATETIME     NULL,
+    create_by           VARCHAR(50)  NULL,
+    checksum            VARCHAR(100) NULL
+);
+
+-- The client accounts: ClientAccountImport fills it (upload_table_name), ClientAccountExport writes it
+-- out, CSVUploadClientAccALBEVIO looks the account up.
+CREATE TABLE IF NOT EXISTS Client_account (
+    client_code     VARCHAR(50) NOT NULL,
+    control_acct_no VARCHAR(50) NULL
+);
+
+-- ============================================================================ issue 11
+-- ============================================================================ issue 11
+-- BCAN and HKIDR client-identifier files, B2H day-begin and day-end files, BRADAVIA files.
+
+-- UploadBCAN (UploadBCANAffiliate): which entries of the affiliates' zip to take (the end of
+-- their names; empty takes every entry).
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS zip_format VARCHAR(100) NULL;
+
+-- BCANExportAuthorizedTTEPList: the trade-through exchange participants we authorise.
+CREATE TABLE IF NOT EXISTS bcan_authorized_ttep (
+    ttep_code VARCHAR(20)  NOT NULL,
+    ttep_name VARCHAR(200) NULL
+);
+
+-- BCANUploadAuthorizedTTEPResponse: the exchange's response to that list.
+CREATE TABLE IF NOT EXISTS bcan_ttep_response (
+    ttep_code     VARCHAR(20)  NULL,
+    status        VARCHAR(20)  NULL,
+    reject_reason VARCHAR(200) NULL,
+    create_time   DATETIME     NULL
+);
+
+-- BCANUploadHKExBCANResponse: the exchange's BCAN response files (ours and the affiliates').
+CREATE TABLE IF NOT EXISTS bcan_hkex_response (
+    file_name   VARCHAR(200) NULL,
+    bcan        VARCHAR(20)  NULL,
+    status      VARCHAR(20)  NULL,
+    error_code  VARCHAR(20)  NULL,
+    create_time DATETIME     NULL
+);
+
+-- UploadBCAN (result, full image, mapping from BOS, client type, affiliates' files) and ExportBCAN.
+CREATE TABLE IF NOT EXISTS bcan_result (
+    recno       INT          NULL,
+    bcan        VARCHAR(20)  NULL,
+    result_code VARCHAR(20)  NULL,
+    result_desc VARCHAR(200) NULL
+);
+CREATE TABLE IF NOT EXISTS bcan_full_image (
+    bcan        VARCHAR(20)  NULL,
+    client_name VARCHAR(200) NULL,
+    id_type     VARCHAR(10)  NULL,
+    id_no       VARCHAR(50)  NULL,
+    id_country  VARCHAR(10)  NULL
+);
+CREATE TABLE IF NOT EXISTS bcan_mapping (
+    bcan        VARCHAR(20)  NULL,
+    client_code VARCHAR(50)  NULL,
+    client_name VARCHAR(200) NULL,
+    id_type     VARCHAR(10)  NULL,
+    id_no       VARCHAR(50)  NULL,
+    id_country  VARCHAR(10)  NULL
+);
+CREATE TABLE IF NOT EXISTS bcan_client_type (
+    client_code VARCHAR(50) NULL,
+    client_type VARCHAR(10) NULL
+);
+CREATE TABLE IF NOT EXISTS bcan_affiliate_file (
+    type      VARCHAR(20)   NOT NULL,
+    file_name VARCHAR(200)  NOT NULL,
+    line_no   INT           NOT NULL,
+    line_text VARCHAR(1000) NULL
+);
+
+-- UploadHKIDR: result and report result (upload_type RESULT / RPT), full image, mapping (from BOS
+-- or eBroker), client type.
+CREATE TABLE IF NOT EXISTS hkidr_result (
+    upload_type VARCHAR(20)  NULL,
+    recno       INT          NULL,
+    bcan        VARCHAR(20)  NULL,
+    result_code VARCHAR(20)  NULL,
+    result_desc VARCHAR(200) NULL
+);
+CREATE TABLE IF NOT EXISTS hkidr_full_image (
+    bcan        VARCHAR(20)  NULL,
+    client_name VARCHAR(200) NULL,
+    id_type     VARCHAR(10)  NULL,
+    id_no       VARCHAR(50)  NULL,
+    id_country  VARCHAR(10)  NULL
+);
+CREATE TABLE IF NOT EXISTS hkidr_mapping (
+    bcan        VARCHAR(20)  NULL,
+    client_code VARCHAR(50)  NULL,
+    client_name VARCHAR(200) NULL,
+    id_type     VARCHAR(10)  NULL,
+    id_no       VARCHAR(50)  NULL,
+    id_country  VARCHAR(10)  NULL
+);
+CREATE TABLE IF NOT EXISTS hkidr_client_type (
+    client_code VARCHAR(50) NULL,
+    client_type VARCHAR(10) NULL
+);
+
+-- ExportB2HDayEndFiles (currency reference, trades, PELVODEX = the positions) and
+-- UploadB2HDayBeginFiles (positions, products, settlement trade matching).
+CREATE TABLE IF NOT EXISTS b2h_ccy_ref (
+    ccy      VARCHAR(10)   NOT NULL,
+    ccy_name VARCHAR(100)  NULL,
+    rate     DECIMAL(20,8) NULL
+);
+CREATE TABLE IF NOT EXISTS b2h_trade (
+    trade_no     VARCHAR(30)   NOT NULL,
+    trade_date   DATE          NOT NULL,
+    client_code  VARCHAR(50)   NULL,
+    product_code VARCHAR(50)   NULL,
+    buy_sell     CHAR(1)       NULL,
+    qty          DECIMAL(20,4) NULL,
+    price        DECIMAL(20,6) NULL,
+    ccy          VARCHAR(10)   NULL
+);
+CREATE TABLE IF NOT EXISTS b2h_position (
+    client_code  VARCHAR(50)   NULL,
+    product_code VARCHAR(50)   NULL,
+    qty          DECIMAL(20,4) NULL
+);
+CREATE TABLE IF NOT EXISTS b2h_product (
+    product_code VARCHAR(50)  NULL,
+    product_name VARCHAR(200) NULL,
+    ccy          VARCHAR(10)  NULL
+);
+CREATE TABLE IF NOT EXISTS b2h_settle_trade_match (
+    trade_no     VARCHAR(30) NULL,
+    settle_date  DATE        NULL,
+    match_status VARCHAR(20) NULL
+);
+
+-- ExportBRADAVIA: the BO reference tables, one a file.
+CREATE TABLE IF NOT EXISTS bostaff (staff_code VARCHAR(50) NOT NULL, staff_name VARCHAR(200) NULL);
+CREATE TABLE IF NOT EXISTS bocltgrp (group_code VARCHAR(50) NOT NULL, group_name VARCHAR(200) NULL);
+CREATE TABLE IF NOT EXISTS borsklvl (risk_level VARCHAR(20) NOT NULL, risk_desc VARCHAR(200) NULL);
+CREATE TABLE IF NOT EXISTS bolvldef (level_code VARCHAR(20) NOT NULL, level_desc VARCHAR(200) NULL);
+CREATE TABLE IF NOT EXISTS bosvrchg (charge_code VARCHAR(20) NOT NULL, charge_desc VARCHAR(200) NULL, rate DECIMAL(20,6) NULL);
+CREATE TABLE IF NOT EXISTS boglexrt (ccy VARCHAR(10) NOT NULL, rate DECIMAL(20,8) NULL);
+
+-- UploadAvgCostBRADAVIA, UploadCaccBankAccBRADAVIA
+CREATE TABLE IF NOT EXISTS bradavia_avg_cost (
+    client_code  VARCHAR(50)   NULL,
+    product_code VARCHAR(50)   NULL,
+    avg_cost     DECIMAL(20,6) NULL
+);
+CREATE TABLE IF NOT EXISTS bradavia_cacc_bank_acc (
+    client_code VARCHAR(50) NULL,
+    bank_code   VARCHAR(20) NULL,
+    bank_acc_no VARCHAR(50) NULL,
+    ccy         VARCHAR(10) NULL
+);
+
+-- ============================================================================ issue 12
+-- ============================================================================ issue 12
+-- Needs (created by other issues' schema files): product (issue 9), ref_calendar (issue 10).
+
+-- ExportStatementNotificationsQUASATIX: PARAMETER_CODE1 = the template-format XML file (may be empty),
+-- PARAMETER_CODE2 = the e-mail language of clients whose language is neither EN nor CH.
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS PARAMETER_CODE1 VARCHAR(500) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS PARAMETER_CODE2 VARCHAR(50) NULL;
+
+-- ExportExchangeFeeRate, ExportGLHTEC: exchange fee rates from their start date; Tier_Str, Exchg_Fee_Rate and
+-- Stamp_Duty_Rate hold one line ("\r\n") a tier.
+CREATE TABLE IF NOT EXISTS exchange_fee_rate (
+    exchg_code      VARCHAR(20)   NOT NULL,
+    Currency        VARCHAR(10)   NOT NULL,
+    start_date      DATE          NOT NULL,
+    Tier_Str        VARCHAR(2000) NULL,
+    Exchg_Fee_Rate  VARCHAR(2000) NULL,
+    Stamp_Duty_Rate VARCHAR(2000) NULL
+);
+-- the rates in force on p_date: each exchange's and currency's latest start date up to then
+CREATE OR REPLACE PROCEDURE prc_exp_exchgfeerate(IN p_date DATE)
+    SELECT exchg_code, Currency, start_date, Tier_Str, Exchg_Fee_Rate, Stamp_Duty_Rate FROM exchange_fee_rate r
+    WHERE start_date = (SELECT MAX(start_date) FROM exchange_fee_rate WHERE exchg_code = r.exchg_code AND Currency = r.Currency AND start_date <= p_date)
+    ORDER BY exchg_code, Currency;
+CREATE OR REPLACE PROCEDURE proc_export_exchangefee(IN p_date DATE)
+    SELECT exchg_code, Currency, start_date, Tier_Str, Exchg_Fee_Rate, Stamp_Duty_Rate FROM exchange_fee_rate r
+    WHERE start_date = (SELECT MAX(start_date) FROM exchange_fee_rate WHERE exchg_code = r.exchg_code AND Currency = r.Currency AND start_date <= p_date)
+    ORDER BY exchg_code, Currency;
+
+-- ExportEipoAPP, IASIAIPOExport: the IPO applications (APP) and the denied ones (APPDNY), same structure.
+CREATE TABLE IF NOT EXISTS APP (
+    ipo_id      VARCHAR(20)   NOT NULL,
+    app_no      VARCHAR(20)   NOT NULL,
+    app_date    DATE          NOT NULL,
+    client_code VARCHAR(50)   NULL,
+    id_type     VARCHAR(20)   NULL,
+    id_number   VARCHAR(50)   NULL,
+    id_country  VARCHAR(10)   NULL,
+    qty         BIGINT        NULL,
+    amount      DECIMAL(20,2) NULL
+);
+CREATE TABLE IF NOT EXISTS APPDNY LIKE APP;
+
+-- ExcelExportIPOAERebate: each AE's rebate on the IPO applications of clients.
+CREATE TABLE IF NOT EXISTS ipo_ae_rebate (
+    rebate_date   DATE          NOT NULL,
+    ipo_id        VARCHAR(20)   NOT NULL,
+    ae_code       VARCHAR(20)   NOT NULL,
+    client_code   VARCHAR(50)   NULL,
+    app_qty       BIGINT        NULL,
+    app_amount    DECIMAL(20,2) NULL,
+    rebate_amount DECIMAL(20,2) NULL
+);
+
+-- ExportFundOrder: fund orders (RUN) and their result.
+CREATE TABLE IF NOT EXISTS fund_order (
+    order_no    VARCHAR(30)   NOT NULL,
+    order_date  DATE          NOT NULL,
+    client_code VARCHAR(50)   NULL,
+    fund_code   VARCHAR(50)   NULL,
+    buy_sell    VARCHAR(1)    NULL,
+    units       DECIMAL(20,4) NULL,
+    amount      DECIMAL(20,2) NULL,
+    status      VARCHAR(20)   NULL
+);
+
+-- ExportFundTradeXML: fund trades, one column a field of the fund-trade XML message.
+CREATE TABLE IF NOT EXISTS fund_trade (
+    MessageId                   VARCHAR(50)   NOT NULL,
+    Company                     VARCHAR(20)   NULL,
+    Market                      VARCHAR(20)   NULL,
+    SecurityReference           VARCHAR(50)   NULL,
+    ExternalReferenceType       VARCHAR(20)   NULL,
+    BuySellIndicator            VARCHAR(1)    NULL,
+    TradeSetReference           VARCHAR(50)   NULL,
+    TradeDate                   DATE          NOT NULL,
+    TradeCurrency               VARCHAR(10)   NULL,
+    DuplicateChecking           VARCHAR(1)    NULL,
+    TradeSetTypeCode            VARCHAR(20)   NULL,
+    TradeSetSubType             VARCHAR(20)   NULL,
+    TradeSetSubType2            VARCHAR(20)   NULL,
+    TradeLegReference           VARCHAR(50)   NULL,
+    TradeLegExternalReference   VARCHAR(50)   NULL,
+    AutomatedExecutionSystemRef VARCHAR(50)   NULL,
+    SupervisorRelease           VARCHAR(1)    NULL,
+    TradeLegType                VARCHAR(20)   NULL,
+    PartyReference              VARCHAR(50)   NULL,
+    TradeQuantity               DECIMAL(20,4) NOT NULL DEFAULT 0,
+    TradeSourceCode             VARCHAR(20)   NULL,
+    TradeConsideration          DECIMAL(20,2) NOT NULL DEFAULT 0,
+    SettlementDate              DATE          NOT NULL,
+    AllocationPrice             DECIMAL(20,6) NOT NULL DEFAULT 0,
+    AllocationQuantity          DECIMAL(20,4) NOT NULL DEFAULT 0,
+    AllocationType              VARCHAR(20)   NULL,
+    AllocationPartyReference    VARCHAR(50)   NULL,
+    ChargeCode                  VARCHAR(20)   NULL,
+    ChargeCurrency              VARCHAR(10)   NULL,
+    ChargeAmount                DECIMAL(20,2) NOT NULL DEFAULT 0,
+    SUFEE                       DECIMAL(20,2) NOT NULL DEFAULT 0,
+    ADCOM                       DECIMAL(20,2) NOT NULL DEFAULT 0,
+    ROUND                       DECIMAL(20,2) NOT NULL DEFAULT 0
+);
+
+-- ExportReleaseHoldUnit: units held for clients, released on their release date (as release_hold_fund).
+CREATE TABLE IF NOT EXISTS release_hold_unit (
+    client_id    VARCHAR(50)   NOT NULL,
+    product_code VARCHAR(50)   NOT NULL,
+    qty          DECIMAL(20,4) NOT NULL,
+    release_date DATE          NOT NULL
+);
+CREATE OR REPLACE PROCEDURE proc_export_ReleaseUnit()
+    SELECT client_id, product_code, qty, release_date FROM release_hold_unit WHERE release_date <= CURDATE() ORDER BY client_id, product_code;
+
+-- IntraDayTradeExport: the trade executions (the table of lib's TradeExecutionQueries; these columns only).
+CREATE TABLE IF NOT EXISTS trade_execution (
+    transact_date DATE          NULL,
+    transact_type VARCHAR(1)    NULL,
+    product_code  VARCHAR(50)   NULL,
+    amount        DOUBLE        NULL,
+    gross_amt     DOUBLE        NULL,
+    net_amt       DOUBLE        NULL,
+    client_code   VARCHAR(50)   NULL,
+    broker_code   VARCHAR(50)   NULL
+);
+
+-- MarginRatioExport: each product's margin ratio of a day.
+CREATE TABLE IF NOT EXISTS margin_ratio (
+    ratio_date   DATE          NOT NULL,
+    product_code VARCHAR(50)   NOT NULL,
+    margin_ratio DECIMAL(10,4) NOT NULL,
+    PRIMARY KEY (ratio_date, product_code)
+);
+
+-- ExportStatementNotificationsQUASATIX: the day's statement notifications (notify_type EMAIL or SMS), the stored
+-- templates (template_code = EMAIL/SMS + statement type; each {column} of a template is the notification's value)
+-- and the notifications' sequence.
+CREATE TABLE IF NOT EXISTS statement_notification (
+    stmt_date   DATE         NOT NULL,
+    client_code VARCHAR(50)  NOT NULL,
+    site_id     VARCHAR(20)  NULL,
+    lang        VARCHAR(10)  NULL,
+    stmt_type   VARCHAR(20)  NULL,
+    notify_type VARCHAR(5)   NOT NULL,
+    recipient   VARCHAR(200) NULL
+);
+CREATE TABLE IF NOT EXISTS statement_notification_template (
+    lang          VARCHAR(10)   NOT NULL,
+    site_id       VARCHAR(20)   NOT NULL,
+    template_code VARCHAR(50)   NOT NULL,
+    content       VARCHAR(4000) NULL,
+    PRIMARY KEY (lang, site_id, template_code)
+);
+CREATE SEQUENCE IF NOT EXISTS seq_statement_notification;
+
+-- SharpPointExportBackToFront: the accounts' positions of a day sent back to the SharpPoint front office.
+CREATE TABLE IF NOT EXISTS sharppoint_back_to_front (
+    position_date DATE          NOT NULL,
+    acc_no        VARCHAR(20)   NOT NULL,
+    product_code  VARCHAR(50)   NOT NULL,
+    qty           DECIMAL(20,4) NOT NULL
+);
+
+-- ============================================================================ issue 13
+-- ============================================================================ issue 13
+-- The RALNENIX and SMARTS exports.
+
+-- RALNENIXTradesExcludeMarketsExport: the markets whose trades it leaves out (comma-separated, e.g. 'US,SG').
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS exclude_markets VARCHAR(200) NULL;
+
+-- The clients' trades (client_trade, issue 10) and orders (client_order, issue 10): RALNENIXTradesExport,
+-- RALNENIXTradesExcludeMarketsExport, RALNENIXBloombergExport, SMARTSTradesExport, RALNENIXOrdersExport.
+-- A trade's market, which RALNENIXTradesExcludeMarketsExport leaves out by.
+ALTER TABLE client_trade ADD COLUMN IF NOT EXISTS market VARCHAR(20) NULL;
+
+-- RALNENIXMarginAcExport: the margin accounts.
+CREATE TABLE IF NOT EXISTS margin_account (
+    acct_no      VARCHAR(50)   NOT NULL PRIMARY KEY,
+    client_code  VARCHAR(50)   NULL,
+    acct_name    VARCHAR(200)  NULL,
+    ccy          VARCHAR(10)   NULL,
+    credit_limit DECIMAL(18,2) NULL
+);
+
+-- ============================================================================ issue 78
+-- ============================================================================ issues 7 and 8
+-- CaccTradeUpload.cs: IPO master, CACC trades, custodian balances, CACC authorisations (7);
+-- the CTP, SCN, IXTENIA, bank sub-account and 8Sec exports (8).
+
+-- UploadIpoMaster (upload_table_name): the IPO master; a blank cell is NULL.
+CREATE TABLE IF NOT EXISTS ipo_master (
+    ipo_code     VARCHAR(50)   NULL,
+    product_code VARCHAR(50)   NULL,
+    product_name VARCHAR(200)  NULL,
+    ccy          VARCHAR(10)   NULL,
+    offer_price  DECIMAL(20,6) NULL,
+    lot_size     INT           NULL,
+    close_date   DATE          NULL,
+    listing_date DATE          NULL
+);
+
+-- UploadCaccTrade (every layout) and CSVUploadCACCTrade (upload_table_name): CACC trades;
+-- CSVUploadCACCTrade stamps buss_date, create_time and create_user.
+CREATE TABLE IF NOT EXISTS cacc_trade (
+    trade_ref    VARCHAR(50)   NULL,
+    trade_date   DATE          NULL,
+    settle_date  DATE          NULL,
+    acct_no      VARCHAR(50)   NULL,
+    product_code VARCHAR(50)   NULL,
+    buy_sell     VARCHAR(10)   NULL,
+    qty          DECIMAL(20,4) NULL,
+    price        DECIMAL(20,6) NULL,
+    ccy          VARCHAR(10)   NULL,
+    broker_code  VARCHAR(50)   NULL,
+    market       VARCHAR(10)   NULL,
+    buss_date    DATE          NULL,
+    create_time  DATETIME      NULL,
+    create_user  VARCHAR(50)   NULL
+);
+
+-- ExcelUploadCustodianAccBal (upload_table_name): custodian account balances of a date.
+CREATE TABLE IF NOT EXISTS custodian_acc_bal (
+    custodian_code VARCHAR(50)   NULL,
+    acct_no        VARCHAR(50)   NULL,
+    ccy            VARCHAR(10)   NULL,
+    balance        DECIMAL(20,2) NULL,
+    bal_date       DATE          NULL
+);
+
+-- CSVUploadCaccAuth (upload_table_name): the persons authorised on CACC accounts.
+CREATE TABLE IF NOT EXISTS cacc_auth (
+    acct_no        VARCHAR(50)  NULL,
+    auth_name      VARCHAR(200) NULL,
+    auth_id_no     VARCHAR(50)  NULL,
+    auth_type      VARCHAR(20)  NULL,
+    effective_date DATE         NULL,
+    expiry_date    DATE         NULL,
+    create_by      VARCHAR(50)  NULL,
+    create_time    DATETIME     NULL
+);
+
+-- ---------------------------------------------------------------------------- issue 8
+-- The exports also read tables that other issues create: cacc_cash_move (issue 5: ExportTransCaccCashCTP,
+-- the CACC cash transactions of the run's date), product (issue 9: CSVStockMasterExportSCN), trade_execution
+-- (issue 12: CSVTradeExecution8Sec), ref_calendar, client_product_position and client_cash_balance (issue 10:
+-- CSVTradingCalExport8Sec, CSVStockBalanceExportIXTENIA / CSVStockBalanceExport8Sec, CSVCashBalanceExport8Sec).
+
+-- NewBankSubAccClientExport: each client account's sub-account at the bank.
+ALTER TABLE Client_account ADD COLUMN IF NOT EXISTS sub_acct_no VARCHAR(50) NULL;
+
+-- CSVCorpActionExport8Sec: the US corporate actions that UploadUSCorpAction8SEC (issue 16) loads; it
+-- writes the dates as yyyyMMdd text.
+CREATE TABLE IF NOT EXISTS ref_us_corp_action_labor (
+    act_symbol   VARCHAR(50)  NULL,
+    issue_name   VARCHAR(500) NULL,
+    event_type   VARCHAR(50)  NULL,
+    ex_date      VARCHAR(8)   NULL,
+    record_date  VARCHAR(8)   NULL,
+    payment_date VARCHAR(8)   NULL
+);
+
+-- CSVFxRateExport8Sec: each currency's exchange rate.
+CREATE TABLE IF NOT EXISTS fx_rate (
+    ccy  VARCHAR(10)   NOT NULL PRIMARY KEY,
+    rate DECIMAL(20,8) NULL
+);

@@ -88,3 +88,170 @@ INSERT INTO price_quote_access (user_code, iv_code, login_id, password, iv_broke
 
 INSERT INTO rt_quote_url (iv_code, exchange_code, url_rank, iv_broker_code, iv_param, rt_quote_page_url) VALUES
     ('DZHI', 'HKEX', 1, 'DEMOBRK', 'HK', 'http://127.0.0.1:18080/dzhi/RTQuoteDelay.aspx');
+
+-- ============================================================================ issue 9
+-- ============================================================================ issue 9
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name) VALUES
+    ('ExcelUploadCACCChannelInfo', 'UPLOAD', 'Excel Upload CACC Channel Info', 'ExcelUploadCACCChannelInfo', 'cacc_channel_info'),
+    ('RALNENIXExcelUploadCACCChannelInfo', 'UPLOAD', 'RALNENIX Excel Upload CACC Channel Info', 'RALNENIXExcelUploadCACCChannelInfo', 'cacc_channel_info'),
+    ('ExcelUploadCCY', 'UPLOAD', 'Excel Upload CCY', 'ExcelUploadCCY', 'excel_upload_ccy'),
+    ('ExcelUploadCCYPOSANG', 'UPLOAD', 'Excel Upload CCY POSANG', 'ExcelUploadCCYPOSANG', 'excel_upload_ccy_posang'),
+    ('ExcelUploadProductBonds', 'UPLOAD', 'Excel Upload Product Bonds', 'ExcelUploadProductBonds', 'excel_upload_product_bonds'),
+    ('ExcelUploadProductDailyStat', 'UPLOAD', 'Excel Upload Product Daily Stat', 'ExcelUploadProductDailyStat', 'excel_upload_product_daily_stat'),
+    ('ExcelUploadProductMonthlyStat', 'UPLOAD', 'Excel Upload Product Monthly Stat', 'ExcelUploadProductMonthlyStat', 'excel_upload_product_monthly_stat'),
+    ('ExcelUploadProductEligible', 'UPLOAD', 'Excel Upload Product Eligible', 'ExcelUploadProductEligible', 'excel_upload_product_eligible'),
+    ('ExcelUploadTradingGroup', 'UPLOAD', 'Excel Upload Trading Group', 'ExcelUploadTradingGroup', 'trading_group');
+
+-- process() picks its handler by Name.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name) VALUES
+    ('ExcelUploadClientAcc', 'UPLOAD', 'Excel Upload Client Account', 'MELBETRA BOS', 'excel_upload_clientacc');
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, sheet_name) VALUES
+    ('ExcelUploadProductInfo', 'UPLOAD', 'Excel Upload Product Info', 'ExcelUploadProductInfo', 'excel_upload_product_info', 'Distribution');
+
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, custodian_code) VALUES
+    ('ExcelUploadCashPosition', 'UPLOAD', 'Excel Upload Cash Position', 'ExcelUploadCashPosition', 'excel_upload_cash_position', 'BOS');
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, a_channel_type) VALUES
+    ('ExcelUploadProductStock', 'UPLOAD', 'Excel Upload Product Stock', 'ExcelUploadProductStock', 'excel_upload_product_stock', NULL);
+
+-- The file is from_path + file_name, <DATE> being the run date (yyyyMMdd); the file argument is not used.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, from_path, file_name) VALUES
+    ('ExcelUploadProductTradeTicket', 'UPLOAD', 'Excel Upload Product Trade Ticket', 'ExcelUploadProductTradeTicket', 'csv_upload_product_trade_ticket', '/tmp/', 'ProductTradeTicket_<DATE>.xlsx');
+
+-- The holding records go to process_queue, one per trading group of trading_group_code; the settlement
+-- date comes from the uploaded file's name when it contains portfolio_file's prefix (before '_').
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, custodian_code, trading_group_code, portfolio_file) VALUES
+    ('ExcelUploadPortfolio', 'UPLOAD', 'Excel Upload Portfolio', 'ExcelUploadPortfolio', 'process_queue', 'BOS', 'TG01', 'Portfolio_yyyyMMdd.xlsx');
+
+-- The back office's own custodian (GeneralMapping.BOS_CODE), looked up by ExcelUploadPortfolio.
+INSERT IGNORE INTO custodian_code (custodian_code, bic_code) VALUES ('BOS', 'BOSXHKHH');
+
+-- ============================================================================ issue 10
+-- ============================================================================ issue 10
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, column_seperator, header_line, sql_param_value) VALUES
+    ('ExportAuditTrailListingGARTEVO', 'DOWNLOAD', 'Export Audit Trail Listing GARTEVO', 'ExportAuditTrailListingGARTEVO', ',', 'Y', '0'),
+    ('ExportCashInOutGARTEVO', 'DOWNLOAD', 'Export Cash In Out GARTEVO', 'ExportCashInOutGARTEVO', NULL, NULL, '0'),
+    ('ExportClientBackDayTradeGARTEVO', 'DOWNLOAD', 'Export Client Back Day Trade GARTEVO', 'ExportClientBackDayTradeGARTEVO', NULL, NULL, NULL),
+    ('ExportClientFundTransactionForGLPostingGARTEVO', 'DOWNLOAD', 'Export Client Fund Transaction For GL Posting GARTEVO', 'ExportClientFundTransactionForGLPostingGARTEVO', NULL, NULL, NULL),
+    ('ExportClientInterestStatementGARTEVO', 'DOWNLOAD', 'Export Client Interest Statement GARTEVO', 'ExportClientInterestStatementGARTEVO', NULL, NULL, '0'),
+    ('ExportClientReportsGARTEVO', 'DOWNLOAD', 'Export Client Reports GARTEVO', 'ExportClientReportsGARTEVO', NULL, NULL, NULL),
+    ('ExportClientTradeHistoryGARTEVO', 'DOWNLOAD', 'Export Client Trade History GARTEVO', 'ExportClientTradeHistoryGARTEVO', NULL, NULL, '-30'),
+    ('ExportOrderGARTEVO', 'DOWNLOAD', 'Export Order GARTEVO', 'ExportOrderGARTEVO', ',', 'Y', NULL),
+    ('ExportBatchBankToSecCYVILOR', 'DOWNLOAD', 'Export Batch Bank To Sec CYVILOR', 'ExportBatchBankToSecCYVILOR', NULL, NULL, '0'),
+    ('ExportBatchSecToBankCYVILOR', 'DOWNLOAD', 'Export Batch Sec To Bank CYVILOR', 'ExportBatchSecToBankCYVILOR', NULL, NULL, '0'),
+    ('ExportClientCashPositionCyvilor', 'DOWNLOAD', 'Export Client Cash Position Cyvilor', 'ExportClientCashPositionCyvilor', NULL, NULL, NULL),
+    ('ExportClientStatement', 'DOWNLOAD', 'Export Client Statement', 'ExportClientStatement', ',', 'Y', NULL);
+
+-- ExportClientCashPositionCyvilor: the clients' positions summed by currency (buss_date is filled by the job).
+INSERT INTO sys_command (command_name, command) VALUES
+    ('Client_ProductPosition_by_Currency',
+     'SELECT CAST(NULL AS CHAR(8)) AS buss_date, client_code, ccy, SUM(market_value) AS amount FROM client_product_position GROUP BY client_code, ccy ORDER BY client_code, ccy');
+
+-- ============================================================================ issue 5
+-- ============================================================================ issue 5
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, header_line, column_defination) VALUES
+    ('CSVUploadCaccCredit', 'UPLOAD', 'Upload CACC Credit', 'CSVUploadCaccCredit', 'cacc_credit', ',', 'Y', 'acct_no,ccy,credit_limit,expiry_date,remark'),
+    ('CSVUploadCaccCreditHistory', 'UPLOAD', 'Upload CACC Credit History', 'CSVUploadCaccCreditHistory', 'cacc_credit_history', ',', 'Y', 'credit_date,acct_no,ccy,credit_limit,remark'),
+    ('CSVUploadCaccTranBal', 'UPLOAD', 'Upload CACC Transaction Balance', 'CSVUploadCaccTranBal', 'cacc_tran_bal', ',', 'Y', 'acct_no,ccy,tran_bal'),
+    ('CSVExportCaccCredit', 'DOWNLOAD', 'Export CACC Credit', 'CSVExportCaccCredit', NULL, ',', 'Y', NULL),
+    ('CSVExportCaccCreditHistory', 'DOWNLOAD', 'Export CACC Credit History', 'CSVExportCaccCreditHistory', NULL, ',', 'Y', NULL),
+    ('CSVGTSCaccCashMoveExportGARTEVO', 'DOWNLOAD', 'Export CACC Cash Move GARTEVO', 'CSVGTSCaccCashMoveExportGARTEVO', NULL, ',', 'Y', NULL),
+    ('CSVGTSCaccCashMoveExportSELVINIA', 'DOWNLOAD', 'Export CACC Cash Move SELVINIA', 'CSVGTSCaccCashMoveExportSELVINIA', NULL, ',', 'Y', NULL),
+    ('CSVCashOutExportQUASATIX', 'DOWNLOAD', 'Export Cash Out QUASATIX', 'CSVCashOutExportQUASATIX', NULL, ',', 'Y', NULL),
+    ('CSVUserListExportQuasatix', 'DOWNLOAD', 'Export User List Quasatix', 'CSVUserListExportQuasatix', NULL, ',', 'Y', NULL),
+    ('ExportUser', 'DOWNLOAD', 'Export User', 'ExportUser', NULL, ',', 'Y', NULL),
+    ('CSVCMEExportAuditTrail', 'DOWNLOAD', 'Export CME Audit Trail', 'CSVCMEExportAuditTrail', NULL, ',', 'Y', NULL);
+
+-- ============================================================================ issue 6
+-- ============================================================================ issue 6
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, header_line) VALUES
+    ('CSVUploadMarginTier', 'UPLOAD', 'Upload Margin Tier', 'CSVUploadMarginTier', 'margin_tier', ',', 'Y'),
+    ('CSVExportMarginTier', 'DOWNLOAD', 'Export Margin Tier', 'CSVExportMarginTier', NULL, ',', 'Y'),
+    ('CSVUploadVisionShortsellTradingGroup', 'UPLOAD', 'Upload Vision Short-sell Trading Group', 'CSVUploadVisionShortsellTradingGroup', 'vision_shortsell_trading_group', ',', 'Y'),
+    ('ClientAccountImport', 'UPLOAD', 'Client Account Import', 'ClientAccountImport', 'Client_account', ',', 'Y');
+
+-- process() picks the layout by Name: UploadClientBOS (BOS) or UploadClientSCN (FOS, any case).
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, column_seperator, header_line) VALUES
+    ('ClientAccountExport', 'DOWNLOAD', 'Client Account Export', 'UploadClientBOS', ',', 'Y');
+
+-- The file's first line is its FoxPro header (names separated by ';'), so header_line is N; the job
+-- stores into csv_upload_clientacc itself and keeps a copy of the file as .xls in backup_path.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, import_table_name, column_seperator, header_line, backup_path) VALUES
+    ('CSVUploadClientAccALBEVIO', 'UPLOAD', 'Upload Client Account ALBEVIO', 'CSVUploadClientAccALBEVIO', 'csv_upload_clientacc', 'csv_upload_clientacc', ',', 'N', '/tmp/albevio_backup');
+
+-- ============================================================================ issue 11
+-- ============================================================================ issue 11
+-- UploadBCAN, UploadHKIDR, UploadB2HDayBeginFiles, ExportBCAN and ExportB2HDayEndFiles choose their
+-- file by Name (UploadBCANResult, UploadBCANFullImage, UploadBCANMappingFromBOS, UploadBCANClientType,
+-- UploadBCANAffiliate; UploadHKIDRResult, UploadHKIDRFullImage, UploadHKIDRMappingFromBOS,
+-- UploadHKIDRMappingFromeBroker, UploadHKIDRClientType, UploadHKIDRRptResult; UploadB2HPos,
+-- UploadB2HProd, UploadB2HSettleTradeMatch; ExportBCANMAPP, ExportBCANMAPPAffiliate,
+-- ExportBCANPELVODEX, ExportBCANClientType; ExportB2HCCYRef, ExportB2HTrades, ExportB2HPELVODEX),
+-- ExportBRADAVIA by DISPLAY_NAME (BOSTAFF, BOCLTGRP, BORSKLVL, BOLVLDEF, BOSVRCHG, BOGLEXRT).
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, zip_format) VALUES
+    ('BCANExportAuthorizedTTEPList', 'DOWNLOAD', 'Export Authorized TTEP List', 'BCANExportAuthorizedTTEPList', NULL, NULL, NULL),
+    ('BCANUploadAuthorizedTTEPResponse', 'UPLOAD', 'Upload Authorized TTEP Response', 'BCANUploadAuthorizedTTEPResponse', 'bcan_ttep_response', NULL, NULL),
+    ('BCANUploadHKExBCANResponse', 'UPLOAD', 'Upload HKEx BCAN Response', 'BCANUploadHKExBCANResponse', 'bcan_hkex_response', NULL, NULL),
+    ('ExportBCAN', 'DOWNLOAD', 'Export BCAN MAPP', 'ExportBCANMAPP', NULL, NULL, NULL),
+    ('UploadBCAN', 'UPLOAD', 'Upload BCAN Mapping From BOS', 'UploadBCANMappingFromBOS', 'bcan_mapping', NULL, '.txt'),
+    ('UploadHKIDR', 'UPLOAD', 'Upload HKIDR Mapping From BOS', 'UploadHKIDRMappingFromBOS', 'hkidr_mapping', NULL, NULL),
+    ('ExportB2HDayEndFiles', 'DOWNLOAD', 'Export B2H Trades', 'ExportB2HTrades', NULL, NULL, NULL),
+    ('UploadB2HDayBeginFiles', 'UPLOAD', 'Upload B2H Positions', 'UploadB2HPos', 'b2h_position', '|', NULL),
+    ('ExportBRADAVIA', 'DOWNLOAD', 'BOSTAFF', 'ExportBRADAVIA', NULL, NULL, NULL),
+    ('UploadAvgCostBRADAVIA', 'UPLOAD', 'Upload Avg Cost BRADAVIA', 'UploadAvgCostBRADAVIA', 'bradavia_avg_cost', NULL, NULL),
+    ('UploadCaccBankAccBRADAVIA', 'UPLOAD', 'Upload CACC Bank Acc BRADAVIA', 'UploadCaccBankAccBRADAVIA', 'bradavia_cacc_bank_acc', NULL, NULL);
+
+-- ============================================================================ issue 12
+-- ============================================================================ issue 12
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, from_path, PARAMETER_CODE2) VALUES
+    ('ExportEipoAPP', 'DOWNLOAD', 'Export eIPO APP', 'ExportEipoAPP', NULL, NULL),
+    ('ExportExchangeFeeRate', 'DOWNLOAD', 'Export Exchange Fee Rate', 'ExportExchangeFeeRate', '/tmp/', NULL),
+    ('ExportGLHTEC', 'DOWNLOAD', 'Export GL HTEC', 'ExportGLHTEC', NULL, NULL),
+    ('ExportFundOrder', 'DOWNLOAD', 'Export Fund Order', 'ExportFundOrder', NULL, NULL),
+    ('ExportFundTradeXML', 'DOWNLOAD', 'Export Fund Trade XML', 'ExportFundTradeXML', NULL, NULL),
+    ('ExportReleaseHoldUnit', 'DOWNLOAD', 'Export Release Hold Unit', 'ExportReleaseHoldUnit', NULL, NULL),
+    ('ExcelExportIPOAERebate', 'DOWNLOAD', 'Export IPO AE Rebate', 'ExcelExportIPOAERebate', NULL, NULL),
+    ('ExcelStockMasterExportCYRERIO', 'DOWNLOAD', 'Export Stock Master CYRERIO', 'ExcelStockMasterExportCYRERIO', NULL, NULL),
+    ('IASIAIPOExport', 'DOWNLOAD', 'IASIA IPO Export', 'IASIAIPOExport', NULL, NULL),
+    ('IntraDayTradeExport', 'DOWNLOAD', 'Intraday Trade Export', 'IntraDayTradeExport', NULL, NULL),
+    ('MarginRatioExport', 'DOWNLOAD', 'Margin Ratio Export', 'MarginRatioExport', NULL, NULL),
+    ('ExportStockTransSummary', 'DOWNLOAD', 'Export Stock Transaction Summary', 'ExportStockTransSummary', NULL, NULL),
+    ('ExportStatementNotificationsQUASATIX', 'DOWNLOAD', 'Export Statement Notifications QUASATIX', 'ExportStatementNotificationsQUASATIX', NULL, 'CH'),
+    ('SharpPointExportBackToFront', 'DOWNLOAD', 'SharpPoint Export Back To Front', 'SharpPointExportBackToFront', NULL, NULL);
+
+-- ExportGLHTEC: the business days (weekdays) of 2025 to 2034, for the next business day after today.
+INSERT IGNORE INTO ref_calendar (date_of_day)
+    SELECT DATE '2025-01-01' + INTERVAL seq DAY FROM seq_0_to_3652 WHERE WEEKDAY(DATE '2025-01-01' + INTERVAL seq DAY) < 5;
+
+-- ============================================================================ issue 13
+-- ============================================================================ issue 13
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, column_seperator, header_line, exclude_markets) VALUES
+    ('RALNENIXBloombergExport', 'DOWNLOAD', 'Export RALNENIX Bloomberg', 'RALNENIXBloombergExport', '|', 'Y', NULL),
+    ('RALNENIXMarginAcExport', 'DOWNLOAD', 'Export RALNENIX Margin Accounts', 'RALNENIXMarginAcExport', ',', 'Y', NULL),
+    ('RALNENIXOrdersExport', 'DOWNLOAD', 'Export RALNENIX Orders', 'RALNENIXOrdersExport', ',', 'Y', NULL),
+    ('RALNENIXTradesExport', 'DOWNLOAD', 'Export RALNENIX Trades', 'RALNENIXTradesExport', ',', 'Y', NULL),
+    ('RALNENIXTradesExcludeMarketsExport', 'DOWNLOAD', 'Export RALNENIX Trades Exclude Markets', 'RALNENIXTradesExcludeMarketsExport', ',', 'Y', 'US'),
+    ('SMARTSTradesExport', 'DOWNLOAD', 'Export SMARTS Trades', 'SMARTSTradesExport', ',', 'Y', NULL);
+
+-- ============================================================================ issue 78
+-- ============================================================================ issues 7 and 8
+-- UploadCaccTrade reads the layout that Name names: OmgeoTradeAlloc, GartevoTrade (the settings below),
+-- BloombergTrades, BloombergTradeAlloc, BloombergTradeAllocExcel, IASIA, ABC, DalvibexDailyTranCSV,
+-- FounderTrades, FounderTrades2, DranonoMMCsv.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, header_line, column_defination) VALUES
+    ('UploadIpoMaster', 'UPLOAD', 'Upload IPO Master', 'UploadIpoMaster', 'ipo_master', ',', 'Y', NULL),
+    ('UploadCaccTrade', 'UPLOAD', 'Upload CACC Trade GARTEVO', 'GartevoTrade', 'cacc_trade', ',', 'Y', 'trade_ref,trade_date,settle_date,acct_no,product_code,buy_sell,qty,price,ccy,broker_code'),
+    ('ExcelUploadCustodianAccBal', 'UPLOAD', 'Upload Custodian Account Balance', 'ExcelUploadCustodianAccBal', 'custodian_acc_bal', NULL, NULL, NULL),
+    ('CSVUploadCACCTrade', 'UPLOAD', 'Upload CACC Trade CSV', 'CSVUploadCACCTrade', 'cacc_trade', ',', 'Y', 'trade_ref,trade_date,settle_date,acct_no,product_code,buy_sell,qty,price,ccy'),
+    ('CSVUploadCaccAuth', 'UPLOAD', 'Upload CACC Authorisation', 'CSVUploadCaccAuth', 'cacc_auth', ',', 'Y', NULL);
+
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, column_seperator, header_line) VALUES
+    ('ExportTransCaccCashCTP', 'DOWNLOAD', 'Export CACC Cash Transaction CTP', 'ExportTransCaccCashCTP', ',', 'Y'),
+    ('CSVStockMasterExportSCN', 'DOWNLOAD', 'Export Stock Master SCN', 'CSVStockMasterExportSCN', ',', 'Y'),
+    ('CSVTradeExecution8Sec', 'DOWNLOAD', 'Export Trade Execution 8Sec', 'CSVTradeExecution8Sec', ',', 'Y'),
+    ('CSVStockBalanceExportIXTENIA', 'DOWNLOAD', 'Export Stock Balance IXTENIA', 'CSVStockBalanceExportIXTENIA', ',', 'Y'),
+    ('NewBankSubAccClientExport', 'DOWNLOAD', 'Export New Bank Sub-Account Client', 'NewBankSubAccClientExport', ',', 'Y'),
+    ('CSVTradingCalExport8Sec', 'DOWNLOAD', 'Export Trading Calendar 8Sec', 'CSVTradingCalExport8Sec', ',', 'Y'),
+    ('CSVCorpActionExport8Sec', 'DOWNLOAD', 'Export Corporate Action 8Sec', 'CSVCorpActionExport8Sec', ',', 'Y'),
+    ('CSVFxRateExport8Sec', 'DOWNLOAD', 'Export FX Rate 8Sec', 'CSVFxRateExport8Sec', ',', 'Y'),
+    ('CSVStockBalanceExport8Sec', 'DOWNLOAD', 'Export Stock Balance 8Sec', 'CSVStockBalanceExport8Sec', ',', 'Y'),
+    ('CSVCashBalanceExport8Sec', 'DOWNLOAD', 'Export Cash Balance 8Sec', 'CSVCashBalanceExport8Sec', ',', 'Y');

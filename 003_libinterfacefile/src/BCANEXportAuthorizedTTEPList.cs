@@ -16,7 +16,17 @@ namespace lib.interfaceFile
     {
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
-            return null;
+            // the list (ttep_code,ttep_name a line) goes into the zip as <file name without .zip>.csv
+            string l_dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(l_dir);
+            CSVUtil l_csv = new CSVUtil();
+            l_csv.export_file = Path.Combine(l_dir, Path.GetFileNameWithoutExtension(a_file) + ".csv");
+            l_csv.export_table = dbEngine.qeryDataTable("SELECT ttep_code, ttep_name FROM bcan_authorized_ttep ORDER BY ttep_code");
+            l_csv.exportTable();
+            exportToZip(l_csv.export_file, l_csv.export_file + ".zip");
+            MemoryStream l_stream = new MemoryStream(File.ReadAllBytes(l_csv.export_file + ".zip"));
+            Directory.Delete(l_dir, true);
+            return l_stream;
         }
 
         /// <summary>
@@ -24,6 +34,10 @@ namespace lib.interfaceFile
         /// </summary>
         private void exportToZip(string sourcefile_path, string destinationfile_path)
         {
+            using (ZipArchive l_zip = ZipFile.Open(destinationfile_path, ZipArchiveMode.Create))
+            {
+                l_zip.CreateEntryFromFile(sourcefile_path, Path.GetFileName(sourcefile_path));
+            }
         }
     }
 }

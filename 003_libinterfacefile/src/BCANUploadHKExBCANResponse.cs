@@ -35,6 +35,7 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                this.fileInfoValue = value;
             }
         }
 
@@ -44,6 +45,7 @@ namespace lib.interfaceFile
             // These fields have to be set before process() runs, because it reads them instead of
             // taking parameters.
             processfile = a_file;
+            sysdate = a_sysdate;
             // The logon user is read from the import settings under the key LOGON_USER.
             currentLogonUser = a_importInfo.GetString("LOGON_USER");
             importInfo = a_importInfo;
@@ -54,26 +56,51 @@ namespace lib.interfaceFile
             int count = process();
         }
 
+        /// <summary>
+        /// A zip holds the response files of the affiliates along with ours: each of them is parsed,
+        /// all with one create time.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable parseFile(string filename)
         {
-            return default(DataTable);
+            DateTime l_create_time = DateTime.Now;
+            if (!filename.EndsWith(".zip", StringComparison.OrdinalIgnoreCase))
+            {
+                return parseBCANResponse(filename, l_create_time);
+            }
+            DataTable l_table = new DataTable();
+            string l_dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            ZipFile.ExtractToDirectory(filename, l_dir);
+            foreach (string l_file in Directory.GetFiles(l_dir))
+            {
+                l_table.Merge(parseBCANResponse(l_file, l_create_time));
+            }
+            Directory.Delete(l_dir, true);
+            return l_table;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return 0;
+            return dbEngine.bulkCopyData(parseFile(processfile), importInfo.upload_table_name);
         }
 
         /// <summary>
         /// The create time is passed in rather than read inside, so every row from one file can
-        /// share one timestamp.
+        /// share one timestamp. The file is comma-separated, its first line naming the fields
+        /// (bcan,status,error_code); each row also gets the file's name.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable parseBCANResponse(string fileName, DateTime a_create_time)
         {
-            return default(DataTable);
+            CSVUtil l_csv = new CSVUtil();
+            l_csv.import_file = fileName;
+            l_csv.setHeaderLine("Y");
+            DataTable l_table = l_csv.createColDefinationTable();
+            l_table.Columns.Add("file_name", typeof(string)).DefaultValue = Path.GetFileName(fileName);
+            l_table.Columns.Add("create_time", typeof(DateTime)).DefaultValue = a_create_time;
+            l_csv.importToTable(l_table);
+            return l_table;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,9 +1,10 @@
 using System;
+using lib.service;
+using lib.util;
 namespace lib.interfaceFile
 {
 	/// <summary>
-	/// Job that returns 1 from process() without writing any file; the constructor stores nothing,
-	/// so fileInfo and getParamRow() stay null until assigned.
+	/// Writes the CME audit trail of the trade date it is given to CSV, under the headings of l_header.
 	/// </summary>
 	public class CSVCMEExportAuditTrail : IInterfaceFile
 	{
@@ -13,8 +14,7 @@ namespace lib.interfaceFile
 		private System.IO.FileInfo l_fileInfo;
 		private DateTime a_trade_date;
 		/// <summary>
-		/// Column headings for the audit trail export, kept in output column order; no method shown
-		/// here reads them.
+		/// Column headings for the audit trail export, kept in output column order.
 		/// </summary>
 		private static string[] l_header = {
 			"Sending Timestamps"
@@ -74,13 +74,24 @@ namespace lib.interfaceFile
 		//-----------------------------------------------------------------------
 		public CSVCMEExportAuditTrail(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_importInfo)
 		{
-			
+			this.processFile = a_file;
+			this.a_trade_date = a_sysdate;
+			this.importInfo = a_importInfo;
 		}
 
 		//-----------------------------------------------------------------------
 		public int process()
 		{
-			return 1;
+			IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
+			var l_params = l_engine.createParameterList();
+			l_params.Add(l_engine.createParameter("trade_date", a_trade_date.Date));
+			CSVUtil l_csv = new CSVUtil();
+			l_csv.setColumnSeperator(importInfo.column_seperator);
+			l_csv.setHeaderLine("Y");
+			l_csv.export_file = processFile;
+			l_csv.export_table = l_engine.qeryDataTable("SELECT `" + string.Join("`, `", l_header) + "` FROM cme_audit_trail WHERE trade_date = @trade_date ORDER BY `Sending Timestamps`", l_params);
+			l_csv.exportTable();
+			return l_csv.export_table.Rows.Count;
 		}
 
 

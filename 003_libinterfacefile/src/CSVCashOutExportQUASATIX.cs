@@ -1,10 +1,11 @@
 using System;
+using lib.service;
+using lib.util;
 
 namespace lib.interfaceFile
 {
 	/// <summary>
-	/// Job that returns 1 from process() without writing a file; importInfo is never assigned, so
-	/// getParamRow() returns null.
+	/// Writes the cash-out records to CSV.
 	/// </summary>
 	public class CSVCashOutExportQUASATIX : IInterfaceFile
 	{
@@ -22,12 +23,20 @@ namespace lib.interfaceFile
 		public CSVCashOutExportQUASATIX(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_importInfo)
 		{
 			this.processFile = a_file;
+			this.importInfo = a_importInfo;
 		}
 
 		//-----------------------------------------------------------------------
 		public int process()
 		{
-			return 1;
+			IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
+			CSVUtil l_csv = new CSVUtil();
+			l_csv.setColumnSeperator(importInfo.column_seperator);
+			l_csv.setHeaderLine(importInfo.header_line);
+			l_csv.export_file = processFile;
+			l_csv.export_table = l_engine.qeryDataTable("SELECT ref_no, out_date, client_code, ccy, amount, bank_acct_no FROM cash_out ORDER BY out_date, ref_no");
+			l_csv.exportTable();
+			return l_csv.export_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------

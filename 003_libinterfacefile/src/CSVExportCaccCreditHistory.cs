@@ -16,11 +16,18 @@ namespace lib.interfaceFile {
     public class CSVExportCaccCreditHistory : InterfaceWorkerBase {
 
         public override MemoryStream getStream(String a_file, DateTime a_sysdate, ParameterRow a_exportInfo) {
-            return null;
+            exportCsv(a_file, a_sysdate, a_exportInfo);
+            return toStream(new MemoryStream(File.ReadAllBytes(a_file)));
         }
 
         public int exportCsv(String a_file, DateTime a_sysdate, ParameterRow a_exportInfo) {
-            return 0;
+            CSVUtil l_csv = new CSVUtil();
+            l_csv.setColumnSeperator(a_exportInfo.column_seperator);
+            l_csv.setHeaderLine(a_exportInfo.header_line);
+            l_csv.export_file = a_file;
+            l_csv.export_table = dbEngine.qeryDataTable("SELECT * FROM cacc_credit_history ORDER BY credit_date, acct_no, ccy");
+            l_csv.exportTable();
+            return l_csv.export_table.Rows.Count;
         }
     }
 }

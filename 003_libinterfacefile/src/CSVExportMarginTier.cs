@@ -17,6 +17,7 @@ namespace lib.interfaceFile
     {
         private string processFile;
         private ParameterRow exportInfo = null;
+        private IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
 
         private FileInfo fileInfoValue;
 
@@ -31,21 +32,31 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                this.fileInfoValue = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVExportMarginTier(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
+            this.processFile = a_file;
+            this.exportInfo = a_exportInfo;
         }
 
         /// <summary>
-        /// Returns a count of records, and zero when nothing is written.
+        /// Writes the margin tiers (the table CSVUploadMarginTier fills) to the file. Returns a
+        /// count of records, and zero when nothing is written.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return 0;
+            var csv = new CSVUtil();
+            csv.setColumnSeperator(exportInfo.column_seperator);
+            csv.setHeaderLine(exportInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dbEngine.qeryDataTable("SELECT product_code, margin_tier, buss_date FROM margin_tier ORDER BY buss_date, product_code");
+            csv.exportTable();
+            return csv.export_table.Rows.Count;
         }
 
         /// <summary>
@@ -54,7 +65,7 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return this.exportInfo;
         }
     }
 }

@@ -34,12 +34,16 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                this.fileInfoValue = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVGTSCaccCashMoveExportGARTEVO(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            this.processFile = a_file;
+            this.l_date = a_sysdate;
+            this.importInfo = a_importInfo;
         }
 
         /// <summary>
@@ -48,13 +52,22 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return 0;
+            IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
+            var l_params = l_engine.createParameterList();
+            l_params.Add(l_engine.createParameter("move_date", l_date.Date));
+            CSVUtil l_csv = new CSVUtil();
+            l_csv.setColumnSeperator(importInfo.column_seperator);
+            l_csv.setHeaderLine(importInfo.header_line);
+            l_csv.export_file = processFile;
+            l_csv.export_table = l_engine.qeryDataTable("SELECT ref_no, acct_no, ccy, dbcr, amount, status FROM cacc_cash_move WHERE move_date = @move_date ORDER BY ref_no", l_params);
+            l_csv.exportTable();
+            return l_csv.export_table.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return this.importInfo;
         }
     }
 }

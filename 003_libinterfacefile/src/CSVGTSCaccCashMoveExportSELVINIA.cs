@@ -1,9 +1,10 @@
 using System;
+using lib.service;
+using lib.util;
 namespace lib.interfaceFile
 {
 	/// <summary>
-	/// Job that returns 1 from process() and writes nothing; importInfo and l_date are never
-	/// assigned, so getParamRow() returns null.
+	/// Writes the CACC cash moves (debit/credit) of the date it is given, with their results, to CSV.
 	/// </summary>
 	public class CSVGTSCaccCashMoveExportSELVINIA : IInterfaceFile
 	{
@@ -23,12 +24,23 @@ namespace lib.interfaceFile
 		public CSVGTSCaccCashMoveExportSELVINIA(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_importInfo)
 		{
 			this.processFile = a_file;
+			this.l_date = a_sysdate;
+			this.importInfo = a_importInfo;
 		}
 
 		//-----------------------------------------------------------------------
 		public int process()
 		{
-			return 1;
+			IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
+			var l_params = l_engine.createParameterList();
+			l_params.Add(l_engine.createParameter("move_date", l_date.Date));
+			CSVUtil l_csv = new CSVUtil();
+			l_csv.setColumnSeperator(importInfo.column_seperator);
+			l_csv.setHeaderLine(importInfo.header_line);
+			l_csv.export_file = processFile;
+			l_csv.export_table = l_engine.qeryDataTable("SELECT ref_no, acct_no, ccy, dbcr, amount, status FROM cacc_cash_move WHERE move_date = @move_date ORDER BY ref_no", l_params);
+			l_csv.exportTable();
+			return l_csv.export_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------

@@ -31,6 +31,7 @@ namespace lib.interfaceFile
             this.processFile = a_file;
             this.sysdate = a_sysdate;
             this.importInfo = a_importInfo;
+            this.currentLogonUser = dbEngine.getEnv("LIB_user_name");
         }
 
         void trim(DataRow _inRow)
@@ -61,15 +62,15 @@ namespace lib.interfaceFile
 
         void expandDatatable(DataTable _inTable)
         {
-            var minIdx = 999;
+            var maxIdx = -1;
 
             foreach (var key in foxproColumnKeyTable.Keys)
             {
-                if(key < minIdx)
-                    minIdx = key;
+                if(key > maxIdx)
+                    maxIdx = key;
             }
             
-            for(int index=minIdx ; index>=0 ; index--)
+            for(int index=maxIdx ; index>=0 ; index--)
             {
                 if(!foxproColumnKeyTable.ContainsKey(index))
                 {
@@ -122,8 +123,9 @@ namespace lib.interfaceFile
             expandDatatable(tableImport);
 
             // trim everything so that it won't kill table insert in Edit mode
-            tableImport.Columns["dc_flag"].DataType = typeof(string);
-            tableImport.applySQLComparisonforColumn("ltrim(rtrim(%s))", "dc_flag");
+            var dcflag2excelstyle = StringUtils.numberToColumnString(foxproColumnIdxTable["dc_flag"]);
+            tableImport.Columns[dcflag2excelstyle].DataType = typeof(string);
+            tableImport.applySQLComparisonforColumn("ltrim(rtrim(%s))", dcflag2excelstyle);
             
             // save it as excel
             var nowDateComponents = sysdate;
@@ -138,7 +140,6 @@ namespace lib.interfaceFile
             ExcelExportUtil.exportExcelFile(tableImport, dateFilePath, dateFilePathNoExtension);
 
             var column2excelstyle = StringUtils.numberToColumnString(foxproColumnIdxTable["DEMAPP"]);
-            System.Windows.Forms.MessageBox.Show(tableImport.Columns[column2excelstyle].ColumnName);
             // calculation
             tableImport.applySQLComparisonforColumn("(case when %s = 'T' then '3' else '2' end)", column2excelstyle);
 
@@ -148,9 +149,10 @@ namespace lib.interfaceFile
             // check checksum
             checkCSVUploadClientAccCheckDuplicate(dbEngine);
 
-            tableImport.Columns["create_time"].DefaultValue = sysdate;
-            tableImport.Columns["create_by"].DefaultValue = currentLogonUser;
-            tableImport.Columns["checksum"].DefaultValue = formChecksumString("csv_upload_clientacc", "client_control_acct");
+            // the job's own columns, added with their values so that every row read takes them
+            tableImport.Columns.Add(new DataColumn("create_time", typeof(DateTime)) { DefaultValue = sysdate });
+            tableImport.Columns.Add(new DataColumn("create_by", typeof(string)) { DefaultValue = currentLogonUser });
+            tableImport.Columns.Add(new DataColumn("checksum", typeof(string)) { DefaultValue = formChecksumString("csv_upload_clientacc", "client_control_acct") });
 
             // check clients all exist
             foreach(DataRow row in tableImport.Rows)
@@ -165,7 +167,7 @@ namespace lib.interfaceFile
                 NotificationUtil.addLogParams("0168", new string[] { importInfo.import_table_name, "" }, "" + row["client_control_acct"].ToString() + " exist == " + b2, currentLogonUser, processFile);
             }
 
-            return 0;
+            return dbEngine.bulkCopyData(tableImport, "csv_upload_clientacc");
         }
 
         /// <summary>The checksum stamped on this upload's rows of a_table: the MD5 of the file, under the table and key column.</summary>
@@ -177,19 +179,29 @@ namespace lib.interfaceFile
 
         bool checkClient(IDBEngine _dbEngine, string _client_id)
         {
-            return true;
+            var parameters = _dbEngine.createParameterList();
+            parameters.Add(_dbEngine.createParameter("client_id", _client_id));
+            return _dbEngine.qeryDataTable("SELECT client_code FROM client WHERE client_code = @client_id", parameters).Rows.Count > 0;
         }
 
         bool checkClientAcc(IDBEngine _dbEngine, string _client_acc_id)
         {
-            return true;
+            var parameters = _dbEngine.createParameterList();
+            parameters.Add(_dbEngine.createParameter("client_acc_id", _client_acc_id));
+            return _dbEngine.qeryDataTable("SELECT control_acct_no FROM Client_account WHERE control_acct_no = @client_acc_id", parameters).Rows.Count > 0;
         }
 
+        /// <summary>True, and logged, when this file (its checksum) was uploaded before.</summary>
         bool checkCSVUploadClientAccCheckDuplicate(IDBEngine _dbEngine)
         {
+            var parameters = _dbEngine.createParameterList();
+            parameters.Add(_dbEngine.createParameter("checksum", formChecksumString("csv_upload_clientacc", "client_control_acct")));
+            if (_dbEngine.qeryDataTable("SELECT checksum FROM csv_upload_clientacc WHERE checksum = @checksum", parameters).Rows.Count == 0)
+                return false;
+
             NotificationUtil.addLogKey("0166", new string[] { importInfo.import_table_name, "" }, "", currentLogonUser, processFile);
 
-            return false;
+            return true;
         }
     }
 }

@@ -20,6 +20,7 @@ namespace lib.interfaceFile
     {
         private string processFile;
         private ParameterRow importInfo = null;
+        private IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
 
         private FileInfo fileInfoValue;
         /// <summary>
@@ -28,10 +29,7 @@ namespace lib.interfaceFile
         /// </summary>
         private DateTime bussDate = DateTime.Now;
         private DateTime createTime = DateTime.Now;
-        /// <summary>
-        /// This is a literal default string, not a user name looked up from the settings.
-        /// </summary>
-        private string createUser = "LOGON_USER";
+        private string createUser;
 
         public FileInfo fileInfo
         {
@@ -44,12 +42,17 @@ namespace lib.interfaceFile
            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                this.fileInfoValue = value;
             }
        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVUploadMarginTier(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            this.processFile = a_file;
+            this.bussDate = a_sysdate;
+            this.importInfo = a_importInfo;
+            this.createUser = dbEngine.getEnv("LIB_user_name");
         }
 
         /// <summary>
@@ -59,19 +62,45 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processCSV(string processFile)
         {
-            return default(DataTable);
+            var csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setStrText(importInfo.text_identifier);
+            csv.import_file = processFile;
+            csv.import_table = importInfo.upload_table_name;
+            csv.setHeaderLine(importInfo.header_line);
+            var tableImport = csv.createColDefinationTable();
+            csv.importToTable(tableImport);
+            return tableImport;
         }
 
+        /// <summary>
+        /// Stores the tiers of the file whose product is available (in the product table) with the
+        /// business date, time and user; a row of any other product is logged and left out.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return 0;
+            var tableImport = processCSV(this.processFile);
+            tableImport.Columns.Add(new DataColumn("buss_date", typeof(DateTime)) { DefaultValue = bussDate });
+            tableImport.Columns.Add(new DataColumn("create_time", typeof(DateTime)) { DefaultValue = createTime });
+            tableImport.Columns.Add(new DataColumn("create_user", typeof(string)) { DefaultValue = createUser });
+            foreach (DataRow row in tableImport.Select())
+            {
+                var parameters = dbEngine.createParameterList();
+                parameters.Add(dbEngine.createParameter("product_code", row["product_code"]));
+                if (dbEngine.qeryDataTable("SELECT product_code FROM product WHERE product_code = @product_code", parameters).Rows.Count == 0)
+                {
+                    Logger.logError("CSVUploadMarginTier: product " + row["product_code"] + " is not available, its margin tier is not uploaded (" + processFile + ")");
+                    tableImport.Rows.Remove(row);
+                }
+            }
+            return dbEngine.bulkCopyData(tableImport, importInfo.upload_table_name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return this.importInfo;
         }
     }
 }

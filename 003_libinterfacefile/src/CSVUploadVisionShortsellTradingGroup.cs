@@ -22,6 +22,7 @@ namespace lib.interfaceFile
 
         public CSVUploadVisionShortsellTradingGroup(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            this.processFile = a_file;
             this.l_date = a_sysdate;
             this.importInfo = a_importInfo;
         }
@@ -41,7 +42,7 @@ namespace lib.interfaceFile
 
         public int process()
         {
-            return 0;
+            return dbEngine.bulkCopyData(processCsv(processFile), importInfo.upload_table_name);
         }
 
         public ParameterRow getParamRow()

@@ -36,6 +36,9 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UploadIpoMaster(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            l_date = a_sysdate;
+            importInfo = a_importInfo;
         }
         
         /// <summary>
@@ -53,11 +56,12 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dd;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dd = value;
             }
         }
 
@@ -67,7 +71,30 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processIpoMasterCsv(string fileName)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setStrText(importInfo.text_identifier);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.import_file = fileName;
+            DataTable l_csv = new DataTable();
+            csv.importToTable(l_csv);
+
+            DataTable dt = new DataTable();
+            dt.Columns.Add("ipo_code");
+            dt.Columns.Add("product_code");
+            dt.Columns.Add("product_name");
+            dt.Columns.Add("ccy");
+            dt.Columns.Add("offer_price", typeof(decimal));
+            dt.Columns.Add("lot_size", typeof(int));
+            dt.Columns.Add("close_date", typeof(DateTime));
+            dt.Columns.Add("listing_date", typeof(DateTime));
+            foreach (DataRow l_row in l_csv.Rows)
+            {
+                dt.Rows.Add(ToNullableStringObject(l_row[0]), ToNullableStringObject(l_row[1]), ToNullableStringObject(l_row[2]),
+                    ToNullableStringObject(l_row[3]), ToNullableDecimalObject(l_row[4]), ToNullableIntObject(l_row[5]),
+                    ToNullableDateTimeObject(l_row[6], "yyyyMMdd"), ToNullableDateTimeObject(l_row[7], "yyyyMMdd"));
+            }
+            return dt;
         }
 
         /// <summary>
@@ -76,7 +103,7 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            return dbEngine.bulkCopyData(processIpoMasterCsv(processFile), importInfo.upload_table_name);
         }
 
         /// <summary>
@@ -85,7 +112,7 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
 
         /// <summary>
@@ -95,25 +122,29 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableDateTimeObject(object value, string format)
         {
-            return default(object);
+            string l_text = Convert.ToString(value).Trim();
+            return l_text.Length == 0 ? DBNull.Value : (object)DateTime.ParseExact(l_text, format, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableStringObject(object value)
         {
-            return default(object);
+            string l_text = Convert.ToString(value).Trim();
+            return l_text.Length == 0 ? DBNull.Value : (object)l_text;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableDecimalObject(object value)
         {
-            return default(object);
+            string l_text = Convert.ToString(value).Trim();
+            return l_text.Length == 0 ? DBNull.Value : (object)decimal.Parse(l_text, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableIntObject(object value)
         {
-            return default(object);
+            string l_text = Convert.ToString(value).Trim();
+            return l_text.Length == 0 ? DBNull.Value : (object)int.Parse(l_text, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -133,6 +164,9 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UploadCaccTrade(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            l_date = a_sysdate;
+            importInfo = a_importInfo;
         }
 
         /// <summary>
@@ -149,6 +183,7 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public OmgeoTradeAlloc()
             {
+                Records = new List<string>();
             }
 
             /// <summary>
@@ -157,7 +192,7 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public string[] GetRecord(int index)
             {
-                return default(string[]);
+                return Records[index].Split(',');
             }
 
             /// <summary>
@@ -167,7 +202,7 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public List<string[]> SearchRecords(string key)
             {
-                return default(List<string[]>);
+                return Records.FindAll(r => r.StartsWith(key + ",")).ConvertAll(r => r.Split(','));
             }
         }
 
@@ -183,18 +218,40 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return de;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                de = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processOmgeoTradeAlloc(string fileName)
         {
-            return default(DataTable);
+            // trade lines "T,trade_ref,trade_date,settle_date,product_code,buy_sell,price,ccy,broker_code",
+            // each allocated by its lines "A,trade_ref,acct_no,qty"
+            OmgeoTradeAlloc l_file = new OmgeoTradeAlloc();
+            l_file.Records.AddRange(File.ReadAllLines(fileName));
+            DataTable dt = new DataTable();
+            foreach (string l_name in new[] { "trade_ref", "trade_date", "settle_date", "acct_no", "product_code", "buy_sell", "qty", "price", "ccy", "broker_code" })
+            {
+                dt.Columns.Add(l_name);
+            }
+            for (int i = 0; i < l_file.Records.Count; i++)
+            {
+                string[] l_trade = l_file.GetRecord(i);
+                if (l_trade[0] != "T")
+                {
+                    continue;
+                }
+                foreach (string[] l_alloc in l_file.SearchRecords("A," + l_trade[1]))
+                {
+                    dt.Rows.Add(l_trade[1], l_trade[2], l_trade[3], l_alloc[2], l_trade[4], l_trade[5], l_alloc[3], l_trade[6], l_trade[7], l_trade[8]);
+                }
+            }
+            return dt;
         }
 
         /// <summary>
@@ -204,19 +261,41 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processGartevoTrade(string fileName, ParameterRow a_importInfo)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(a_importInfo.column_seperator);
+            csv.setStrText(a_importInfo.text_identifier);
+            csv.setHeaderLine(a_importInfo.header_line);
+            csv.import_file = fileName;
+            csv.colDefinition = a_importInfo.column_defination;
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            return dt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processBloombergTrades(string fileName)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator("|");
+            csv.setHeaderLine("Y");
+            csv.import_file = fileName;
+            csv.colDefinition = "trade_ref,trade_date,settle_date,acct_no,product_code,buy_sell,qty,price,ccy,broker_code";
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            return dt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processBloombergTradeAlloc(string fileName)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator("\t");
+            csv.setHeaderLine("Y");
+            csv.import_file = fileName;
+            csv.colDefinition = "trade_ref,acct_no,qty,trade_date,settle_date,product_code,buy_sell,price,ccy,broker_code";
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            return dt;
         }
         /// <summary>
         /// Excel form of the Bloomberg trade allocation import, as opposed to the text form above.
@@ -224,29 +303,58 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processBloombergTradeAllocExcel(string a_file_name)
         {
-            return default(DataTable);
+            // the sheet's first row names the columns
+            DataTable dt = new DataTable();
+            ExcelUtil.readFirstSheetExcelFile(ref dt, a_file_name, false);
+            return dt;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processIASIA(string a_file_name)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.import_file = a_file_name;
+            csv.colDefinition = "trade_date,trade_ref,acct_no,product_code,buy_sell,qty,price,ccy,settle_date";
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            return dt;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processABC(string a_file_name)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setHeaderLine("Y");
+            csv.import_file = a_file_name;
+            csv.colDefinition = "acct_no,trade_ref,trade_date,settle_date,market,product_code,buy_sell,qty,price,ccy";
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            return dt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processDalvibexDailyTranCSV(string a_file_name)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setHeaderLine("Y");
+            csv.import_file = a_file_name;
+            csv.colDefinition = "trade_ref,acct_no,product_code,buy_sell,qty,price,ccy,settle_date";
+            DataTable dt = csv.createColDefinationTable();
+            // a daily file: its trades are of the run's date
+            dt.Columns.Add("trade_date", typeof(DateTime)).DefaultValue = l_date;
+            csv.importToTable(dt);
+            return dt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processFounderTrades(string a_file_name)
         {
-            return default(DataTable);
+            // the first line is the market of the file's trades
+            string l_market = File.ReadAllLines(a_file_name)[0].Trim();
+            DataTable dt = l_market == "US" ? FounderImportUSTable() : FounderImportTable(l_market);
+            CSVUtil csv = new CSVUtil();
+            csv.setHeaderLine("1");
+            csv.import_file = a_file_name;
+            csv.importToTable(dt);
+            return dt;
         }
 
         /// <summary>
@@ -255,12 +363,24 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processFounderTrades2(string a_file_name)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator("|");
+            csv.setHeaderLine("Y");
+            csv.import_file = a_file_name;
+            DataTable dt = FounderTrade();
+            csv.importToTable(dt);
+            return dt;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processDranonoMMCsv(string a_file_name)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setHeaderLine("Y");
+            csv.import_file = a_file_name;
+            csv.colDefinition = "trade_ref,trade_date,settle_date,acct_no,product_code,buy_sell,qty,price,ccy";
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            return dt;
         }
 
         /// <summary>
@@ -270,13 +390,28 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = new DataTable();
+            switch (importInfo.Name)
+            {
+                case "OmgeoTradeAlloc": dt = processOmgeoTradeAlloc(processFile); break;
+                case "GartevoTrade": dt = processGartevoTrade(processFile, importInfo); break;
+                case "BloombergTrades": dt = processBloombergTrades(processFile); break;
+                case "BloombergTradeAlloc": dt = processBloombergTradeAlloc(processFile); break;
+                case "BloombergTradeAllocExcel": dt = processBloombergTradeAllocExcel(processFile); break;
+                case "IASIA": dt = processIASIA(processFile); break;
+                case "ABC": dt = processABC(processFile); break;
+                case "DalvibexDailyTranCSV": dt = processDalvibexDailyTranCSV(processFile); break;
+                case "FounderTrades": dt = processFounderTrades(processFile); break;
+                case "FounderTrades2": dt = processFounderTrades2(processFile); break;
+                case "DranonoMMCsv": dt = processDranonoMMCsv(processFile); break;
+            }
+            return dbEngine.bulkCopyData(dt, importInfo.upload_table_name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
         /// <summary>
         /// Founder helpers: each builds a DataTable for one target, FounderImportTable for a given
@@ -285,18 +420,34 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderTrade()
         {
-            return default(DataTable);
+            DataTable dt = new DataTable();
+            foreach (string l_name in new[] { "market", "trade_ref", "trade_date", "settle_date", "acct_no", "product_code", "buy_sell", "qty", "price", "ccy" })
+            {
+                dt.Columns.Add(l_name);
+            }
+            return dt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderImportTable(string market)
         {
-            return default(DataTable);
+            DataTable dt = new DataTable();
+            foreach (string l_name in new[] { "trade_ref", "trade_date", "settle_date", "acct_no", "product_code", "buy_sell", "qty", "price", "ccy" })
+            {
+                dt.Columns.Add(l_name);
+            }
+            dt.Columns.Add("market").DefaultValue = market;
+            return dt;
         }
+        /// <summary>
+        /// US lines have no currency: their trades are in USD.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderImportUSTable()
         {
-            return default(DataTable);
+            DataTable dt = FounderImportTable("US");
+            dt.Columns["ccy"].DefaultValue = "USD";
+            return dt;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderImportTable2()
@@ -318,6 +469,9 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ExcelUploadCustodianAccBal(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            l_date = a_sysdate;
+            importInfo = a_importInfo;
         }
 
         FileInfo df;
@@ -326,11 +480,12 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return df;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                df = value;
             }
         }
 
@@ -341,19 +496,27 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processExcel(string processFile)
         {
-            return default(DataTable);
+            // the sheet's first row names the columns; the balances are of the run's date
+            DataTable dt = new DataTable();
+            ExcelUtil.readFirstSheetExcelFile(ref dt, processFile, false);
+            dt.Columns.Add("bal_date", typeof(DateTime));
+            foreach (DataRow l_row in dt.Rows)
+            {
+                l_row["bal_date"] = l_date;
+            }
+            return dt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            return ClientInfo.CurrentDBEngine.bulkCopyData(processExcel(processFile), importInfo.upload_table_name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -369,6 +532,9 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ExportTransCaccCashCTP(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            l_date = a_sysdate;
+            importInfo = a_importInfo;
         }
         
         FileInfo dg;
@@ -378,24 +544,35 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dg;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dg = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            IDBEngine l_engine = ClientInfo.CurrentDBEngine;
+            var l_params = l_engine.createParameterList();
+            l_params.Add(l_engine.createParameter("move_date", l_date));
+            DataTable dt = l_engine.qeryDataTable("SELECT move_date, ref_no, acct_no, ccy, dbcr, amount, status FROM cacc_cash_move WHERE move_date = @move_date ORDER BY ref_no", l_params);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -410,6 +587,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVStockMasterExportSCN(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
         
         FileInfo dh;
@@ -419,24 +598,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dh;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dh = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT product_id, product_code, product_name, isin_code, product_group, ccy FROM product ORDER BY product_code");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -451,6 +638,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVTradeExecution8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
         
         FileInfo di;
@@ -460,24 +649,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return di;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                di = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT transact_date, transact_type, product_code, amount, gross_amt, net_amt, client_code, broker_code FROM trade_execution ORDER BY transact_date, product_code");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -500,6 +697,11 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVUploadCACCTrade(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
+            bussDate = a_sysdate;
+            createTime = DateTime.Now;
+            createUser = ClientInfo.CurrentDBEngine.getEnv("LIB_user_name");
         }
 
         public System.IO.FileInfo fileInfo
@@ -507,11 +709,12 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dj;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dj = value;
             }
         }
 
@@ -521,19 +724,36 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processCSV(string processFile)
         {
-            return default(DataTable);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setStrText(importInfo.text_identifier);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.import_file = processFile;
+            csv.colDefinition = importInfo.column_defination;
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            dt.Columns.Add("buss_date", typeof(DateTime));
+            dt.Columns.Add("create_time", typeof(DateTime));
+            dt.Columns.Add("create_user");
+            foreach (DataRow l_row in dt.Rows)
+            {
+                l_row["buss_date"] = bussDate;
+                l_row["create_time"] = createTime;
+                l_row["create_user"] = createUser;
+            }
+            return dt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            return ClientInfo.CurrentDBEngine.bulkCopyData(processCSV(processFile), importInfo.upload_table_name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -548,6 +768,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVStockBalanceExportIXTENIA(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
         
         FileInfo dk;
@@ -557,18 +779,26 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dk;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dk = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, product_code, ccy, qty, market_value FROM client_product_position ORDER BY client_code, product_code");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
     }
 
@@ -588,6 +818,9 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVUploadCaccAuth(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
+            currentLogonUser = ClientInfo.CurrentDBEngine.getEnv("LIB_user_name");
         }
         
 
@@ -598,18 +831,42 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dl;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dl = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            // lines: acct_no, auth_name, auth_id_no, auth_type, effective_date, expiry_date (yyyyMMdd)
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setStrText(importInfo.text_identifier);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.import_file = processFile;
+            DataTable l_csv = new DataTable();
+            csv.importToTable(l_csv);
+
+            DataTable dt = new DataTable();
+            foreach (string l_name in new[] { "acct_no", "auth_name", "auth_id_no", "auth_type", "effective_date", "expiry_date", "create_by", "create_time" })
+            {
+                dt.Columns.Add(l_name, typeof(object));
+            }
+            foreach (DataRow l_row in l_csv.Rows)
+            {
+                string l_from = Convert.ToString(l_row[4]).Trim(), l_to = Convert.ToString(l_row[5]).Trim();
+                dt.Rows.Add(formatEmptyStringAsNullObject(Convert.ToString(l_row[0]).Trim()), formatEmptyStringAsNullObject(Convert.ToString(l_row[1]).Trim()),
+                    formatEmptyStringAsNullObject(Convert.ToString(l_row[2]).Trim()), formatEmptyStringAsNullObject(Convert.ToString(l_row[3]).Trim()),
+                    prepareDateTime(l_from.Length == 0 ? DateTime.MinValue : DateTime.ParseExact(l_from, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture)),
+                    prepareDateTime(l_to.Length == 0 ? DateTime.MinValue : DateTime.ParseExact(l_to, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture)),
+                    currentLogonUser, DateTime.Now);
+            }
+            return ClientInfo.CurrentDBEngine.bulkCopyData(dt, importInfo.upload_table_name);
         }
 
 
@@ -621,7 +878,7 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object prepareDateTime(System.DateTime inputDateTime)
         {
-            return default(object);
+            return inputDateTime == DateTime.MinValue ? DBNull.Value : (object)inputDateTime;
         }
 
         /// <summary>
@@ -631,7 +888,7 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object formatEmptyStringAsNullObject(System.String input)
         {
-            return default(object);
+            return String.IsNullOrEmpty(input) ? DBNull.Value : (object)input;
         }
     }
 
@@ -646,6 +903,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NewBankSubAccClientExport(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
         
         FileInfo dm;
@@ -655,24 +914,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dm;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dm = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, control_acct_no, sub_acct_no FROM Client_account WHERE sub_acct_no IS NOT NULL ORDER BY client_code");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -688,6 +955,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVTradingCalExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
 
         FileInfo dn;
@@ -697,24 +966,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dn;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dn = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT date_of_day FROM ref_calendar ORDER BY date_of_day");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -729,6 +1006,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVCorpActionExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
 
         FileInfo dp;
@@ -738,24 +1017,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dp;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dp = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT act_symbol, issue_name, event_type, ex_date, record_date, payment_date FROM ref_us_corp_action_labor ORDER BY ex_date, act_symbol");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -770,6 +1057,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVFxRateExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
        
         FileInfo dq;
@@ -779,24 +1068,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dq;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dq = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT ccy, rate FROM fx_rate ORDER BY ccy");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -811,6 +1108,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVStockBalanceExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
        
         FileInfo dr;
@@ -820,24 +1119,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return dr;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                dr = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, product_code, ccy, qty, market_value FROM client_product_position ORDER BY client_code, product_code");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 
@@ -852,6 +1159,8 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVCashBalanceExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
         
         FileInfo ds;
@@ -861,24 +1170,32 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IO.FileInfo);
+                return ds;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                ds = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
-            return default(int);
+            DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, ccy, balance FROM client_cash_balance ORDER BY client_code, ccy");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dt;
+            csv.exportTable();
+            return dt.Rows.Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
-            return default(ParameterRow);
+            return importInfo;
         }
     }
 }

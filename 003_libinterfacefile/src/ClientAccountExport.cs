@@ -16,6 +16,7 @@ namespace lib.interfaceFile
         private string processFile = string.Empty;
         private ParameterRow importInfo = null;
         private FileInfo _fileInfo = null;
+        private IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         public FileInfo fileInfo
         {
             get { return _fileInfo; }
@@ -27,7 +28,8 @@ namespace lib.interfaceFile
 
         public ClientAccountExport(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            this.processFile = a_file;
+            this.importInfo = a_importInfo;
         }
 
         public int process()
@@ -50,20 +52,30 @@ namespace lib.interfaceFile
 
         private int processBradaviaBOS()
         {
-
-            return 0;
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dbEngine.qeryDataTable("SELECT client_code, control_acct_no FROM Client_account ORDER BY client_code, control_acct_no");
+            csv.exportTable();
+            return csv.export_table.Rows.Count;
         }
 
         private int processEbrokerFOS()
         {
-
-            return 0;
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setHeaderLine(importInfo.header_line);
+            csv.export_file = processFile;
+            csv.export_table = dbEngine.qeryDataTable("SELECT client_code, control_acct_no FROM Client_account ORDER BY client_code, control_acct_no");
+            csv.exportTable();
+            return csv.export_table.Rows.Count;
         }
 
         public ParameterRow getParamRow()
         {
 
-            return null;
+            return importInfo;
         }
     }
 }

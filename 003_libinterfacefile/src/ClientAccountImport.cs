@@ -24,6 +24,8 @@ namespace lib.interfaceFile {
         }
 
         public ClientAccountImport(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
 
         /// <summary>
@@ -31,8 +33,15 @@ namespace lib.interfaceFile {
         /// </summary>
         /// <returns></returns>
         public DataTable process_client_account_csv(string fileName) {
-
-            return null;
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(importInfo.column_seperator);
+            csv.setStrText(importInfo.text_identifier);
+            csv.import_file = fileName;
+            csv.import_table = importInfo.upload_table_name;
+            csv.setHeaderLine(importInfo.header_line);
+            DataTable tableImport = csv.createColDefinationTable();
+            csv.importToTable(tableImport);
+            return tableImport;
         }
 
         public DataTable processClientAccBayes() {
@@ -47,7 +56,7 @@ namespace lib.interfaceFile {
         /// <returns></returns>
         public int process() {
 
-            return 0;
+            return dbEngine.bulkCopyData(process_client_account_csv(processFile), importInfo.upload_table_name);
         }
 
         /// <summary>

@@ -16,8 +16,13 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
-            
-            return default(MemoryStream);
+            var l_params = dbEngine.createParameterList();
+            l_params.Add(dbEngine.createParameter("rebate_date", a_sysdate.Date));
+            var l_table = dbEngine.qeryDataTable("SELECT ipo_id, ae_code, client_code, app_qty, app_amount, rebate_amount FROM ipo_ae_rebate"
+                + " WHERE rebate_date = @rebate_date ORDER BY ipo_id, ae_code, client_code", l_params);
+            var l_excel = new ExcelExportUtil();
+            l_excel.setSheetName("IPO AE Rebate");
+            return l_excel.generateStreamFromTable(l_table, out var l_formatFile);
         }
     }
 }

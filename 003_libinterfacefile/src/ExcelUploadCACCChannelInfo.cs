@@ -22,11 +22,9 @@ namespace lib.interfaceFile
         FileInfo _fileInfo;
         public FileInfo fileInfo { get => _fileInfo; set => _fileInfo = value; }
 
-        /// <summary>
-        /// Stores the file path and import parameters; the system date argument is ignored.
-        /// </summary>
         public ExcelUploadCACCChannelInfo(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
+            l_date = a_sysdate;
             importInfo = a_importInfo;
             
         }
@@ -50,25 +48,24 @@ namespace lib.interfaceFile
                 return 0;
             }
             Boolean errFlag = false;
+            int count = 0;
 
             DataTable dt1 = processExcel(this.processFile);
             if (dt1 != null) {
                 DBProcess dataProcess = new DBProcess();
                 for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
                     CaccChannelInfoRow row = new CaccChannelInfoRow();
-                    // Each row is mapped into a CaccChannelInfoRow, but nothing in this loop saves
-                    // it or sets errFlag.
                     row.fromRow(dt1.Rows[i]);
-
+                    dataProcess.insert(row, CaccChannelInfoRow.TABLE_NAME);
 
                 } // for
                 // errFlag stays false, so the commit runs whenever the table is not null.
                 if (!errFlag) {
-                    dataProcess.commitTransaction();
+                    count = dataProcess.commitTransaction();
                 }
 
             }
-            return 0;
+            return count;
         } // process
 
         public ParameterRow getParamRow() { return this.importInfo; }

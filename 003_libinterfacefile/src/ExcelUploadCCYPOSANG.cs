@@ -4,11 +4,11 @@ using System.Data;
 namespace lib.interfaceFile
 {
 	/// <summary>
-	/// Upload job with process() returning 1 and processExcel returning null; importInfo is never
-	/// set, so getParamRow() returns null.
+	/// The CCY position upload (POSANG): the first sheet's rows go into the profile's upload table.
 	/// </summary>
 	public class ExcelUploadCCYPOSANG : IInterfaceFile
 	{
+		private lib.service.IDBEngine dbEngine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
 		private string processFile;
 
 		private lib.data.ParameterRow importInfo;
@@ -24,20 +24,23 @@ namespace lib.interfaceFile
 		public ExcelUploadCCYPOSANG(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_importInfo)
 		{
 			this.processFile = a_file;
+			this.l_date = a_sysdate;
+			this.importInfo = a_importInfo;
 		}
 
 
 		//-----------------------------------------------------------------------
 		public System.Data.DataTable processExcel(String processFile)
 		{
-			return null;
+			return new lib.common.SpreadsheetReader() { Path = processFile, HasHeader = true }.readExcelFile();
 
 		}
 
 		//-----------------------------------------------------------------------
 		public int process()
 		{
-			return 1;
+			System.Data.DataTable dt1 = processExcel(this.processFile);
+			return dbEngine.bulkCopyData(dt1, this.importInfo.upload_table_name);
 		}
 
 		//-----------------------------------------------------------------------

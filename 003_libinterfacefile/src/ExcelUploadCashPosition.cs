@@ -5,6 +5,7 @@ using System.Data;
 using System.IO;
 
 using lib.common;
+using lib.service;
 using GemBox.Spreadsheet;
 using System.Windows.Forms;
 
@@ -12,6 +13,7 @@ namespace lib.interfaceFile
 {
     public class ExcelUploadCashPosition : IInterfaceFile
     {
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         string processFile;
         /// <summary>
         /// Import File Information
@@ -22,11 +24,9 @@ namespace lib.interfaceFile
         FileInfo _fileInfo;
         public FileInfo fileInfo { get => _fileInfo; set => _fileInfo = value; }
 
-        /// <summary>
-        /// The system date argument is not stored.
-        /// </summary>
         public ExcelUploadCashPosition(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
+            l_date = a_sysdate;
             importInfo = a_importInfo;
             
         }
@@ -56,10 +56,13 @@ namespace lib.interfaceFile
         }
 
         /// <summary>
-        /// Always returns 0; neither reader is called from here.
+        /// The VIC custodian's workbook is read from its named sheet, any other from its first sheet;
+        /// the rows go into the profile's upload table. Returns the number stored.
         /// </summary>
         public int process() {
-            return 0;
+            DataTable dt1 = importInfo.get("custodian_code") == GeneralMapping.VIC_CODE
+                ? processVicGardenorExcel(this.processFile) : processExcel(this.processFile);
+            return dbEngine.bulkCopyData(dt1, importInfo.upload_table_name);
         } // process
 
         public ParameterRow getParamRow() { return this.importInfo; }

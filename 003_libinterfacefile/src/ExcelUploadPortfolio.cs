@@ -45,12 +45,24 @@ namespace lib.interfaceFile
         } // processVicGardenorExcel
 
         /// <summary>
-        /// Returns an empty table named "Portfolio", so the loop in process runs zero times as
-        /// things stand.
+        /// Reads the first worksheet, with its first row taken as headers, as the table "Portfolio",
+        /// with the holding record's columns that process reads or fills added where the sheet has none.
         /// </summary>
         public DataTable processExcel(string processFile) {
-            
-            DataTable dt = new DataTable("Portfolio");
+            SpreadsheetReader excelFile = new SpreadsheetReader() {
+                Path = processFile,
+                HasHeader = true
+            };
+            DataTable dt = excelFile.readExcelFile();
+            dt.TableName = "Portfolio";
+            foreach (string col in new[] { "acct_code", "cp_affiliation", "settlement_date", "tg_code", "acct_centre_code", "custodian_code",
+                "custodian_bic_code", "acct_centre_disp", "product_id", "product_code", "product_name", "isin_code", "product_type", "region_id",
+                "country_code", "city_code", "ccy", "p_unit", "b_financed", "position_category", "b_settled", "xtrade_flag", "ast_class",
+                "cost_amt", "cost_prc", "floor_client", "floor_cp", "processed_flag", "process_log", "file_name" }) {
+                if (!dt.Columns.Contains(col)) {
+                    dt.Columns.Add(col);
+                }
+            }
             
             return dt;
 
@@ -66,6 +78,7 @@ namespace lib.interfaceFile
             ProcessQueue queue_process;
 
             queue_process = new ProcessQueue();
+            int count = 0;
             var portfolio_file_name_parameter = importInfo.get("portfolio_file");
 
             DataTable dt1 = processExcel(this.processFile);
@@ -76,6 +89,7 @@ namespace lib.interfaceFile
                     // NewRow gives a detached row with dt1's schema; it reaches the queue without
                     // being added to dt1.
                     DataRow rec = dt1.NewRow();
+                    rec.ItemArray = dt1.Rows[i].ItemArray;
                     //Replace : as - for Account
                     for (int j = 0; j <= 1; j++) {
                         if (dt1.Columns[j].ColumnName.Contains("acct_code")) {
@@ -108,11 +122,9 @@ namespace lib.interfaceFile
                     // The file name prefix before the first underscore, lower-cased, decides
                     // whether the date is taken from the uploaded file name.
                     var check_portfolio_file_name = portfolio_file_name_parameter.Split('_')[0].ToLower();
-                    // The uploaded path must contain a '/', otherwise Split gives one element and
-                    // index 1 throws.
-                    var uploaded_portfolio_file_name = processFile.Split('/')[1].ToLower();
+                    var uploaded_portfolio_file_name = Path.GetFileName(processFile).ToLower();
                     if (uploaded_portfolio_file_name.Contains(check_portfolio_file_name)) {
-                        var portfolio_date = GeneralUtility.parseDateString(processFile.Split('/')[1]);
+                        var portfolio_date = GeneralUtility.parseDateString(Path.GetFileName(processFile));
                         var settle_date = portfolio_date.settle_date;
                         // The settlement date is set only when parsing succeeds and gives
                         // something other than DateTime.MaxValue.
@@ -137,14 +149,12 @@ namespace lib.interfaceFile
                     // code from the same rec. Codes are not trimmed, so "A, B" gives " B".
                     var trad_group_codes = trad_group_code.Split(',');
                     for (int k = 0; k < trad_group_codes.Length; k++) {
-                        View_TradingGroup v1 = new View_TradingGroup();
+                        View_TradingGroup v1 = new View_TradingGroup(trad_group_codes[k]);
                         ParameterRow p = new ParameterRow();
 
                         DataTable dt3 = new DataTable();
 
                         rec["tg_code"] = trad_group_codes[k];
-                        // A fresh View_TradingGroup is used for each code and nothing is loaded
-                        // into it from the code.
                         rec["acct_centre_code"] = v1.tradingGroup.acct_centre_code;
 
                         rec["custodian_code"] = pr_cust.custodian_code.Trim();
@@ -191,9 +201,9 @@ namespace lib.interfaceFile
 
                     }
                 }
-                queue_process.processQueue("Data Refreshed", "");
+                count = queue_process.processQueue("Data Refreshed", "");
             }
-            return 0;
+            return count;
         } // process
 
         /// <summary>The asset class of a product group, from the table product_group.</summary>

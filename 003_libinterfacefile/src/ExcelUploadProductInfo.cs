@@ -5,11 +5,13 @@ using System.Data;
 using System.IO;
 using GemBox.Spreadsheet;
 using lib.common;
+using lib.service;
 
 namespace lib.interfaceFile
 {
     public class ExcelUploadProductInfo : IInterfaceFile
     {
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         string processFile;
         /// <summary>
         /// Import File Information
@@ -22,6 +24,7 @@ namespace lib.interfaceFile
 
         public ExcelUploadProductInfo(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
+            l_date = a_sysdate;
             importInfo = a_importInfo;
             
         }
@@ -46,18 +49,19 @@ namespace lib.interfaceFile
         } // processExcel
 
         /// <summary>
-        /// These three handlers each return 0 and are not called from process.
+        /// The per-custodian handlers, which process picks by the profile's Name: each stores the
+        /// sheet's rows in the profile's upload table and returns the number stored.
         /// </summary>
         private int processMelbetraBosExcel() {
-            return 0;
+            return dbEngine.bulkCopyData(processExcel(this.processFile), importInfo.upload_table_name);
         } // processMelbetraBosExcel
 
         private int processMelbetraGardenorExcel() {
-            return 0;
+            return dbEngine.bulkCopyData(processExcel(this.processFile), importInfo.upload_table_name);
         } // processMelbetraGardenorExcel
 
         private int processQuasatixBOSExcel() {
-            return 0;
+            return dbEngine.bulkCopyData(processExcel(this.processFile), importInfo.upload_table_name);
         } // processQuasatixBOSExcel
 
         public int process() {
@@ -67,20 +71,26 @@ namespace lib.interfaceFile
             if(fm_data.numRows <= 0) {
                 return 0;
             }
+            if (importInfo.Name == "MELBETRA BOS") {
+                return processMelbetraBosExcel();
+            } else if (importInfo.Name == "MELBETRA GARDENOR") {
+                return processMelbetraGardenorExcel();
+            } else if (importInfo.Name == "QUASATIX BOS") {
+                return processQuasatixBOSExcel();
+            }
+            int count = 0;
 
             DataTable dt1 = processExcel(this.processFile);
             if (dt1 != null) {
+                DBProcess dataProcess = new DBProcess();
                 for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
-                    // Rows are mapped into TradingGroupRow objects that are not saved, and no
-                    // transaction is opened or committed here.
-                    TradingGroupRow r = new TradingGroupRow();
+                    ProductInfoRow r = new ProductInfoRow();
                     r.fromRow(dt1.Rows[i]);
-
-
+                    dataProcess.insert(r, importInfo.upload_table_name);
                 }
-
+                count = dataProcess.commitTransaction();
             }
-            return 0;
+            return count;
         } // process
 
         public ParameterRow getParamRow() { return this.importInfo; }

@@ -4,12 +4,14 @@ using System;
 using System.Data;
 using System.IO;
 using lib.common;
+using lib.service;
 using GemBox.Spreadsheet;
 
 namespace lib.interfaceFile
 {
     public class ExcelUploadProductMonthlyStat : IInterfaceFile
     {
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         string processFile;
         /// <summary>
         /// Import File Information
@@ -19,11 +21,9 @@ namespace lib.interfaceFile
         FileInfo _fileInfo;
         public FileInfo fileInfo { get => _fileInfo; set => _fileInfo = value; }
 
-        /// <summary>
-        /// The system date argument is not stored.
-        /// </summary>
         public ExcelUploadProductMonthlyStat(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
+            l_date = a_sysdate;
             importInfo = a_importInfo;
         }
 
@@ -43,10 +43,11 @@ namespace lib.interfaceFile
         } // processExcel
 
         /// <summary>
-        /// Always returns 0; processExcel is not called from here.
+        /// The sheet's rows go into the profile's upload table; returns the number stored.
         /// </summary>
         public int process() {
-            return 0;
+            DataTable dt1 = processExcel(this.processFile);
+            return dbEngine.bulkCopyData(dt1, importInfo.upload_table_name);
         } // process
 
         public ParameterRow getParamRow() { return this.importInfo; }

@@ -4,12 +4,14 @@ using System;
 using System.Data;
 using System.IO;
 using lib.common;
+using lib.service;
 using GemBox.Spreadsheet;
 
 namespace lib.interfaceFile
 {
     public class ExcelUploadProductStock : IInterfaceFile
     {
+        IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
         string processFile;
         /// <summary>
         /// Import File Information
@@ -22,6 +24,7 @@ namespace lib.interfaceFile
 
         public ExcelUploadProductStock(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
+            l_date = a_sysdate;
             importInfo = a_importInfo;
             
         }
@@ -105,10 +108,20 @@ namespace lib.interfaceFile
         }
 
         /// <summary>
-        /// Always returns 0; the sheet reader and type mapping are not used here.
+        /// The sheet's rows go into the profile's upload table, each with its product_type mapped to
+        /// the GARDENOR product type and sub-type; returns the number stored.
         /// </summary>
         public int process() {
-            return 0;
+            DataTable dt1 = processExcel(this.processFile);
+            if (!dt1.Columns.Contains("product_sub_type")) {
+                dt1.Columns.Add("product_sub_type");
+            }
+            foreach (DataRow row in dt1.Rows) {
+                ToGARDENORProductType(row["product_type"].ToString(), out string product_type, out string product_sub_type);
+                row["product_type"] = product_type;
+                row["product_sub_type"] = product_sub_type;
+            }
+            return dbEngine.bulkCopyData(dt1, importInfo.upload_table_name);
         } // process
 
         public ParameterRow getParamRow() { return this.importInfo; }

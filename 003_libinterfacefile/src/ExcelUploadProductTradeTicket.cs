@@ -23,6 +23,7 @@ namespace lib.interfaceFile
         public FileInfo fileInfo { get; set; }
         public ExcelUploadProductTradeTicket(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            this.processFile = a_file;
             this.l_date = a_sysdate;
             this.importInfo = a_importInfo;
         }

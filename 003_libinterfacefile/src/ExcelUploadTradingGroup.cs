@@ -25,12 +25,9 @@ namespace lib.interfaceFile
         FileInfo _fileInfo;
         public FileInfo fileInfo { get => _fileInfo; set => _fileInfo = value; }
 
-        /// <summary>
-        /// Only the file path and import parameters are kept; the system date argument is not
-        /// stored, so l_date stays at its default.
-        /// </summary>
         public ExcelUploadTradingGroup(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
+            l_date = a_sysdate;
             importInfo = a_importInfo;
             
         }
@@ -60,6 +57,7 @@ namespace lib.interfaceFile
             }
         
             Boolean errFlag = false;
+            int count = 0;
 
             // The first row of the sheet is taken as column headers because HasHeader is true.
             DataTable dt1 = processExcel(this.processFile);
@@ -67,19 +65,18 @@ namespace lib.interfaceFile
                 DBProcess dataProcess = new DBProcess();
                 for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
                     TradingGroupRow r = new TradingGroupRow();
-                    // Each row is mapped into a TradingGroupRow, but nothing in this loop writes
-                    // it or sets errFlag.
                     r.fromRow(dt1.Rows[i]);
+                    dataProcess.insert(r, TradingGroupRow.TABLE_NAME);
 
                 }
                 // errFlag is never set to true here, so the commit always runs when the table is
                 // not null.
                 if (!errFlag) {
-                    dataProcess.commitTransaction();
+                    count = dataProcess.commitTransaction();
                 }
 
             }
-            return 0;
+            return count;
         } // process
 
         public ParameterRow getParamRow() { return this.importInfo; }

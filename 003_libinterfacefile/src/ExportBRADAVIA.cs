@@ -3,8 +3,9 @@ using System;
 namespace lib.interfaceFile
 {
 	/// <summary>
-	/// Export job that dispatches on DISPLAY_NAME; the switch has no cases, so process() returns 1
-	/// for every name.
+	/// Export job that dispatches on DISPLAY_NAME: each BO reference file is written as CSV from the
+	/// table of its name (bostaff, bocltgrp, borsklvl, bolvldef, bosvrchg, boglexrt); any other name
+	/// gives an empty file. process() returns the number of rows written.
 	/// </summary>
 	public class ExportBRADAVIA : IInterfaceFile
 	{
@@ -32,53 +33,90 @@ namespace lib.interfaceFile
             // Convert.ToString turns a null DISPLAY_NAME into an empty string instead of throwing.
             switch (Convert.ToString(this.exportInfo["DISPLAY_NAME"]))
             {
+                case "BOSTAFF": return processBoStaffBOS();
+                case "BOCLTGRP": return processBocltgrpBOS();
+                case "BORSKLVL": return processBorsklvlBOS();
+                case "BOLVLDEF": return processBolvldefBOS();
+                case "BOSVRCHG": return processBosvrchgBOS();
+                case "BOGLEXRT": return processBoglexrtBOS();
             }
             
 
-			return 1;
+			return processEmptyBOS();
 
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBoStaffBOS()
 		{
-			return 1;
+			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT staff_code, staff_name FROM bostaff ORDER BY staff_code");
+			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
+			l_csv.export_file = this.processFile;
+			l_csv.export_table = l_table;
+			l_csv.exportTable();
+			return l_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBocltgrpBOS()
 		{
-			return 1;
+			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT group_code, group_name FROM bocltgrp ORDER BY group_code");
+			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
+			l_csv.export_file = this.processFile;
+			l_csv.export_table = l_table;
+			l_csv.exportTable();
+			return l_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBorsklvlBOS()
 		{
-			return 1;
+			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT risk_level, risk_desc FROM borsklvl ORDER BY risk_level");
+			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
+			l_csv.export_file = this.processFile;
+			l_csv.export_table = l_table;
+			l_csv.exportTable();
+			return l_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBolvldefBOS()
 		{
-			return 1;
+			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT level_code, level_desc FROM bolvldef ORDER BY level_code");
+			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
+			l_csv.export_file = this.processFile;
+			l_csv.export_table = l_table;
+			l_csv.exportTable();
+			return l_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBosvrchgBOS()
 		{
-			return 1;
+			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT charge_code, charge_desc, rate FROM bosvrchg ORDER BY charge_code");
+			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
+			l_csv.export_file = this.processFile;
+			l_csv.export_table = l_table;
+			l_csv.exportTable();
+			return l_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBoglexrtBOS()
 		{
-			return 1;
+			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT ccy, rate FROM boglexrt ORDER BY ccy");
+			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
+			l_csv.export_file = this.processFile;
+			l_csv.export_table = l_table;
+			l_csv.exportTable();
+			return l_table.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------
 		private int processEmptyBOS()
 		{
-			return 1;
+			System.IO.File.WriteAllText(this.processFile, "");
+			return 0;
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace lib.interfaceFile
                 );
             strBuilder.AppendLine("END IF;");
             NotificationUtil.addLogKey("0164", new string[] { "from db" },
-                TransUtil.executeBulkStatement(dbEngine, strBuilder.ToString()).ToString());
+                TransUtil.executeBulkStatement(dbEngine, strBuilder.ToString().Replace("<DATE>", a_sysdate.ToString("yyyy-MM-dd"))).ToString());
 
             return null;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Runtime.CompilerServices;
 using lib.data;
@@ -15,8 +16,13 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
-
-            return default(MemoryStream);
+            var l_params = dbEngine.createParameterList();
+            l_params.Add(dbEngine.createParameter("statement_date", a_sysdate.Date));
+            DataTable tableExport = dbEngine.qeryDataTable("exec proc_export_ClientStatement @statement_date", l_params);
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator(a_exportInfo.column_seperator);
+            csv.setHeaderLine(a_exportInfo.header_line);
+            return toStream(csv.generateStreamFromTable(tableExport, out var blankFile));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace lib.interfaceFile
         {
             //Add your code here
             exportExchangeFeeRateResult(a_file, a_sysdate, a_exportInfo);
-            return null;
+            return new MemoryStream(File.ReadAllBytes(a_exportInfo.from_path + a_file.Replace("<DATE>", a_sysdate.ToString("yyyyMMdd"))));
         }
 
         private void exportExchangeFeeRateResult(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)

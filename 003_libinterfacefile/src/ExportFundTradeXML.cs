@@ -19,8 +19,10 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
-
-            return default(MemoryStream);
+            var l_params = dbEngine.createParameterList();
+            l_params.Add(dbEngine.createParameter("TradeDate", a_sysdate.Date));
+            DataTable l_table = dbEngine.qeryDataTable("SELECT * FROM fund_trade WHERE TradeDate = @TradeDate ORDER BY TradeSetReference", l_params);
+            return new MemoryStream(System.Text.Encoding.UTF8.GetBytes(new eFundTrade(l_table, a_exportInfo).toXML()));
         }
 
         #region genericfund XML
@@ -39,6 +41,8 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTrade(DataTable a_table, ParameterRow a_exportInfo)
             {
+                foreach (DataRow l_row in a_table.Rows)
+                    requestList.Add(new Request(l_row, a_exportInfo));
             }
 
             /// <summary>
@@ -49,7 +53,11 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public string toXML()
             {
-                return default(string);
+                using (MemoryStream l_stream = new MemoryStream())
+                {
+                    new XmlSerializer(requestList.GetType(), new XmlRootAttribute("eFundTrade")).Serialize(l_stream, requestList);
+                    return System.Text.Encoding.UTF8.GetString(l_stream.ToArray());
+                }
             }
 
             /// <summary>
@@ -78,6 +86,8 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Request(DataRow a_row, ParameterRow a_exportInfo)
             {
+                MessageId = Convert.ToString(a_row["MessageId"]);
+                TradeInsertSet = new eFundTradeInsertSet(a_row, a_exportInfo);
             }
         }
 
@@ -100,6 +110,8 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeInsertSet(DataRow a_row, ParameterRow a_exportInfo)
             {
+                TradeSetDetail = new eFundTradeSetDetail(a_row, a_exportInfo);
+                TradeLegDetail = new eFundTradeLegDetail(a_row, a_exportInfo);
             }
         }
 
@@ -130,6 +142,15 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeSetDetail(DataRow a_row, ParameterRow a_exportInfo)
             {
+                Company = Convert.ToString(a_row["Company"]);
+                Market = Convert.ToString(a_row["Market"]);
+                SecurityReference = new eFundSecurityReference(a_row, a_exportInfo);
+                BuySellIndicator = Convert.ToString(a_row["BuySellIndicator"]);
+                TradeSetReference = Convert.ToString(a_row["TradeSetReference"]);
+                TradeDate = Convert.ToDateTime(a_row["TradeDate"]).ToString("yyyy-MM-dd");
+                TradeCurrency = Convert.ToString(a_row["TradeCurrency"]);
+                DuplicateChecking = Convert.ToString(a_row["DuplicateChecking"]);
+                TradeSetType = new eFundTradeSetType(a_row, a_exportInfo);
             }
         }
 
@@ -150,6 +171,9 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeSetType(DataRow a_row, ParameterRow a_exportInfo)
             {
+                TradeSetTypeCode = Convert.ToString(a_row["TradeSetTypeCode"]);
+                TradeSetSubType = Convert.ToString(a_row["TradeSetSubType"]);
+                TradeSetSubType2 = Convert.ToString(a_row["TradeSetSubType2"]);
             }
         }
 
@@ -195,6 +219,23 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegDetail(DataRow a_row, ParameterRow a_exportInfo)
             {
+                TradeLegReference = Convert.ToString(a_row["TradeLegReference"]);
+                TradeLegExternalReference = Convert.ToString(a_row["TradeLegExternalReference"]);
+                AutomatedExecutionSystemRef = Convert.ToString(a_row["AutomatedExecutionSystemRef"]);
+                SupervisorRelease = Convert.ToString(a_row["SupervisorRelease"]);
+                TradeLegType = Convert.ToString(a_row["TradeLegType"]);
+                BuySellIndicator = Convert.ToString(a_row["BuySellIndicator"]);
+                PartyReference = Convert.ToString(a_row["PartyReference"]);
+                TradeQuantity = Convert.ToDouble(a_row["TradeQuantity"]);
+                TradeSourceCode = Convert.ToString(a_row["TradeSourceCode"]);
+                TradeConsideration = Convert.ToDouble(a_row["TradeConsideration"]);
+                SettlementDate = Convert.ToDateTime(a_row["SettlementDate"]).ToString("yyyy-MM-dd");
+                TradeLegAllocation = new eFundTradeLegAllocation(a_row, a_exportInfo);
+                TradeLegCharge = new eFundTradeLegCharge(a_row, a_exportInfo);
+                string l_ccy = Convert.ToString(a_row["TradeCurrency"]);
+                TradeLegChargeSUFEE = Convert.ToDouble(a_row["SUFEE"]) == 0 ? null : new eFundTradeLegCharge("SUFEE", l_ccy, Convert.ToDouble(a_row["SUFEE"]));
+                TradeLegChargeADCOM = Convert.ToDouble(a_row["ADCOM"]) == 0 ? null : new eFundTradeLegCharge("ADCOM", l_ccy, Convert.ToDouble(a_row["ADCOM"]));
+                TradeLegChargeROUND = Convert.ToDouble(a_row["ROUND"]) == 0 ? null : new eFundTradeLegCharge("ROUND", l_ccy, Convert.ToDouble(a_row["ROUND"]));
             }
         }
 
@@ -220,6 +261,10 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegAllocation(DataRow a_row, ParameterRow a_exportInfo)
             {
+                AllocationPrice = Convert.ToDouble(a_row["AllocationPrice"]);
+                AllocationQuantity = Convert.ToDouble(a_row["AllocationQuantity"]);
+                AllocationType = Convert.ToString(a_row["AllocationType"]);
+                AllocationPartyReference = Convert.ToString(a_row["AllocationPartyReference"]);
             }
         }
 
@@ -240,11 +285,14 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化(從資料產生)
             /// 
-            /// 若 a_amount = 0, 不產生 Charge XML (會令返回既 eq_data = null)
+            /// 若 a_amount = 0, 不產生 Charge XML (呼叫者將該 Charge 欄位留為 null)
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegCharge(string a_code, string a_ccy, double a_amount)
             {
+                ChargeCode = a_code;
+                ChargeCurrency = a_ccy;
+                ChargeAmount = a_amount;
             }
 
             /// <summary>
@@ -253,6 +301,9 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegCharge(DataRow a_row, ParameterRow a_exportInfo)
             {
+                ChargeCode = Convert.ToString(a_row["ChargeCode"]);
+                ChargeCurrency = Convert.ToString(a_row["ChargeCurrency"]);
+                ChargeAmount = Convert.ToDouble(a_row["ChargeAmount"]);
             }
         }
 
@@ -275,12 +326,13 @@ namespace lib.interfaceFile
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 get
                 {
-                    return default(string);
+                    return externalReferenceTypeValue;
                 }
 
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    externalReferenceTypeValue = value;
                 }
             }
 
@@ -292,6 +344,8 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundSecurityReference(DataRow a_row, ParameterRow a_exportInfo)
             {
+                SecurityReference = Convert.ToString(a_row["SecurityReference"]);
+                ExternalReferenceType = Convert.ToString(a_row["ExternalReferenceType"]);
             }
         }
         #endregion

@@ -91,7 +91,7 @@ namespace lib.interfaceFile
                     if (f == -1)
                         break;
                     f = tierStr.IndexOf("\r\n");
-                    var n = tierStr.IndexOf("\r\v");
+                    var n = tierStr.IndexOf("\r\n");
                     if (n == 0)
                         tierStr = tierStr.Remove(n, 2);
                     else if(f > 0)

@@ -16,8 +16,12 @@ namespace lib.interfaceFile
         
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
-            //Add your code here
-            return null;
+            var tableExport = dbEngine.qeryDataTable("exec proc_export_ReleaseUnit");
+            CSVUtil csv = new CSVUtil();
+            csv.setColumnSeperator("");
+            csv.export_file = a_file;
+            csv.export_table = tableExport;
+            return toStream(csv.generateStreamFromTable(tableExport, out var blankFile));
         }
     }
 }

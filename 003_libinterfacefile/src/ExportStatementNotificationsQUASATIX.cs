@@ -7,8 +7,9 @@ using System.Xml.Schema;
 namespace lib.interfaceFile
 {
 	/// <summary>
-	/// Statement notification export; process() returns 1 at once, and the template and padding
-	/// helpers below are not called from it.
+	/// Statement notification export: each notification of the day (table statement_notification)
+	/// is written to the file as one line, its text from the site's and language's e-mail or SMS
+	/// template; nothing is sent.
 	/// </summary>
 	public class ExportStatementNotificationsQUASATIX : IInterfaceFile
 	{
@@ -29,12 +30,38 @@ namespace lib.interfaceFile
 		public ExportStatementNotificationsQUASATIX(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_exportInfo)
 		{
 			this.processFile = a_file;
+			this.l_date = a_sysdate;
+			this.exportInfo = a_exportInfo;
 		}
 
 		//-----------------------------------------------------------------------
 		public int process()
 		{
-			return 1;
+			lib.service.IDBEngine l_engine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
+			List<System.Data.Common.DbParameter> l_params = l_engine.createParameterList();
+			l_params.Add(l_engine.createParameter("stmt_date", this.l_date.Date));
+			System.Data.DataTable l_rows = l_engine.qeryDataTable("SELECT * FROM statement_notification WHERE stmt_date = @stmt_date ORDER BY client_code, notify_type", l_params);
+			this.collectTemplates();
+
+			using (System.IO.StreamWriter l_writer = new System.IO.StreamWriter(this.processFile))
+			{
+				foreach (System.Data.DataRow l_row in l_rows.Rows)
+				{
+					bool l_isEmail = Convert.ToString(l_row["notify_type"]) == "EMAIL";
+					string l_lang = Convert.ToString(l_row["lang"]);
+					IDictionary l_data = new Hashtable();
+					foreach (System.Data.DataColumn l_col in l_rows.Columns)
+						l_data[l_col.ColumnName] = Convert.ToString(l_row[l_col]);
+					NotificationTemplate l_template = this.getStatementTemplate(Convert.ToString(l_row["site_id"]), l_lang, Convert.ToString(l_row["stmt_type"]), l_isEmail);
+					string l_recipient = Convert.ToString(l_row["recipient"]);
+
+					l_writer.Write(this.getFixedLengthData(Convert.ToString(this.getSequence()), 10, '0'));
+					l_writer.Write(this.getFixedLengthData(l_isEmail ? "EMAIL" : "SMS", 5));
+					l_writer.Write((l_recipient + new string(' ', 100)).Substring(0, this.getDataByteLength(l_recipient, 100)));
+					l_writer.WriteLine(this.convertTemplateContent(l_template.content, l_lang, l_data));
+				}
+			}
+			return l_rows.Rows.Count;
 		}
 
 		//-----------------------------------------------------------------------
@@ -46,7 +73,8 @@ namespace lib.interfaceFile
 		//-----------------------------------------------------------------------
 		private int getSequence()
 		{
-			return 1;
+			lib.service.IDBEngine l_engine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
+			return Convert.ToInt32(l_engine.getCurrentSeq("seq_statement_notification", 1));
 		}
 
 		//-----------------------------------------------------------------------
@@ -221,20 +249,33 @@ namespace lib.interfaceFile
 		//-----------------------------------------------------------------------
 		private void collectTemplates()
 		{
-			
+			// language -> site -> template code -> template
+			lib.service.IDBEngine l_engine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
+			this.l_templates = new Hashtable();
+			foreach (System.Data.DataRow l_row in l_engine.qeryDataTable("SELECT lang, site_id, template_code, content FROM statement_notification_template").Rows)
+			{
+				string l_lang = Convert.ToString(l_row["lang"]), l_site = Convert.ToString(l_row["site_id"]);
+				if (!this.l_templates.Contains(l_lang))
+					this.l_templates[l_lang] = new Hashtable();
+				IDictionary l_sites = (IDictionary)this.l_templates[l_lang];
+				if (!l_sites.Contains(l_site))
+					l_sites[l_site] = new Hashtable();
+				((IDictionary)l_sites[l_site])[Convert.ToString(l_row["template_code"])] = new NotificationTemplate { content = Convert.ToString(l_row["content"]) };
+			}
 		}
 
 		//-----------------------------------------------------------------------
 		private void collectTemplateFormats()
 		{
-			
+			// the template formats are an XML file (TemplateList/Template) named by PARAMETER_CODE1; without one there are none
+			string l_config = Convert.ToString(this.exportInfo["PARAMETER_CODE1"]);
+			this.l_templateConfig = string.IsNullOrEmpty(l_config) ? new QuasatixEmailTemplateConfig()
+				: (QuasatixEmailTemplateConfig)lib.util.Library.readObjectFromXml(System.IO.File.ReadAllText(l_config), typeof(QuasatixEmailTemplateConfig), null);
 		}
 
 		//-----------------------------------------------------------------------
 		private QuasatixEmail_Template getQuasatixTemplate(string a_templateCode)
 		{
-			// collectTemplateFormats has an empty body, so l_templateConfig stays null and the
-			// foreach below throws.
 			if (null == this.l_templateConfig)
 				this.collectTemplateFormats();
 
@@ -255,7 +296,11 @@ namespace lib.interfaceFile
 		//-----------------------------------------------------------------------
 		private string convertTemplateContent(string a_format, string a_lang, IDictionary a_data)
 		{
-			return a_format;
+			// each {name} in the template is the notification's value of that name
+			string l_content = a_format ?? "";
+			foreach (DictionaryEntry l_entry in a_data)
+				l_content = l_content.Replace("{" + l_entry.Key + "}", Convert.ToString(l_entry.Value));
+			return l_content;
 		}
 
 		//-----------------------------------------------------------------------
@@ -263,8 +308,7 @@ namespace lib.interfaceFile
 		{
 			string l_emailLang = this.getEmailLang(a_lang);
 
-			// The SMS template is also looked up with the email language, not getSmsLang.
-			return a_isEmailTemplate ? this.getTemplate(a_site, "EMAIL" + a_stmtType, l_emailLang) : this.getTemplate(a_site, "SMS" + a_stmtType, l_emailLang);
+			return a_isEmailTemplate ? this.getTemplate(a_site, "EMAIL" + a_stmtType, l_emailLang) : this.getTemplate(a_site, "SMS" + a_stmtType, this.getSmsLang(a_lang));
 		}
 
 		//-----------------------------------------------------------------------
@@ -319,7 +363,7 @@ namespace lib.interfaceFile
 			//-------------------------------------------------------------------
 			public QuasatixEmailTemplateConfig()
 			{
-
+				this.TemplateList = new List<QuasatixEmail_Template>();
 			}
 			
 		}

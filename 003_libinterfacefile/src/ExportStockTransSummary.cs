@@ -21,6 +21,7 @@ namespace lib.interfaceFile
 		public ExportStockTransSummary(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_export_info)
 		{
             this.processFile = a_file;
+            this.exportInfo = a_export_info;
             // The existence check in process() is made against this FileInfo, whose state is taken
             // from the first time it is read.
             this.l_fileInfo = new System.IO.FileInfo(@a_file);
@@ -51,7 +52,7 @@ namespace lib.interfaceFile
             
             payrollFile.Close();
 			
-			return 1;
+			return lines == null ? 0 : lines.Length;
 		}
 
 		

@@ -15,7 +15,11 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
-            return default(MemoryStream);
+            CSVUtil l_csv = new CSVUtil();
+            l_csv.setColumnSeperator(a_exportInfo.column_seperator);
+            l_csv.setHeaderLine(a_exportInfo.header_line);
+            l_csv.export_file = a_file;
+            return toStream(l_csv.generateStreamFromTable(dbEngine.qeryDataTable("SELECT user_code, user_name, site_id, language, default_exchange_code FROM sys_user ORDER BY user_code"), out bool l_blankFile));
         }
     }
 }

@@ -1,5 +1,7 @@
 using lib.data;
 using lib.process;
+using lib.service;
+using lib.util;
 using System;
 using System.IO;
 
@@ -12,19 +14,25 @@ namespace lib.interfaceFile
         FileInfo _fileInfo;
         public FileInfo fileInfo { get => _fileInfo; set => _fileInfo = value; }
 
-        /// <summary>
-        /// Stores the file path and import parameters only; the system date argument is ignored.
-        /// </summary>
         public IASIAIPOExport(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
             importInfo = a_importInfo;
+            l_date = a_sysdate;
         }
 
         /// <summary>
-        /// Always returns 0 without reading the file.
+        /// Writes the IPO applications of the day (table APP) to the file; returns their number.
         /// </summary>
         public int process() {
-            return 0;
+            IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
+            var l_params = l_engine.createParameterList();
+            l_params.Add(l_engine.createParameter("app_date", l_date.Date));
+            CSVUtil l_csv = new CSVUtil();
+            l_csv.export_file = processFile;
+            l_csv.export_table = l_engine.qeryDataTable("SELECT ipo_id, app_no, client_code, id_type, id_number, id_country, qty, amount FROM APP"
+                + " WHERE app_date = @app_date ORDER BY app_no", l_params);
+            l_csv.exportTable();
+            return l_csv.export_table.Rows.Count;
         }
 
         public ParameterRow getParamRow() { return this.importInfo; }

@@ -34,16 +34,38 @@ namespace lib.interfaceFile
 
         public int process()
         {
+            IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
+            m_dict = new Dictionary<DataTable, UploadTable>();
 
+            UploadTable l_upload = new UploadTable(CaccChannelInfoRow.TABLE_NAME);
+            l_upload.map.Add(new DataTableDefinition("Account No", "acct_no", typeof(string), 50));
+            l_upload.map.Add(new DataTableDefinition("Channel Code", "channel_code", typeof(string), 50));
+            l_upload.map.Add(new DataTableDefinition("Channel Name", "channel_name", typeof(string), 200));
+            l_upload.createDataTable();
+            m_dict.Add(l_upload.dt, l_upload);
 
-            return 0;
+            DataTable l_sheet = processExcel(processFile);
+            foreach (DataRow l_source in l_sheet.Rows)
+            {
+                DataRow l_row = l_upload.dt.NewRow();
+                foreach (DataTableDefinition l_def in l_upload.map)
+                {
+                    l_row[l_def.targetCol] = l_source[l_def.sourceCol];
+                }
+                l_upload.dt.Rows.Add(l_row);
+            }
+
+            int l_count = 0;
+            foreach (KeyValuePair<DataTable, UploadTable> l_item in m_dict)
+            {
+                l_count += l_engine.bulkCopyData(l_item.Key, l_item.Value.name);
+            }
+            return l_count;
         }
 
         public ParameterRow getParamRow()
         {
-
-
-            return null;
+            return importInfo;
         }
 
         /// <summary>
@@ -57,14 +79,21 @@ namespace lib.interfaceFile
 
             public UploadTable(string a_name)
             {
-
-
+                name = a_name;
+                map = new List<DataTableDefinition>();
             }
 
             public void createDataTable()
             {
-
-
+                dt = new DataTable(name);
+                foreach (DataTableDefinition l_def in map)
+                {
+                    DataColumn l_col = dt.Columns.Add(l_def.targetCol, l_def.type);
+                    if (l_def.type == typeof(string))
+                    {
+                        l_col.MaxLength = l_def.length;
+                    }
+                }
             }
         }
 
@@ -82,8 +111,10 @@ namespace lib.interfaceFile
             public DataTableDefinition(string a_sourceCol, string a_targetCol
                 , Type a_type, int a_length)
             {
-
-
+                sourceCol = a_sourceCol;
+                targetCol = a_targetCol;
+                type = a_type;
+                length = a_length;
             }
         }
 

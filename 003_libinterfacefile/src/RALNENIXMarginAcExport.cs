@@ -31,6 +31,9 @@ namespace lib.interfaceFile
 
         public RALNENIXMarginAcExport(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processFile = a_file;
+            l_date = a_sysdate;
+            importInfo = a_importInfo;
         }
 
         /// <summary>
@@ -38,15 +41,19 @@ namespace lib.interfaceFile
         /// </summary>
         public int process()
         {
-
-            return 0;
+            IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
+            CSVUtil l_csv = new CSVUtil();
+            l_csv.setColumnSeperator(importInfo.column_seperator);
+            l_csv.setHeaderLine(importInfo.header_line);
+            l_csv.export_file = processFile;
+            l_csv.export_table = l_engine.qeryDataTable("SELECT acct_no, client_code, acct_name, ccy, credit_limit FROM margin_account ORDER BY acct_no");
+            l_csv.exportTable();
+            return l_csv.export_table.Rows.Count;
         }
 
         public ParameterRow getParamRow()
         {
-
-
-            return null;
+            return importInfo;
         }
     }
 }

@@ -19,7 +19,23 @@ namespace lib.interfacefile
                         DateTime a_sysdate,
                         ParameterRow a_exportInfo)
         {
-            return null;
+            var l_params = dbEngine.createParameterList();
+            l_params.Add(dbEngine.createParameter("position_date", a_sysdate.Date));
+            DataTable l_positions = dbEngine.qeryDataTable("SELECT acc_no, product_code, qty FROM sharppoint_back_to_front"
+                + " WHERE position_date = @position_date ORDER BY acc_no, product_code", l_params);
+            // one fixed-length line a position, the positions of each account together
+            StringBuilder l_text = new StringBuilder();
+            foreach (KeyValuePair<string, DataTable> l_account in convertDataTableToDictionary(l_positions, "acc_no"))
+            {
+                foreach (DataRow l_row in l_account.Value.Rows)
+                {
+                    l_text.Append(fixLengthString(l_account.Key, 10, ' ', Encoding.UTF8))
+                        .Append(fixLengthString(Convert.ToString(l_row["product_code"]), 16, ' ', Encoding.UTF8))
+                        .Append(fixLengthString(Convert.ToString(l_row["qty"], System.Globalization.CultureInfo.InvariantCulture), 18, ' ', Encoding.UTF8))
+                        .Append("\r\n");
+                }
+            }
+            return new MemoryStream(Encoding.UTF8.GetBytes(l_text.ToString()));
         }
 
         /// <summary>
@@ -27,7 +43,15 @@ namespace lib.interfacefile
         /// </summary>
         private Dictionary<string, DataTable> convertDataTableToDictionary(DataTable dtIn, string keyField)
         {
-            return null;
+            Dictionary<string, DataTable> l_groups = new Dictionary<string, DataTable>();
+            foreach (DataRow l_row in dtIn.Rows)
+            {
+                string l_key = Convert.ToString(l_row[keyField]);
+                if (!l_groups.ContainsKey(l_key))
+                    l_groups[l_key] = dtIn.Clone();
+                l_groups[l_key].ImportRow(l_row);
+            }
+            return l_groups;
         }
 
         /// <summary>
@@ -36,7 +60,10 @@ namespace lib.interfacefile
         /// </summary>
         private string fixLengthString(string l_data, int length, char padChar, Encoding encode)
         {
-            return null;  
+            string l_text = l_data ?? "";
+            while (encode.GetByteCount(l_text) > length)
+                l_text = l_text.Substring(0, l_text.Length - 1);
+            return l_text + new string(padChar, length - encode.GetByteCount(l_text));
         }
 
     } // end of class SharpPointExportBackToFront

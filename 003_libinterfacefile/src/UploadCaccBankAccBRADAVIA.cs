@@ -4,8 +4,8 @@ using System.Data;
 namespace lib.interfaceFile
 {
 	/// <summary>
-	/// Upload job with process() returning 1 and process_abc_csv returning null; importInfo is
-	/// never set, so getParamRow() returns null.
+	/// Upload job for BRADAVIA CACC bank accounts: a CSV file whose first line names the fields, loaded into the
+	/// profile's upload_table_name. process() returns the number of rows loaded.
 	/// </summary>
 	public class UploadCaccBankAccBRADAVIA : IInterfaceFile
 	{
@@ -24,19 +24,33 @@ namespace lib.interfaceFile
 		public UploadCaccBankAccBRADAVIA(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_importInfo)
 		{
 			this.processFile = a_file;
+			this.l_date = a_sysdate;
+			this.importInfo = a_importInfo;
 		}
 
 
 		//-----------------------------------------------------------------------
 		public System.Data.DataTable process_abc_csv(String fileName)
 		{
-			return null;
+			DataTable dt = new DataTable();
+			lib.common.FileManager csvFile = new lib.common.FileManager();
+			csvFile.open(fileName, false);
+			foreach (string l_name in csvFile.readLine())
+			{
+				dt.Columns.Add(l_name);
+			}
+			while (csvFile.eof == false)
+			{
+				dt.Rows.Add(csvFile.readLine());
+			}
+			return dt;
 		}
 
 		//-----------------------------------------------------------------------
 		public int process()
 		{
-			return 1;
+			lib.service.IDBEngine l_engine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
+			return l_engine.bulkCopyData(process_abc_csv(this.processFile), this.importInfo.upload_table_name);
 		}
 
 		//-----------------------------------------------------------------------

@@ -25,6 +25,8 @@ namespace stubs
             l_sql = Regex.Replace(l_sql, @"(?<!@)\bSYSDATE\b(?!\s*\()", "SYSDATE()", RegexOptions.IgnoreCase);
             l_sql = Regex.Replace(l_sql, @"\bGETDATE\(\)\s*([+-])\s*(\d+)", "DATE_ADD(GETDATE(), INTERVAL $1$2 DAY)", RegexOptions.IgnoreCase);
             l_sql = Regex.Replace(l_sql, @"\bFROM\s+DUAL\b", "", RegexOptions.IgnoreCase);
+            l_sql = Regex.Replace(l_sql, @"\bRAISE\s+EXCEPTION\s+using\s+ERRCODE\s*=\s*('[^']*')\s*,\s*'([^']*)'\s*,\s*'([^']*)'",
+                "SIGNAL SQLSTATE $1 SET MESSAGE_TEXT = '$2 $3'", RegexOptions.IgnoreCase);
             l_sql = function(l_sql, "ISNULL", a => "IFNULL(" + a[0] + ", " + a[1] + ")");
             l_sql = function(l_sql, "DATEADD", a => "DATE_ADD(" + a[2] + ", INTERVAL " + a[1] + " " + a[0].Trim() + ")");
             l_sql = function(l_sql, "CONVERT", a => a.Count >= 2 && Regex.IsMatch(a[0].Trim(), @"^(DATE|DATETIME)$", RegexOptions.IgnoreCase)

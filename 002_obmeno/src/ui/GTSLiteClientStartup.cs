@@ -21,7 +21,7 @@ namespace obmeno.ui
             // The price-feed views read their token probe's answer without closing it, so each
             // keeps its connection to the web server; the default of two a server would stop the
             // third view's probe.
-            ServicePointManager.DefaultConnectionLimit = 100;
+            //ServicePointManager.DefaultConnectionLimit = 100;
 
             string l_user = ConfigurationManager.AppSettings["LogonUser"];
             IDBEngine l_db = ClientInfo.CurrentDBEngine;

@@ -13,6 +13,12 @@ namespace lib.process
         // each pending row with the table it goes into
         private readonly List<KeyValuePair<string, ParameterRow>> m_rows = new List<KeyValuePair<string, ParameterRow>>();
 
+        /// <summary>Adds the row to the pending rows, to be inserted into a_tableName by commitTransaction.</summary>
+        public void insert(ParameterRow a_row, string a_tableName)
+        {
+            m_rows.Add(new KeyValuePair<string, ParameterRow>(a_tableName, a_row));
+        }
+
         /// <summary>Inserts the pending rows in one transaction and returns how many were written.</summary>
         public int commitTransaction()
         {

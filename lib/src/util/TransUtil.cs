@@ -117,10 +117,17 @@ namespace lib.util
             return decimal.Parse(a_value.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Runs the statements (one text, possibly several statements) through the engine; the result is the number of rows they changed.</summary>
-        public static int executeBulkStatement(IDBEngine a_engine, string a_statements)
+        /// <summary>Runs the statements (one text, possibly several statements) through the engine; the outcome, for the log, is the rows they changed or the database's error.</summary>
+        public static string executeBulkStatement(IDBEngine a_engine, string a_statements)
         {
-            return a_engine.executeNonQueryStatement(a_statements);
+            try
+            {
+                return a_engine.executeNonQueryStatement(a_statements) + " rows";
+            }
+            catch (System.Data.Common.DbException a_ex)
+            {
+                return a_ex.Message;
+            }
         }
 
         private class DefaultFormatItem : IFormatItem
