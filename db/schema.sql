@@ -1027,3 +1027,424 @@ CREATE TABLE IF NOT EXISTS fx_rate (
     ccy  VARCHAR(10)   NOT NULL PRIMARY KEY,
     rate DECIMAL(20,8) NULL
 );
+
+-- ============================================================================ issue 14
+-- Assignment summary, auto-exercise, capital adjustment, closing prices, DCASS holdings,
+-- market-product mapping, trade execution, currencies, cash hold and cash in/out.
+-- Needs (created by other issues' schema files): product, process_queue (issue 9), cash_in_out
+-- (issue 10), trade_execution (issue 12).
+
+-- The profile settings these jobs read by name.
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS interface_name VARCHAR(100) NULL;   -- MarketProductMapping, TradeExecution
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS trade_file VARCHAR(200) NULL;       -- DcassHoldingReconciliation
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS trade_file_path VARCHAR(500) NULL;  -- DcassHoldingReconciliation
+
+-- AssignmentSummary: the options assigned to the accounts (the file's header names the columns).
+CREATE TABLE IF NOT EXISTS assignment_summary (
+    assign_date  DATE          NULL,
+    acct_no      VARCHAR(50)   NOT NULL,
+    series_code  VARCHAR(50)   NULL,
+    call_put     CHAR(1)       NULL,
+    strike_price DECIMAL(20,6) NULL,
+    assigned_qty DECIMAL(20,4) NULL
+);
+
+-- ClosingPrice, and AutoExercise's underlying closing prices (TP013 U records).
+CREATE TABLE IF NOT EXISTS closing_price (
+    product_code VARCHAR(50)   NOT NULL,
+    price_date   DATE          NULL,
+    close_price  DECIMAL(20,6) NULL,
+    create_time  DATETIME      NULL
+);
+
+-- AutoExercise: the option series of the TP013 file (S records).
+CREATE TABLE IF NOT EXISTS exercise_series (
+    series_code  VARCHAR(50)   NOT NULL,
+    product_code VARCHAR(50)   NULL,
+    call_put     CHAR(1)       NULL,
+    strike_price DECIMAL(20,6) NULL,
+    expiry_date  DATE          NULL,
+    create_time  DATETIME      NULL
+);
+
+-- CapitalAdjustment: the TP011 events.
+CREATE TABLE IF NOT EXISTS capital_adjustment (
+    class_code     VARCHAR(50)   NOT NULL,
+    effective_date DATE          NULL,
+    event_type     VARCHAR(50)   NULL,
+    adjust_factor  DECIMAL(20,8) NULL,
+    create_time    DATETIME      NULL
+);
+
+-- MarketProductMapping (MarketProductMappingRow.TABLE_NAME).
+CREATE TABLE IF NOT EXISTS market_product_mapping (
+    market         VARCHAR(20)  NOT NULL,
+    product_group  VARCHAR(40)  NULL,
+    product_type   VARCHAR(40)  NULL,
+    product_code   VARCHAR(50)  NULL,
+    create_date    DATETIME     NULL,
+    interface_name VARCHAR(100) NULL
+);
+
+-- TradeExecution stores every column of its parsed rows; lib's TradingSummaryQueries sums them.
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS rec_seq BIGINT NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS product_id BIGINT NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS cp_code VARCHAR(50) NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS cp_bic_code VARCHAR(20) NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS client_bic_code VARCHAR(20) NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS acct_centre VARCHAR(50) NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS file_name VARCHAR(100) NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS gardenor_product_code VARCHAR(50) NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS remark VARCHAR(200) NULL;
+ALTER TABLE trade_execution ADD COLUMN IF NOT EXISTS imp_date DATETIME NULL;
+CREATE TABLE IF NOT EXISTS trading_summary (
+    summary_date  DATE        NOT NULL,
+    product_code  VARCHAR(50) NULL,
+    transact_type VARCHAR(1)  NULL,
+    num_trades    INT         NULL,
+    amount        DOUBLE      NULL,
+    gross_amt     DOUBLE      NULL,
+    net_amt       DOUBLE      NULL
+);
+
+-- UploadCCY: the currencies, its columns named as the file's header line names them.
+CREATE TABLE IF NOT EXISTS upload_ccy (
+    `CURRENCY CODE` VARCHAR(10)   NOT NULL,
+    `CURRENCY NAME` VARCHAR(100)  NULL,
+    `EXCHANGE RATE` DECIMAL(20,8) NULL
+);
+
+-- UploadCashHold: the BOS cash holds (action_code BOS) and their releases (RBOS) in one table;
+-- prc_upd_CashHold stamps the rows just loaded with their file, release indicator and run.
+CREATE TABLE IF NOT EXISTS cash_hold_upload (
+    client_id          VARCHAR(50)   NULL,
+    cash_client_acc_id VARCHAR(50)   NULL,
+    cash_acc_id        VARCHAR(50)   NULL,
+    trade_date         DATE          NULL,
+    settle_date        DATE          NULL,
+    trade_nbr          VARCHAR(50)   NULL,
+    credit_acc         VARCHAR(50)   NULL,
+    credit_ccy         VARCHAR(10)   NULL,
+    credit_amt         DECIMAL(20,2) NULL,
+    debit_acc          VARCHAR(50)   NULL,
+    debit_ccy          VARCHAR(10)   NULL,
+    debit_amt          DECIMAL(20,2) NULL,
+    control_acct       VARCHAR(50)   NULL,
+    cash_acc_no        VARCHAR(50)   NULL,
+    amt                DECIMAL(20,2) NULL,
+    buy_sell           CHAR(1)       NULL,
+    upload_file        VARCHAR(1000) NULL,
+    release_ind        CHAR(1)       NULL,
+    seq                BIGINT        NULL,
+    run_id             BIGINT        NULL
+);
+CREATE SEQUENCE IF NOT EXISTS seq_cash_hold;
+CREATE SEQUENCE IF NOT EXISTS seq_cash_release_hold;
+CREATE OR REPLACE PROCEDURE prc_upd_CashHold(IN p_File_name VARCHAR(1000), IN p_Release_Ind CHAR(1), IN p_Seq BIGINT, IN p_Run_Id BIGINT)
+    UPDATE cash_hold_upload SET upload_file = p_File_name, release_ind = p_Release_Ind, seq = p_Seq, run_id = p_Run_Id
+    WHERE upload_file IS NULL;
+
+-- UploadCashInOut stores the cash movements into cash_in_out (issue 10), its profile's
+-- column_defination naming the fields by the table's columns.
+
+-- ============================================================================ issue 15
+-- ============================================================================ issue 15
+-- Needs (created by other issues' schema files): exchange_fee_rate (issue 12), seq_report (issue 16).
+
+-- UploadInterface: the settings of the generic upload (rows counted from 1, Y/N flags); column_seperator,
+-- upload_table_name (one or more, separated by ",") and calc_batch are the profile's own.
+-- self_defined_value: column=value type[:format],... (user, seq, filename, datetime, A1C1).
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS file_type VARCHAR(10) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS excel_header_row INT NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS remove_row INT NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS start_row INT NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS remove_first_row VARCHAR(1) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS encoding VARCHAR(20) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS parse_csv_instead_of_gembox VARCHAR(1) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS self_defined_value VARCHAR(500) NULL;
+-- UploadDBFInterface: the DBF fields read as decimals, separated by ",".
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS decimal_cols VARCHAR(500) NULL;
+-- UploadFileToSFTPYINS: the SFTP server.
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS host VARCHAR(100) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS username VARCHAR(100) NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS port INT NULL;
+
+-- UploadInterface: the client cash file of the profile.
+CREATE TABLE IF NOT EXISTS upload_interface_cash (
+    client_code VARCHAR(50)   NULL,
+    ccy         VARCHAR(10)   NULL,
+    amount      DECIMAL(20,4) NULL,
+    report_date DATE          NULL,
+    file_name   VARCHAR(200)  NULL,
+    upload_user VARCHAR(50)   NULL,
+    upload_seq  BIGINT        NULL,
+    upload_time DATETIME      NULL
+);
+
+-- UploadInSqlInterface: INSERT ... SELECT seq, time, file, user, <the file's columns>; its sequence is
+-- "seq_" + the table name's last two characters.
+CREATE TABLE IF NOT EXISTS upload_insql_is (
+    upload_seq  BIGINT        NULL,
+    upload_time DATETIME      NULL,
+    upload_file VARCHAR(500)  NULL,
+    upload_user VARCHAR(50)   NULL,
+    client_code VARCHAR(50)   NULL,
+    ccy         VARCHAR(10)   NULL,
+    amount      DECIMAL(20,4) NULL
+);
+CREATE SEQUENCE IF NOT EXISTS seq_is;
+
+-- UploadDBFInterface: the fields of the DBF file, then the run's sequence, time, file and user.
+CREATE TABLE IF NOT EXISTS upload_dbf (
+    client      VARCHAR(50)   NULL,
+    amount      DECIMAL(20,4) NULL,
+    trade_date  DATE          NULL,
+    upload_seq  BIGINT        NULL,
+    upload_time DATETIME      NULL,
+    upload_file VARCHAR(500)  NULL,
+    upload_user VARCHAR(50)   NULL
+);
+
+-- UploadFileLines: a text file, one line a row.
+CREATE TABLE IF NOT EXISTS upload_file_lines (
+    line_no INT           NOT NULL,
+    line    VARCHAR(4000) NULL
+);
+
+-- ============================================================================ issue 16
+-- ============================================================================ issue 16
+-- Products, product tiers and moves, IPO reference data, subscriptions and allotments, clients, fund orders,
+-- HKEX trader ids, SP market trades, US corporate actions, BOC eDDA matching, ALVAVEX broker trades.
+-- Needs (created by other issues' schema files): product, product_group (issue 9), Client_account (issue 6),
+-- fund_order, APP, APPDNY (issue 12), ipo_master, ref_us_corp_action_labor (issues 7 and 8).
+
+-- UploadProduct: the product master of the profile's upload_table_name (product), its fields the profile's
+-- record definitions (seed). UploadReferenceData: an IPO's product; UploadBrokerTradeALVAVEX: the product's
+-- settlement settings (read through Product_v).
+ALTER TABLE product ADD COLUMN IF NOT EXISTS short_name VARCHAR(100) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS chinese_name VARCHAR(200) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS nominal DECIMAL(20,6) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS lot_size INT NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS stockConnectInd VARCHAR(10) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS MPF_type VARCHAR(10) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS MPF_fund_type VARCHAR(10) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS product_type VARCHAR(20) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS product_class VARCHAR(20) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS CMBSInd VARCHAR(1) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS local_market_type VARCHAR(10) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS current_factor VARCHAR(20) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS last_amt_decimal_point VARCHAR(10) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS Multiple DOUBLE NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS stamp_duty_ind VARCHAR(1) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS HK_broker_type VARCHAR(1) NULL;
+ALTER TABLE product ADD COLUMN IF NOT EXISTS US_broker_type VARCHAR(1) NULL;
+
+-- UploadProductBankAccep (upload_table_name): the bank acceptances of the sheet.
+CREATE TABLE IF NOT EXISTS product_bank_accep (
+    product_code  VARCHAR(50)   NOT NULL,
+    bank_code     VARCHAR(20)   NULL,
+    maturity_date DATE          NULL,
+    face_value    DECIMAL(20,2) NULL
+);
+
+-- UploadProductMove (upload_table_name): products moved between accounts.
+CREATE TABLE IF NOT EXISTS product_move (
+    move_date    DATE          NULL,
+    product_code VARCHAR(50)   NOT NULL,
+    from_acct_no VARCHAR(50)   NULL,
+    to_acct_no   VARCHAR(50)   NULL,
+    qty          DECIMAL(20,4) NULL
+);
+
+-- UploadProductTier: the HKEX index constituents (UPLOAD_PRODUCT_TIER) with the tier and type of their index
+-- (product_tier_index_mapping, index_code = the constituent's ProductGroup).
+CREATE TABLE IF NOT EXISTS upload_product_tier (
+    upload_program VARCHAR(20) NOT NULL,
+    product_code   VARCHAR(50) NOT NULL,
+    country_code   VARCHAR(10) NULL,
+    product_group  VARCHAR(40) NULL,
+    tier           VARCHAR(20) NULL,
+    index_type     VARCHAR(40) NULL
+);
+CREATE TABLE IF NOT EXISTS product_tier_index_mapping (
+    index_code VARCHAR(40) NOT NULL PRIMARY KEY,
+    tier       VARCHAR(20) NULL,
+    index_type VARCHAR(40) NULL
+);
+
+-- UploadReferenceData: the IPO (ipo_master; ipo_code the next of seq_ipo_id), the quantities that may be
+-- applied for, its fees and advisers; its product's id is the next of seq_product_id. system_feature:
+-- FiniProductGetNominalCcy / FiniProductIpoGetNominalCcy = N takes the trading currency instead of the nominal one.
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS issue_price_min DECIMAL(20,6) NULL;
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS allot_price DECIMAL(20,6) NULL;
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS issued_shares DECIMAL(20,0) NULL;
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS start_time DATETIME NULL;
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS close_time DATETIME NULL;
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS allot_date DATE NULL;
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS status VARCHAR(20) NULL;
+ALTER TABLE ipo_master ADD COLUMN IF NOT EXISTS create_by VARCHAR(50) NULL;
+CREATE TABLE IF NOT EXISTS product_ipo_qty (
+    ipo_id VARCHAR(20)   NOT NULL,
+    qty    INT           NOT NULL,
+    amount DECIMAL(20,2) NULL
+);
+CREATE TABLE IF NOT EXISTS product_ipo_fee (
+    ipo_id    VARCHAR(20)  NOT NULL,
+    brokerage DECIMAL(12,8) NULL,
+    sfc_levy  DECIMAL(12,8) NULL,
+    hkex_levy DECIMAL(12,8) NULL,
+    frc_levy  DECIMAL(12,8) NULL
+);
+CREATE TABLE IF NOT EXISTS product_ipo_adviser (
+    ipo_id       VARCHAR(20)  NOT NULL,
+    adviser_type VARCHAR(40)  NULL,
+    adviser_name VARCHAR(200) NULL
+);
+CREATE TABLE IF NOT EXISTS system_feature (
+    feature_code  VARCHAR(100) NOT NULL PRIMARY KEY,
+    feature_value VARCHAR(200) NULL
+);
+CREATE SEQUENCE IF NOT EXISTS seq_product_id START WITH 1600000001;
+CREATE SEQUENCE IF NOT EXISTS seq_ipo_id START WITH 16000001;
+
+-- UploadIPOSubscription: the subscription's state (P pending, A authorised; I invalidated, in APPDNY).
+ALTER TABLE APP ADD COLUMN IF NOT EXISTS status VARCHAR(1) NULL;
+ALTER TABLE APPDNY ADD COLUMN IF NOT EXISTS status VARCHAR(1) NULL;
+
+-- UploadIPOAllotment (upload_table_name): the shares allotted to each application.
+CREATE TABLE IF NOT EXISTS ipo_allotment (
+    ipo_id      VARCHAR(20) NOT NULL,
+    app_no      VARCHAR(20) NOT NULL,
+    client_code VARCHAR(50) NULL,
+    allot_qty   BIGINT      NULL
+);
+
+-- UploadClient: ImportClientWSBI fills client, ImportCLIDATAWSBI upload_client2, ImportClientSCN_AutoGenID
+-- upload_client_acc2. UploadBrokerTradeALVAVEX reads the client's account settings.
+ALTER TABLE client ADD COLUMN IF NOT EXISTS Main_Acct_Ind VARCHAR(1) NULL;
+ALTER TABLE client ADD COLUMN IF NOT EXISTS broker_type VARCHAR(10) NULL;
+ALTER TABLE client ADD COLUMN IF NOT EXISTS account_class VARCHAR(1) NULL;
+ALTER TABLE client ADD COLUMN IF NOT EXISTS account_cat_code VARCHAR(1) NULL;
+ALTER TABLE client ADD COLUMN IF NOT EXISTS SPSA_Ind VARCHAR(1) NULL;
+ALTER TABLE client ADD COLUMN IF NOT EXISTS account_status VARCHAR(1) NULL;
+CREATE TABLE IF NOT EXISTS upload_client2 (
+    client_code VARCHAR(50)  NOT NULL,
+    client_name VARCHAR(200) NULL,
+    id_type     VARCHAR(10)  NULL,
+    id_no       VARCHAR(50)  NULL,
+    address     VARCHAR(500) NULL
+);
+CREATE TABLE IF NOT EXISTS upload_client_acc2 (
+    client_code VARCHAR(50) NOT NULL,
+    acct_no     VARCHAR(50) NULL,
+    acct_type   VARCHAR(10) NULL
+);
+
+-- UploadHKEXDCTextField: on SQL Server the procedure reads the list itself through the OLE DB provider string
+-- (p_url); MariaDB cannot open a file, so here it records the request.
+CREATE TABLE IF NOT EXISTS trader_ref_hkex_upload (
+    file_name   VARCHAR(500)  NULL,
+    url         VARCHAR(1000) NULL,
+    spec_biname VARCHAR(50)   NULL,
+    upload_time DATETIME      NULL
+);
+CREATE OR REPLACE PROCEDURE proc_Sub_Update_TraderRef_HKEX(IN p_filename VARCHAR(500), IN p_url VARCHAR(1000), IN p_spec_BIname VARCHAR(50))
+    INSERT INTO trader_ref_hkex_upload (file_name, url, spec_biname, upload_time) VALUES (p_filename, p_url, p_spec_BIname, NOW());
+
+-- UploadSpMarketTrade: the sheet's trades, into both tables.
+CREATE TABLE IF NOT EXISTS SP_MARKET_TRADE (
+    trade_no     VARCHAR(50)   NOT NULL,
+    trade_date   DATE          NULL,
+    acc_no       VARCHAR(20)   NULL,
+    product_code VARCHAR(50)   NULL,
+    buy_sell     VARCHAR(1)    NULL,
+    qty          DECIMAL(20,4) NULL,
+    price        DECIMAL(20,6) NULL
+);
+CREATE TABLE IF NOT EXISTS DRANONO_SP_MARKET_TRADE LIKE SP_MARKET_TRADE;
+
+-- UploadUSCorpAction8SEC: every field the job writes; US holidays move the payment date.
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS Seq VARCHAR(20) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS act_mkt_symbol VARCHAR(50) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS CA_SOLUTION VARCHAR(200) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS CrossRefSymbol VARCHAR(50) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS IssueNameFrom VARCHAR(500) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS CrossRefSymbol2 VARCHAR(50) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS IssueNameTo VARCHAR(500) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS tax_rate DECIMAL(9,4) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS tax_rate_type VARCHAR(20) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS additional_ratio VARCHAR(50) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS additional_ratio_type VARCHAR(20) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS action_info VARCHAR(500) NULL;
+ALTER TABLE ref_us_corp_action_labor ADD COLUMN IF NOT EXISTS Create_time DATETIME NULL;
+CREATE TABLE IF NOT EXISTS ref_holiday (
+    Marketcode   VARCHAR(10) NOT NULL,
+    holiday_date DATE        NOT NULL,
+    PRIMARY KEY (Marketcode, holiday_date)
+);
+
+-- UploadBOCEddaMatching: the fixed-width file's rows (upload_table_name); MariaDB has no packages, so procedure
+-- P of package PKG_FO_DDA_MATCH is PKG_FO_DDA_MATCH_P (FormulaCalcCommon). P_CBBC_RESULT_CB gives the rows not
+-- processed yet, P_PROCESS_LH_UPLOAD marks them processed. seq_report numbers the runs (ReportService.get_seq).
+CREATE TABLE IF NOT EXISTS upload_cbbc_result_cb (
+    edda_ref     VARCHAR(20) NOT NULL,
+    client_code  VARCHAR(10) NULL,
+    bank_acct_no VARCHAR(20) NULL,
+    status       VARCHAR(2)  NULL,
+    processed    VARCHAR(1)  NULL
+);
+CREATE OR REPLACE PROCEDURE PKG_FO_DDA_MATCH_P_CBBC_RESULT_CB(IN upload_table VARCHAR(100), IN out_format VARCHAR(10),
+    IN field_order VARCHAR(10), IN data_type VARCHAR(10), IN pad_char INT, IN pad_length VARCHAR(10),
+    IN upload_source VARCHAR(20), IN report_type VARCHAR(20))
+    SELECT edda_ref, client_code, bank_acct_no, status FROM upload_cbbc_result_cb WHERE processed IS NULL;
+CREATE OR REPLACE PROCEDURE PKG_FO_DDA_MATCH_P_PROCESS_LH_UPLOAD()
+    UPDATE upload_cbbc_result_cb SET processed = 'Y' WHERE processed IS NULL;
+CREATE SEQUENCE IF NOT EXISTS seq_report;
+
+-- UploadBrokerTradeALVAVEX: the file's trades (one row a line), numbered by SEQ_BROKER_TRADE_ALVAVEX.
+CREATE TABLE IF NOT EXISTS Broker_Trade_ALVAVEX (
+    seq              VARCHAR(20)   NOT NULL,
+    product_code     VARCHAR(50)   NULL,
+    price            DECIMAL(20,4) NULL,
+    trade_date       VARCHAR(8)    NULL,
+    tran_type        VARCHAR(1)    NULL,
+    qty              DECIMAL(20,4) NULL,
+    principal_amt    DECIMAL(20,2) NULL,
+    stamp_duty_ind   VARCHAR(1)    NULL,
+    specfic_cls      VARCHAR(10)   NULL,
+    accroud_int      DECIMAL(20,2) NULL,
+    settle_date      VARCHAR(8)    NULL,
+    settle_prefix_id VARCHAR(10)   NULL,
+    group_code       VARCHAR(10)   NULL,
+    client_type      VARCHAR(10)   NULL,
+    broker_no        VARCHAR(10)   NULL,
+    account_type     VARCHAR(10)   NULL,
+    HKCCISS_CRF      VARCHAR(20)   NULL,
+    MPF_fund_type    VARCHAR(10)   NULL,
+    remarks          VARCHAR(200)  NULL,
+    status           VARCHAR(1)    NULL,
+    CCASS_instt_ID   VARCHAR(10)   NULL,
+    B_client_code    VARCHAR(50)   NULL,
+    createby         VARCHAR(50)   NULL,
+    createtime       DATETIME      NULL,
+    file_date        VARCHAR(8)    NULL,
+    Matched          VARCHAR(1)    NULL,
+    upload_filename  VARCHAR(200)  NULL,
+    QtyOutReversal   DECIMAL(20,4) NULL,
+    QtyOut           DECIMAL(20,4) NULL,
+    send_status      VARCHAR(1)    NULL,
+    ref_trade_date   VARCHAR(8)    NULL,
+    ref_Settle_date  VARCHAR(8)    NULL,
+    upload_seq       VARCHAR(20)   NULL
+);
+CREATE SEQUENCE IF NOT EXISTS SEQ_BROKER_TRADE_ALVAVEX;
+CREATE OR REPLACE VIEW Product_v AS
+    SELECT product_code AS Product_code, stockConnectInd, ccy AS currency_code, MPF_type, MPF_fund_type, product_type,
+           product_class, CMBSInd, local_market_type, current_factor, last_amt_decimal_point, Multiple
+      FROM product;
+-- The accrued interest of a trade: the trades here are shares (no coupon terms are kept), so none.
+CREATE OR REPLACE FUNCTION calcAccruedInterest(p_settle_date DATE, p_product_code VARCHAR(50), p_ccy VARCHAR(10),
+    p_qty DECIMAL(20,4), p_amt DECIMAL(20,2), p_MPF_type VARCHAR(10), p_MPF_fund_type VARCHAR(10), p_product_type VARCHAR(20),
+    p_product_class VARCHAR(20), p_CMBSInd VARCHAR(1), p_local_market_type VARCHAR(10), p_current_factor VARCHAR(20),
+    p_last_amt_decimal_point VARCHAR(10), p_Multiple DOUBLE) RETURNS DECIMAL(20,2) DETERMINISTIC
+    RETURN 0;

@@ -255,3 +255,89 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, col
     ('CSVFxRateExport8Sec', 'DOWNLOAD', 'Export FX Rate 8Sec', 'CSVFxRateExport8Sec', ',', 'Y'),
     ('CSVStockBalanceExport8Sec', 'DOWNLOAD', 'Export Stock Balance 8Sec', 'CSVStockBalanceExport8Sec', ',', 'Y'),
     ('CSVCashBalanceExport8Sec', 'DOWNLOAD', 'Export Cash Balance 8Sec', 'CSVCashBalanceExport8Sec', ',', 'Y');
+
+-- ============================================================================ issue 14
+-- ============================================================================ issue 14
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name) VALUES
+    ('AssignmentSummary', 'UPLOAD', 'Assignment Summary', 'AssignmentSummary', 'assignment_summary'),
+    ('CapitalAdjustment', 'UPLOAD', 'Capital Adjustment', 'CapitalAdjustment', 'capital_adjustment'),
+    ('UploadCCY', 'UPLOAD', 'Upload CCY', 'UploadCCY', 'upload_ccy');
+
+-- AutoExercise stores into the tables its code names (closing_price, exercise_series).
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name) VALUES
+    ('AutoExercise', 'UPLOAD', 'Auto Exercise', 'AutoExercise');
+
+-- action_code names the file's layout: ASCLOSPRIC, CTFCLOSPRIC, HARCC, IFAST, SCB, AASTOCK, BRADAVIA,
+-- ALL, CCOG, QMIS, OBBERA or WELMELIO.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, action_code) VALUES
+    ('ClosingPrice', 'UPLOAD', 'Closing Price', 'ClosingPrice', 'closing_price', 'ASCLOSPRIC');
+
+-- The holdings are queued in process_queue and written to trade_file_path/trade_file.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, trade_file, trade_file_path) VALUES
+    ('DcassHoldingReconciliation', 'UPLOAD', 'DCASS Holding Reconciliation', 'DcassHoldingReconciliation', 'DcassHoldingTrade.csv', '/tmp');
+
+-- The mapping's settle date comes from the file's name (yyyyMMdd); interface_name tags its rows.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, interface_name) VALUES
+    ('MarketProductMapping', 'UPLOAD', 'Market Product Mapping', 'MarketProductMapping', 'ASSTKMAP');
+
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, interface_name) VALUES
+    ('TradeExecution', 'UPLOAD', 'Trade Execution', 'TradeExecution', 'trade_execution', 'TRADE_EXECUTION');
+
+-- action_code BOS: a comma-separated cash hold file; RBOS: a '|'-separated release file; both with
+-- a header line naming the columns.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, action_code, header_line) VALUES
+    ('UploadCashHold', 'UPLOAD', 'Upload Cash Hold', 'UploadCashHold', 'cash_hold_upload', 'BOS', 'Y');
+
+-- action_code MDB_BS, GARTEVO or S2B (any other: a plain fixed-length file); column_defination is the
+-- layout: field=part,from,to (positions from 1), the record part last. A line starting with the first
+-- part begins a section; a field of an earlier part is taken from that part's line of the section.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, action_code, column_defination) VALUES
+    ('UploadCashInOut', 'UPLOAD', 'Upload Cash In Out', 'UploadCashInOut', 'cash_in_out', 'S2B',
+     'bank_acct_no=H,2,13;txn_date=H,14,21;ref_no=D,2,11;client_code=D,12,21;in_out=D,22,22;ccy=D,23,25;amount=D,26,37');
+
+-- ============================================================================ issue 15
+-- ============================================================================ issue 15
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, file_type,
+    excel_header_row, remove_row, remove_first_row, parse_csv_instead_of_gembox, self_defined_value) VALUES
+    ('UploadInterface', 'UPLOAD', 'Upload Interface', 'UploadInterface', 'upload_interface_cash', '|', 'CSV', 1, 1, 'Y', 'N',
+     'upload_user=user,upload_seq=seq,file_name=filename,upload_time=datetime,report_date=A1C1');
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, from_path, action_code, column_seperator) VALUES
+    ('UploadInSqlInterface', 'UPLOAD', 'Upload In SQL Interface', 'UploadInSqlInterface', 'upload_insql_is', '/tmp/UploadInSqlInterface.csv', 'Sheet1', ',');
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, decimal_cols) VALUES
+    ('UploadDBFInterface', 'UPLOAD', 'Upload DBF Interface', 'UploadDBFInterface', 'upload_dbf', 'AMOUNT');
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name) VALUES
+    ('UploadFileLines', 'UPLOAD', 'Upload File Lines', 'UploadFileLines', 'upload_file_lines'),
+    ('UploadExchangeFeeRate', 'UPLOAD', 'Upload Exchange Fee Rate', 'UploadExchangeFeeRate', 'exchange_fee_rate');
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, from_path, backup_path, host, username, port) VALUES
+    ('UploadFileToSFTPYINS', 'UPLOAD', 'Upload File To SFTP YINS', 'UploadFileToSFTPYINS', '/tmp/yins/', '/tmp/yins/backup/', '127.0.0.1', 'yins', 22);
+
+-- ============================================================================ issue 16
+-- ============================================================================ issue 16
+-- UploadProduct picks its handler by Name (FileSecurityContractInfo, ...MEGA, ...Selbedor, ...GARTEVO, FileHKExSysCode,
+-- FileHKExSysCodeGARTEVO, ...US, FileIB_VentureActivity, FileIB_IndexOption, FileIB_IndexOptionHKEX, ...Pelvodex;
+-- Interface_Name UploadDORTATORTradeWeb); UploadClient by Name (ImportClientWSBI, ImportCLIDATAWSBI,
+-- ImportClientSCN_AutoGenID). UploadReferenceData's quantity and adviser files lie beside its file, named in file_name.
+-- UploadHKEXDCTextField's procedure is given from_path + HKEXDCTradeIDListV2.0.csv.
+-- UploadBOCEddaMatching: column_defination is the widths of the fixed-width fields.
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, from_path, file_name, column_seperator, header_line, column_defination) VALUES
+    ('UploadProduct', 'UPLOAD', 'Upload HKEX Stock Master', 'FileHKExSysCode', 'product', NULL, NULL, NULL, NULL, NULL),
+    ('UploadProductBankAccep', 'UPLOAD', 'Upload Product Bank Acceptance', 'UploadProductBankAccep', 'product_bank_accep', NULL, NULL, NULL, NULL, NULL),
+    ('UploadProductMove', 'UPLOAD', 'Upload Product Move', 'UploadProductMove', 'product_move', NULL, NULL, ',', 'Y', NULL),
+    ('UploadProductTier', 'UPLOAD', 'Upload Product Tier', 'UploadProductTier', 'upload_product_tier', NULL, NULL, NULL, NULL, NULL),
+    ('UploadReferenceData', 'UPLOAD', 'Upload IPO Reference Data', 'UploadReferenceData', 'product', NULL, 'IPOQty.csv,IPOAdviser.csv', NULL, NULL, NULL),
+    ('UploadIPOSubscription', 'UPLOAD', 'Upload IPO Subscription', 'UploadIPOSubscription', 'APP', NULL, NULL, NULL, NULL, NULL),
+    ('UploadIPOAllotment', 'UPLOAD', 'Upload IPO Allotment', 'UploadIPOAllotment', 'ipo_allotment', NULL, NULL, ',', 'Y', NULL),
+    ('UploadClient', 'UPLOAD', 'Import Client WSBI', 'ImportClientWSBI', 'client', NULL, NULL, NULL, NULL, NULL),
+    ('UploadFundOrder', 'UPLOAD', 'Upload Fund Order RUN Result', 'UploadFundOrder', 'fund_order', NULL, NULL, ',', 'N',
+     'order_no,order_date,client_code,fund_code,buy_sell,units,amount,status'),
+    ('UploadHKEXDCTextField', 'UPLOAD', 'Upload HKEX DC Trader Id', 'UploadHKEXDCTextField', 'trader_ref_hkex_upload', '/tmp/', NULL, NULL, NULL, NULL),
+    ('UploadSpMarketTrade', 'UPLOAD', 'Upload SP Market Trade', 'UploadSpMarketTrade', 'SP_MARKET_TRADE', NULL, NULL, NULL, NULL, NULL),
+    ('UploadUSCorpAction8SEC', 'UPLOAD', 'Upload US Corporate Action 8SEC', 'UploadUSCorpAction8SEC', 'ref_us_corp_action_labor', NULL, NULL, NULL, NULL, NULL),
+    ('UploadBOCEddaMatching', 'UPLOAD', 'Upload BOC eDDA Matching', 'UploadBOCEddaMatching', 'upload_cbbc_result_cb', NULL, NULL, NULL, NULL, '20,10,20,2'),
+    ('UploadBrokerTradeALVAVEX', 'UPLOAD', 'Upload Broker Trade ALVAVEX', 'UploadBrokerTradeALVAVEX', 'Broker_Trade_ALVAVEX', NULL, NULL, NULL, NULL, NULL);
+
+-- The fields of UploadProduct's file (comma-separated) and of UploadClient's sheet, in order.
+INSERT INTO Params_UploadRecordInfo (interface_id, seq, field_name) VALUES
+    ('UploadProduct', 1, 'product_id'), ('UploadProduct', 2, 'product_code'), ('UploadProduct', 3, 'product_name'),
+    ('UploadProduct', 4, 'isin_code'), ('UploadProduct', 5, 'ccy'), ('UploadProduct', 6, 'product_group'),
+    ('UploadClient', 1, 'client_code'), ('UploadClient', 2, 'client_name'), ('UploadClient', 3, 'id_no'), ('UploadClient', 4, 'phone');

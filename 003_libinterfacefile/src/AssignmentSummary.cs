@@ -30,12 +30,21 @@ namespace lib.interfaceFile
         /// </summary>
         public AssignmentSummary(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            processFile = a_file;
+            importInfo = a_importInfo;
         }
 
+        /// <summary>
+        /// Reads the comma-separated file, its first line naming the columns.
+        /// </summary>
         public DataTable processCSV(string filename)
         {
-            return null;
+            CSVUtil csv = new CSVUtil();
+            csv.import_file = filename;
+            csv.setHeaderLine("Y");
+            DataTable dt = csv.createColDefinationTable();
+            csv.importToTable(dt);
+            return dt;
         }
 
         /// <summary>
@@ -43,8 +52,8 @@ namespace lib.interfaceFile
         /// </summary>
         public int process()
         {
-
-            return 0;
+            IDBEngine dbEngine = ObjectRepository.getServerService(ServiceNames.DB_ENGINE) as IDBEngine;
+            return dbEngine.bulkCopyData(processCSV(processFile), importInfo.upload_table_name);
         }
     }
 }

@@ -24,9 +24,7 @@ namespace lib.interfaceFile
         /// cells, or whose first cell starts with "Sub", are skipped.
         /// </summary>
         public DataTable processCSV(string filename) {
-            // The hh pattern is a 12-hour clock, so a settle time such as 2024-01-05-14_00_00 does
-            // not match this format.
-            var format = "yyyy-MM-dd-hh_mm_ss";
+            var format = "yyyy-MM-dd-HH_mm_ss";
             DataTable dt = new DataTable();
 
             dt.Columns.Add("custodian");
@@ -59,24 +57,23 @@ namespace lib.interfaceFile
                     if(!item[0].StartsWith("Sub")) {
                         DataRow rec = dt.NewRow();
 
-                        // Only the custodian comes from the third cell; every other text field
-                        // takes the first cell.
                         rec["custodian"] = item[2];
                         rec["account"] = item[0];
-                        rec["bank_ref"] = item[0];
-                        rec["isin_code"] = item[0];
-                        rec["product_code"] = item[0];
-                        rec["product_name"] = item[0];
-                        rec["location_code"] = item[0];
-                        rec["transaction_ccy"] = item[0];
-                        rec["broker_ref"] = item[0];
+                        rec["bank_ref"] = item[1];
+                        rec["isin_code"] = item[3];
+                        rec["product_code"] = item[4];
+                        rec["product_name"] = item[5];
+                        rec["location_code"] = item[6];
+                        rec["transaction_ccy"] = item[7];
+                        rec["broker_ref"] = item[8];
 
-                        rec["settle_date"] = GeneralUtility.formatDate(item[0], format);
+                        rec["settle_date"] = GeneralUtility.formatDate(item[9], format);
                         // The settlement currency is always set to USD whatever the file holds.
                         rec["settle_ccy"] = "USD"; // USD only
 
-                        rec["cost_amt"] = Convert.ToDouble(item[0]);
-                        rec["sign"] = item[0];
+                        rec["holding_qty"] = Convert.ToDouble(item[10]);
+                        rec["cost_amt"] = Convert.ToDouble(item[11]);
+                        rec["sign"] = item[12];
 
                         dt.Rows.Add(rec);
                     }
@@ -107,8 +104,6 @@ namespace lib.interfaceFile
                 // date, or "" when no rows are read.
                 string settle_date = "";
                 for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
-                    // holding_qty is never set in processCSV, so it is DBNull and ToString gives
-                    // "".
                     string qty = dt1.Rows[i]["holding_qty"].ToString();
                     string cost_amt = dt1.Rows[i]["cost_amt"].ToString();
                     settle_date = dt1.Rows[i]["settle_date"].ToString();
@@ -164,7 +159,7 @@ namespace lib.interfaceFile
                 queue_process.generateBMO(settle_date, tradeFile, importInfo.get("trade_file_path"), PopupMessage.msgBox);
                 queue_process.processQueue("Data Refreshed", "");
             }
-            return 0;
+            return dt1 == null ? 0 : dt1.Rows.Count;
         } // process
     }
 }

@@ -1,6 +1,7 @@
 using lib.common;
 using lib.data;
 using lib.process;
+using lib.service;
 using System;
 using System.Data;
 using System.IO;
@@ -19,7 +20,7 @@ namespace lib.interfaceFile
         public MarketProductMapping(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
             importInfo = a_importInfo;
-            
+            sysdate = a_sysdate;
         }
 
         /// <summary>
@@ -88,6 +89,7 @@ namespace lib.interfaceFile
                     // passed in as well.
                     var res = GeneralUtility.parseDateString(this.processFile, date);
                     string sMsg = "";
+                    int count = 0;
                     if (res.success) {
                         // The delete runs before the inserts so that re-importing the same date
                         // does not leave duplicate rows.
@@ -96,6 +98,7 @@ namespace lib.interfaceFile
                         for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
                             MarketProductMappingRow p = new MarketProductMappingRow();
                             p.fromRow(dt1.Rows[i]);
+                            p["interface_name"] = importInfo.get("interface_name");
                             // sMsg is overwritten on each row, so the log shows only the result of
                             // the last insert.
                             var ret = query.insert(p);
@@ -103,14 +106,13 @@ namespace lib.interfaceFile
                                 sMsg = $"{this.processFile} failed";
                             } else {
                                 sMsg = $"{this.processFile} sucessfully";
+                                count++;
                             }
                         }
                     } else {
                         sMsg = "Filename was wrong";
                     }
-                    // dt1.Columns[4].ToString() gives the column name "create_date", which is not
-                    // a number, so this branch never calls parseASSTKMAP.
-                    if (double.TryParse(dt1.Columns[4].ToString(), out _)) {
+                    if (double.TryParse(date.ToString("yyyyMMdd"), out _)) {
                         parseASSTKMAP(dt1, this.processFile, date);
                     } else {
                         sMsg = "Mapping file wrong format";
@@ -119,13 +121,24 @@ namespace lib.interfaceFile
                     // parsed.
                     LogUtility.insertRunLog("Market Product Mapping", sMsg, "logStore");
                     dataProcess.commitTransaction();
+                    return count;
                 }
 
             }
             return 0;
         } // process
 
+        /// <summary>
+        /// Gives each mapped product (by product code) the product group of its mapping.
+        /// </summary>
         public static void parseASSTKMAP(DataTable dt,string fileName, DateTime a_create_time) {
+            IDBEngine dbEngine = ObjectRepository.getServerService(ServiceNames.DB_ENGINE) as IDBEngine;
+            for (int i = 0; i < dt.Rows.Count; i++) {
+                var param = dbEngine.createParameterList();
+                param.Add(dbEngine.createParameter("product_group", dt.Rows[i]["product_group"]));
+                param.Add(dbEngine.createParameter("product_code", dt.Rows[i]["product_code"]));
+                dbEngine.executeNonQueryStatement("UPDATE product SET product_group = @product_group WHERE product_code = @product_code", param);
+            }
         }
     }
 }

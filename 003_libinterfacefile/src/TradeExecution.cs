@@ -114,9 +114,16 @@ namespace lib.interfaceFile
 
             TradeExecutionQueries queries = new TradeExecutionQueries();
 
-            // The parsed rows are not used; genTrade is called whenever the table is not null.
             DataTable dt1 = processCSV(this.processFile);
+            int count = 0;
             if (dt1 != null) {
+                DBProcess dataProcess = new DBProcess();
+                for (int i = 0; i < dt1.Rows.Count; i++) {
+                    ParameterRow rec = new ParameterRow();
+                    rec.fromRow(dt1.Rows[i]);
+                    dataProcess.insert(rec, importInfo.upload_table_name);
+                }
+                count = dataProcess.commitTransaction();
 
                 queries.genTrade();
                 var summ_query = new TradingSummaryQueries();
@@ -126,7 +133,7 @@ namespace lib.interfaceFile
                     summ_query.genSummary();
                 }
             }
-            return 0;
+            return count;
         } // process
     }
 }

@@ -40,9 +40,25 @@ namespace lib.interfaceFile {
         DataSet l_dest_dataset;
 
         private void initSetting(ParameterRow a_importInfo) {
+            this.calc = new FormulaCalcCommon();
+            this.l_upload_tables = a_importInfo.upload_table_name.Split(',');
+            this.l_dest_table = dbEngine.qeryDataTable("SELECT * FROM " + this.l_upload_tables[0] + " WHERE 1 = 0");
         }
 
+        /// <summary>
+        /// Loads the fixed-width file (its fields' widths, separated by ',', are the profile's
+        /// column_defination) into the upload table, then runs the matching on it.
+        /// </summary>
         public override void processFile(String a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
+            initSetting(a_importInfo);
+            int[] l_widths = a_importInfo.column_defination.Split(',').Select(int.Parse).ToArray();
+            foreach (String l_line in System.IO.File.ReadAllLines(a_file)) {
+                if (l_line.Trim().Length > 0) {
+                    this.l_dest_table.Rows.Add(splitFixedWidth(l_line, false, l_widths));
+                }
+            }
+            dbEngine.bulkCopyData(this.l_dest_table, this.l_upload_tables[0]);
+            processDDAUploadCancelTxt(a_file, a_sysdate, a_importInfo);
         }
 
 
@@ -92,9 +108,13 @@ namespace lib.interfaceFile {
         /// separator sits between columns.
         /// </summary>
         public string[] splitFixedWidth(string original, bool spaceBetweenItems, int[] widths) {
-
-            return null;
-
+            string[] l_items = new string[widths.Length];
+            int l_pos = 0;
+            for (int i = 0; i < widths.Length; i++) {
+                l_items[i] = l_pos >= original.Length ? "" : original.Substring(l_pos, Math.Min(widths[i], original.Length - l_pos)).Trim();
+                l_pos += widths[i] + (spaceBetweenItems ? 1 : 0);
+            }
+            return l_items;
         }
     }
 }

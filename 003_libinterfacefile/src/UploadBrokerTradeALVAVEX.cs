@@ -24,20 +24,22 @@ namespace lib.interfaceFile
 
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processfile = a_file;
+            sysdate = a_sysdate;
+            importInfo = a_importInfo;
+            fileInfo = new FileInfo(a_file);
+            process();
         }
 
         public DataTable parseFile(string filename)
         {
-            DataTable table = new DataTable();
-            
-            StreamReader reader = new StreamReader(filename);
-
-            return table;
+            return processALVAVEXBrokerTrade(filename);
         }
 
+        /// <summary>Stores the file's trades in Broker_Trade_ALVAVEX; returns the number of trades after summing them up.</summary>
         public int process()
         {
-            return 0;
+            return parseFile(fileInfo.FullName).Rows.Count;
         }
 
         public DataTable processALVAVEXBrokerTrade(string fileName)
@@ -60,80 +62,80 @@ namespace lib.interfaceFile
                 row["createtime"] = DateTime.Now;
 
                 row["seq"] = VisionUtil.getNextSeqNumber(dbEngine, "SEQ_BROKER_TRADE_ALVAVEX", "");
-                row["Product_code!Product_code"] = fileRow.Substring(107, 6);
-                row["Price!Price"] = Convert.ToDecimal(fileRow.Substring(248, 9) + "." + fileRow.Substring(257, 4));               
-                row["Principal_amt!Principal_amt"] = TransUtil.convertToDecimal((fileRow.Substring(22, 1).Equals("S") ? "-" : "") + fileRow.Substring(23, 15));               
+                row["Product_code"] = fileRow.Substring(107, 6);
+                row["Price"] = Convert.ToDecimal(fileRow.Substring(248, 9) + "." + fileRow.Substring(257, 4));               
+                row["Principal_amt"] = TransUtil.convertToDecimal((fileRow.Substring(22, 1).Equals("S") ? "-" : "") + fileRow.Substring(23, 15));               
 
                 calc_row = dbEngine.qerySingleDataStatement("SELECT ISNULL(SUM(Qty),0) as Qty FROM Broker_Trade_ALVAVEX WHERE upload_filename = " + dbEngine.toSqlValue(Path.GetFileName(fileName)) + " and Product_Code = " + dbEngine.toSqlValue(fileRow.Substring(107, 6)));
 
-                row["Qty!Qty"] = ((fileRows.Length == 1 || fileRow == fileRows[fileRows.Length - 2]) ?
+                row["Qty"] = ((fileRows.Length == 1 || fileRow == fileRows[fileRows.Length - 2]) ?
                     TransUtil.convertToDecimal((fileRow.Substring(22, 1).Equals("S") ? "-" : "") + fileRow.Substring(23, 15)) - (decimal)calc_row["Qty"] :
                     (fileRow.Substring(22, 1).Equals("B") ? TransUtil.convertToDecimal(fileRow.Substring(23, 15)) : TransUtil.convertToDecimal("-" + fileRow.Substring(23, 15))));
 
-                row["Tran_type!Tran_type"] = "";
-                row["B_client_code!B_client_code"] = "G01001";
-                row["Client_type!Client_type"] = DataTableUtils.filter(client_code, new string[] { "Main_Acct_Ind" }, new string[] { "1" }).Rows[0]["broker_type"];
-                row["Trade_date!Trade_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
-                row["Specfic_cls!Specfic_cls"] = DataTableUtils.filter(nameAndCode, new string[] { "Product_code" }, new string[] { fileRow.Substring(107, 6) }).Rows[0]["stockConnectInd"];
-                row["Accroud_int!Accroud_int"] = calcAccruedInterest(fileRow.Substring(107, 6), (decimal)row["Qty!Qty"], (decimal)row["Principal_amt!Principal_amt"], DateTime.ParseExact(fileRow.Substring(89, 8), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
-                row["Settle_date!Settle_date"] = fileRow.Substring(89, 8);
-                row["Hkcciss_crf!Hkcciss_crf"] = "";
-                row["MPF_fund_type!MPF_fund_type"] = "";
+                row["Tran_type"] = "";
+                row["B_client_code"] = "G01001";
+                row["Client_type"] = DataTableUtils.filter(client_code, new string[] { "Main_Acct_Ind" }, new string[] { "1" }).Rows[0]["broker_type"];
+                row["Trade_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
+                row["Specfic_cls"] = DataTableUtils.filter(nameAndCode, new string[] { "Product_code" }, new string[] { fileRow.Substring(107, 6) }).Rows[0]["stockConnectInd"];
+                row["Accroud_int"] = calcAccruedInterest(fileRow.Substring(107, 6), (decimal)row["Qty"], (decimal)row["Principal_amt"], DateTime.ParseExact(fileRow.Substring(89, 8), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
+                row["Settle_date"] = fileRow.Substring(89, 8);
+                row["Hkcciss_crf"] = "";
+                row["MPF_fund_type"] = "";
                 calcRow2 = dbEngine.qerySingleDataStatement("SELECT stamp_duty_ind,HK_broker_type,US_broker_type FROM Product WHERE product_code = " + dbEngine.toSqlValue(fileRow.Substring(107, 6)));
-                row["Stamp_duty_ind!Stamp_duty_ind"] = calcRow2["stamp_duty_ind"];
+                row["Stamp_duty_ind"] = calcRow2["stamp_duty_ind"];
                 //Account Type
                 if ((client_code.Rows[0]["main_Acct_Ind"].ToString() == "1") && (client_code.Rows[0]["account_class"].ToString() == "1" || client_code.Rows[0]["account_class"].ToString() == "4")
                         && (client_code.Rows[0]["account_cat_code"].ToString() == "1" || client_code.Rows[0]["account_cat_code"].ToString() == "2")
                         && (client_code.Rows[0]["SPSA_Ind"].ToString().ToUpper() != "Y")
                         && (client_code.Rows[0]["account_status"].ToString() == "1" || client_code.Rows[0]["account_status"].ToString() == "2" || client_code.Rows[0]["account_status"].ToString() == "9"))
-                        row["Account_type!Account_type"] = "17";
+                        row["Account_type"] = "17";
                 else
-                    row["Account_type!Account_type"] = "";
-                row["Group_code!Group_code"] = "";
+                    row["Account_type"] = "";
+                row["Group_code"] = "";
                 //Ccass Instn Id
-                row["CCASS_instt_ID!CCASS_instt_ID"] = "";
-                if (! VisionUtil.isNull((string)calcRow2["stamp_duty_ind"]))
+                row["CCASS_instt_ID"] = "";
+                if (! VisionUtil.isNull(calcRow2["stamp_duty_ind"] as string))
                 {
-                    switch ((string)calcRow2["stamp_duty_ind"])
+                    switch (calcRow2["stamp_duty_ind"] as string)
                     {
                         case "a":
                         case "A":
-                            row["CCASS_instt_ID!CCASS_instt_ID"] = "A204";
+                            row["CCASS_instt_ID"] = "A204";
                             break;
                         case "b":
                         case "B":
                         case "g":
                         case "G":
-                            row["CCASS_instt_ID!CCASS_instt_ID"] = "B529";
+                            row["CCASS_instt_ID"] = "B529";
                             break;
                     }
                 }
-                switch((string)calcRow2["HK_broker_type"]){
-                    case "1": row["Broker_no!Broker_no"] = "_383"; break;
-                    case "2": row["Broker_no!Broker_no"] = "_493"; break;
-                    case "3": row["Broker_no!Broker_no"] = "_493"; break;
-                    case "4": row["Broker_no!Broker_no"] = "_493"; break;
-                    default: switch((string)calcRow2["US_broker_type"])
+                switch(calcRow2["HK_broker_type"] as string){
+                    case "1": row["Broker_no"] = "_383"; break;
+                    case "2": row["Broker_no"] = "_493"; break;
+                    case "3": row["Broker_no"] = "_493"; break;
+                    case "4": row["Broker_no"] = "_493"; break;
+                    default: switch(calcRow2["US_broker_type"] as string)
                     {
-                        case "1": row["Broker_no!Broker_no"] = "_334"; break;
-                        case "2": row["Broker_no!Broker_no"] = "_334"; break;
-                        case "3": row["Broker_no!Broker_no"] = "_388"; break;
-                        case "4": row["Broker_no!Broker_no"] = "_387"; break;
-                        case "5": row["Broker_no!Broker_no"] = "_469"; break;
-                        default: row["Broker_no!Broker_no"] = ""; break;
+                        case "1": row["Broker_no"] = "_334"; break;
+                        case "2": row["Broker_no"] = "_334"; break;
+                        case "3": row["Broker_no"] = "_388"; break;
+                        case "4": row["Broker_no"] = "_387"; break;
+                        case "5": row["Broker_no"] = "_469"; break;
+                        default: row["Broker_no"] = ""; break;
                     }
                     break;
                 }
 
-                row["Settle_prefix_id!Settle_prefix_id"] = "";
-                row["Remarks!Remarks"] = "";
-                row["Status!Status"] = "0";
-                row["file_date!file_date"] = filename;
-                row["Matched!Matched"] = "0";
-                row["upload_filename!upload_filename"] = Path.GetFileName(fileName);
-                row["QtyOutReversal!QtyOutReversal"] = row["Qty"];
-                row["QtyOut!QtyOut"] = "0";
-                row["send_status!send_status"] = "0";
+                row["Settle_prefix_id"] = "";
+                row["Remarks"] = "";
+                row["Status"] = "0";
+                row["file_date"] = filename;
+                row["Matched"] = "0";
+                row["upload_filename"] = Path.GetFileName(fileName);
+                row["QtyOutReversal"] = row["Qty"];
+                row["QtyOut"] = "0";
+                row["send_status"] = "0";
 
                 if (DataTableUtils.compare(tempTable, new String[] { "Product_code", "Accroud_int", "Trade_date", "Tran_type", "Price", "Settle_date" }, new DataRow[] { row }) == -1)
                 {
@@ -141,7 +143,7 @@ namespace lib.interfaceFile
                 }
 
             }
-            var groups = new string[] { "Trade_date", "Tran_type", "Product_code", "Client_type", "HKCCISS_CRF", "Settle_date", "Settle_prefix_id", "Group_code", "Broker_no", "Account_type", "Price", "Accroud_int", "Remarks", "Stamp_duty_ind", "Specfic_cls" };
+            var groups = new string[] { "Trade_date", "Tran_type", "Product_code", "Client_type", "HKCCISS_CRF", "Settle_date", "Settle_prefix_id", "Group_code", "Broker_no", "Account_type", "Price", "Accroud_int", "Remarks", "Stamp_duty_ind", "Specfic_cls", "CCASS_instt_ID", "B_client_code" };
             var combined = new Dictionary<Tuple<string, string>, string>();
             combined.Add(new Tuple<string, string>("Qty", "Qty"), "sum");
             combined.Add(new Tuple<string, string>("Principal_amt", "Principal_amt"), "sum");
@@ -216,8 +218,8 @@ namespace lib.interfaceFile
 
             int index = 0;
             foreach(DataRow row in tempTable.Rows){
-                tempTable.Rows[index]["ref_trade_date!Ref_trade_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
-                tempTable.Rows[index]["ref_Settle_date!Ref_Settle_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
+                tempTable.Rows[index]["ref_trade_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
+                tempTable.Rows[index]["ref_Settle_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
                 index++;
             }
 
@@ -250,15 +252,15 @@ namespace lib.interfaceFile
             var table = new DataTable();
             table.Columns.Add("seq");
             table.Columns.Add("product_code");
-            table.Columns.Add("price");
+            table.Columns.Add("price", typeof(decimal));
             table.Columns.Add("trade_date");
             table.Columns.Add("tran_type");
-            table.Columns.Add("qty");
-            table.Columns.Add("principal_amt");
+            table.Columns.Add("qty", typeof(decimal));
+            table.Columns.Add("principal_amt", typeof(decimal));
             table.Columns.Add("no_of_trade");
             table.Columns.Add("stamp_duty_ind");
             table.Columns.Add("specfic_cls");
-            table.Columns.Add("accroud_int");
+            table.Columns.Add("accroud_int", typeof(decimal));
             table.Columns.Add("settle_date");
             table.Columns.Add("settle_prefix_id");
             table.Columns.Add("group_code");
@@ -289,7 +291,16 @@ namespace lib.interfaceFile
             table.Columns.Add("PriceMatched");
             table.Columns.Add("SODMatched");
             table.Columns.Add("createby");
-            table.Columns.Add("createtime");
+            table.Columns.Add("createtime", typeof(DateTime));
+            table.Columns.Add("file_date");
+            table.Columns.Add("Matched");
+            table.Columns.Add("upload_filename");
+            table.Columns.Add("QtyOutReversal");
+            table.Columns.Add("QtyOut");
+            table.Columns.Add("send_status");
+            table.Columns.Add("ref_trade_date");
+            table.Columns.Add("ref_Settle_date");
+            table.Columns.Add("upload_seq");
             return table;
         }
 

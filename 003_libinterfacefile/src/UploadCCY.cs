@@ -21,6 +21,7 @@ namespace lib.interfaceFile
         public UploadCCY(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
             processFile = a_file;
             importInfo = a_importInfo;
+            l_date = a_sysdate;
         }
 
         /// <summary>
@@ -100,17 +101,22 @@ namespace lib.interfaceFile
             }
 
             Boolean errFlag = false;
+            int count = 0;
 
-            // The parsed table is not written anywhere before the commit.
             DataTable dt1 = process_abc_csv(this.processFile);
             if (dt1 != null) {
                 DBProcess dataProcess = new DBProcess();
+                for (int i = 0; i < dt1.Rows.Count; i++) {
+                    ParameterRow rec = new ParameterRow();
+                    rec.fromRow(dt1.Rows[i]);
+                    dataProcess.insert(rec, importInfo.upload_table_name);
+                }
                 if (!errFlag) {
-                    dataProcess.commitTransaction();
+                    count = dataProcess.commitTransaction();
                 }
 
             }
-            return 0;
+            return count;
         } // process
 
         public ParameterRow getParamRow() { return this.importInfo; }

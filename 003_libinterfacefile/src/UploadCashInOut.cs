@@ -10,6 +10,10 @@ using Newtonsoft.Json;
 using System.Timers;
 using System.Collections.Generic;
 using lib.util.bcan;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 
 /// <summary>
 /// Upload Cash In Out Report
@@ -22,24 +26,29 @@ namespace lib.interfaceFile
     /// </summary>
     public class UploadCashInOut : InterfaceWorkerBase
     {
-        /// <summary>
-        /// Database handle starts as null, so it has to be set before any query runs.
-        /// </summary>
-
         private DateTime bussDate1;
         private string dayend_performed;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            processFileReturn(a_file, a_sysdate, a_importInfo);
         }
 
+        /// <summary>
+        /// Loads the file in the layout that the profile's action_code names (MDB_BS, GARTEVO, S2B;
+        /// any other is a plain fixed-length file) and returns the number of rows stored.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override int processFileReturn(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-            // Returns zero, so a caller reading this count sees no rows handled.
-            return 0;
+            switch ((a_importInfo.action_code ?? "").ToUpper())
+            {
+                case "MDB_BS": return processFixLength_MDB_BS(a_file, a_sysdate, a_importInfo);
+                case "GARTEVO": return processFundTransferGARTEVO(a_file, a_sysdate, a_importInfo);
+                case "S2B": return processS2BBatchPayment(a_file, a_sysdate, a_importInfo);
+                default: return processFixLength(a_file, a_sysdate, a_importInfo);
+            }
         }
 
         /// <summary>
@@ -64,6 +73,30 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public FixLengthSection(string partString, string[] ls, string outputString)
             {
+                parts = partString.Split(',');
+                lines = ls;
+                this.outputString = outputString;
+                errorLines = new List<string>();
+                // a line of the first part starts a section; lines before the first section are errors
+                foreach (string line in ls)
+                {
+                    if (line.Trim().Length == 0)
+                    {
+                        continue;
+                    }
+                    if (line.StartsWith(parts[0]))
+                    {
+                        sectionList.Add(new Section(parts));
+                    }
+                    if (sectionList.Count == 0)
+                    {
+                        errorLines.Add(line);
+                    }
+                    else
+                    {
+                        sectionList[sectionList.Count - 1].AddRecord(line);
+                    }
+                }
             }
         }
 
@@ -81,41 +114,99 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Section(string[] p)
             {
+                parts = p;
+                partDict = new Dictionary<string, List<string>>();
+                foreach (string part in p)
+                {
+                    partDict[part] = new List<string>();
+                }
+                lines = new List<string>();
+                otherParts = new List<string>();
             }
 
+            /// <summary>
+            /// Adds the line to the part it starts with, or to otherParts when it starts with none.
+            /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void AddRecord(string line)
             {
+                lines.Add(line);
+                foreach (string part in parts)
+                {
+                    if (line.StartsWith(part))
+                    {
+                        partDict[part].Add(line);
+                        return;
+                    }
+                }
+                otherParts.Add(line);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int processFixLength_MDB_BS(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-            return 0;
+            return processFixLength(a_file, a_sysdate, a_importInfo);
         }
 
+        /// <summary>
+        /// Stores one row a record of the file's last part (the profile's column_defination names
+        /// the parts, in order, through its fields' sections); a field of an earlier part is taken
+        /// from that part's first line in the record's section. Returns the number of rows stored.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int processFixLength(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-            return 0;
+            FixLengthUploadParam param = new FixLengthUploadParam(a_importInfo.column_defination);
+            List<string> partNames = new List<string>();
+            DataTable table = new DataTable();
+            foreach (string key in param.paramDict.Keys)
+            {
+                if (!partNames.Contains(param.GetSection(key)))
+                {
+                    partNames.Add(param.GetSection(key));
+                }
+                table.Columns.Add(key);
+            }
+            FixLengthSection layout = new FixLengthSection(string.Join(",", partNames), File.ReadAllLines(a_file), "");
+            string recordPart = partNames[partNames.Count - 1];
+            foreach (Section section in layout.sectionList)
+            {
+                foreach (string line in section.partDict[recordPart])
+                {
+                    DataRow row = table.NewRow();
+                    foreach (string key in param.paramDict.Keys)
+                    {
+                        string source = param.GetSection(key) == recordPart ? line : section.partDict[param.GetSection(key)].FirstOrDefault() ?? "";
+                        int from = Math.Min(param.GetFrom(key) - 1, source.Length);
+                        row[key] = source.Substring(from, Math.Min(param.GetTo(key), source.Length) - from).Trim();
+                    }
+                    table.Rows.Add(row);
+                }
+            }
+            if (layout.errorLines.Count > 0)
+            {
+                WriteFileErrorLog(layout.errorLines.Count + " lines of " + Path.GetFileName(a_file) + " are in no section", EventLogEntryType.Warning);
+            }
+            return dbEngine.bulkCopyData(table, a_importInfo.upload_table_name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int processFundTransferGARTEVO(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-            return 0;
+            return processFixLength(a_file, a_sysdate, a_importInfo);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int processS2BBatchPayment(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-            return 0;
+            return processFixLength(a_file, a_sysdate, a_importInfo);
         }
 
         /// <summary>
         /// Parsed form of a fixed-length upload parameter string. The original text is kept beside
-        /// the parsed key/value pairs.
+        /// the parsed key/value pairs. Each field is written field=part,from,to; fields are
+        /// separated by ';' or line breaks.
         /// </summary>
         public class FixLengthUploadParam
         {
@@ -132,24 +223,35 @@ namespace lib.interfaceFile
             [MethodImpl(MethodImplOptions.NoInlining)]
             public FixLengthUploadParam(string s)
             {
+                originalString = s;
+                foreach (string item in s.Split(new char[] { ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    if (item.Contains("="))
+                    {
+                        paramDict[item.Substring(0, item.IndexOf('=')).Trim()] = item.Substring(item.IndexOf('=') + 1).Trim();
+                    }
+                }
             }
 
+            /// <summary>The part (record type) the field is in.</summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public string GetSection(string key)
             {
-                return default(string);
+                return paramDict[key].Split(',')[0].Trim();
             }
 
+            /// <summary>The field's first position in its line, counted from 1.</summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public int GetFrom(string key)
             {
-                return 0;
+                return int.Parse(paramDict[key].Split(',')[1].Trim());
             }
 
+            /// <summary>The field's last position in its line (included).</summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public int GetTo(string key)
             {
-                return 0;
+                return int.Parse(paramDict[key].Split(',')[2].Trim());
             }
         }
     }

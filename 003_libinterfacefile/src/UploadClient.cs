@@ -54,16 +54,16 @@ namespace lib.interfacefile
             FileError(ExceptionCode.INTERFACE_UPLOAD_ERROR, new String[] { e.Row.ToString(), e.Column.ToString(), e.Exception.Message });
         }
 
+        /// <summary>Stores a cell as text, trimmed; a blank cell is stored as null.</summary>
+        private object handlehandleImportExcelDataCell(int a_row, int a_column, object a_value)
+        {
+            return convertToStringEmptyStringReturnNull(a_value);
+        }
+
         /// <summary>
         /// Copies sheet rows into importData by column index. The first row is skipped as a header,
         /// and copying stops at the first row whose first cell is blank.
         /// </summary>
-        /// <summary>Stores a cell as it comes from the sheet, text trimmed.</summary>
-        private object handlehandleImportExcelDataCell(int a_row, int a_column, object a_value)
-        {
-            return a_value is string l_text ? l_text.Trim() : a_value;
-        }
-
         private void parseXlsx(DataTable importData, string a_file, int sheetIndex = 0)
         {
             ExcelFile xlFile = new ExcelFile();
@@ -140,9 +140,9 @@ namespace lib.interfacefile
             settings.maxColumns = rowCount;
             settings.errorExcelDelegate = new EventHandler<ExtractDataDelegateEventArgs>(handleImportExcelError);
             settings.handleExcelDataCell = new HandleImportExcelDataCell(handlehandleImportExcelDataCell);
-            // The imported table is not used after this point, and the success message is logged
-            // whatever was read.
+            // The success message is logged whatever was read.
             importData = importExcelByRange(a_file,importData,settings);
+            dbEngine.bulkCopyData(importData, importData.TableName);
 
             StringBuilder logMsg = new StringBuilder();
             logMsg.Append("File ");
@@ -167,6 +167,7 @@ namespace lib.interfacefile
             settings.errorExcelDelegate = new EventHandler<ExtractDataDelegateEventArgs>(handleImportExcelError);
             settings.handleExcelDataCell = new HandleImportExcelDataCell(handlehandleImportExcelDataCell);
             importData = importExcelByRange(a_file, importData, settings);
+            dbEngine.bulkCopyData(importData, importData.TableName);
 
             StringBuilder logMsg = new StringBuilder();
             logMsg.Append("File ");
@@ -191,6 +192,7 @@ namespace lib.interfacefile
             settings.errorExcelDelegate = new EventHandler<ExtractDataDelegateEventArgs>(handleImportExcelError);
             settings.handleExcelDataCell = new HandleImportExcelDataCell(handlehandleImportExcelDataCell);
             importData = importExcelByRange(a_file, importData, settings);
+            dbEngine.bulkCopyData(importData, importData.TableName);
 
             StringBuilder logMsg = new StringBuilder();
             logMsg.Append("File ");
@@ -202,31 +204,42 @@ namespace lib.interfacefile
         }
 
 
+        /// <summary>The clients (table client), one a sheet row.</summary>
         private DataTable constructImportClientDataTable()
         {
-
-
-            return null;
+            DataTable l_table = new DataTable("client");
+            l_table.Columns.Add("client_code");
+            l_table.Columns.Add("client_name");
+            l_table.Columns.Add("id_no");
+            l_table.Columns.Add("phone");
+            return l_table;
         }
 
         private DataTable constructUpload_client2_Datatable()
         {
-
-            return null;
+            DataTable l_table = new DataTable("upload_client2");
+            l_table.Columns.Add("client_code");
+            l_table.Columns.Add("client_name");
+            l_table.Columns.Add("id_type");
+            l_table.Columns.Add("id_no");
+            l_table.Columns.Add("address");
+            return l_table;
         }
 
         private DataTable constructUpload_client_acc2_Datatable()
         {
-
-            return null;
+            DataTable l_table = new DataTable("upload_client_acc2");
+            l_table.Columns.Add("client_code");
+            l_table.Columns.Add("acct_no");
+            l_table.Columns.Add("acct_type");
+            return l_table;
         }
 
 
         private static string convertToStringEmptyStringReturnNull(object a_value)
         {
-
-
-            return null;
+            string l_text = a_value == null ? "" : a_value.ToString().Trim();
+            return l_text.Length == 0 ? null : l_text;
         }
 
         static Dictionary<string, string> CreateMappingDict(ParameterRow l_importinfo, string l_dict_name)

@@ -26,6 +26,11 @@ namespace lib.interfaceFile
 
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processfile = a_file;
+            sysdate = a_sysdate;
+            importInfo = a_importInfo;
+            fileInfo = new FileInfo(a_file);
+            process();
         }
 
         public void process()
@@ -34,10 +39,10 @@ namespace lib.interfaceFile
             string destinationfilepath = System.IO.Path.Combine(importInfo.backup_path, System.IO.Path.GetFileNameWithoutExtension(fileInfo.FullName) + DateTime.Now.ToString("_yyyyMMdd_HHmmss") + System.IO.Path.GetExtension(fileInfo.FullName));
             System.IO.File.Copy(fileInfo.FullName, destinationfilepath);
 
-            string host = "203.0.113.10";
-            string username = "sftp_user";
+            string host = importInfo.get("host");
+            string username = importInfo.get("username");
             string password = "<SFTP_PASSWORD>";
-            int port = 60080;
+            int port = Convert.ToInt32(importInfo["port"]);
 
             string sourcefile = fileInfo.FullName;
             string destinationpath = System.IO.Path.GetFileName(sourcefile);
@@ -55,12 +60,13 @@ namespace lib.interfaceFile
                 Tamir.SharpSsh.jsch.Session session = SftpClient.GetSession();
                 JSch.setConfig("StrictHostKeyChecking", "no");
                 session.setConfig("PreferredAuthentications", "password");
+                session.setPort(port);
                 session.connect();
                 SftpClient.Connect();
                 var filesToUpload = Directory.GetFiles(@importInfo.from_path, "*YN_INST_*", SearchOption.TopDirectoryOnly);
                 foreach (var srcFile in filesToUpload)
                 {
-                    destinationpath = destinationpath.Replace("epcloud_inst_header_", "");
+                    destinationpath = Path.GetFileName(srcFile).Replace("epcloud_inst_header_", "");
                     SftpClient.Put(srcFile, destinationpath);
                 }
                 SftpClient.Close();
@@ -68,7 +74,6 @@ namespace lib.interfaceFile
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Error is ·-" + ex.ToString());
                 Console.WriteLine(ex.ToString());
             }            
         }

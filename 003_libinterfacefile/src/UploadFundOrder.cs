@@ -16,6 +16,7 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            processRUNOrderResult(a_file, a_sysdate, a_importInfo);
         }
 
         /// <summary>
@@ -24,6 +25,10 @@ namespace lib.interfaceFile
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void processRUNOrderResult(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            CSVUtil csv = new CSVUtil { import_file = a_file, import_table = a_importInfo.upload_table_name, colDefinition = a_importInfo.column_defination };
+            csv.setColumnSeperator(a_importInfo.column_seperator);
+            csv.setHeaderLine(a_importInfo.header_line);
+            csv.importAllToTable();
         }
     }
 }

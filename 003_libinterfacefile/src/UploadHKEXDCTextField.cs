@@ -15,6 +15,7 @@ namespace lib.interfaceFile
 
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
+            process_trader_id_csv(a_file, a_sysdate, a_importInfo);
         }
 
         public void process_trader_id_csv(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)

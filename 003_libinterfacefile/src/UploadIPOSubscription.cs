@@ -21,10 +21,27 @@ namespace lib.interfacefile
         /// Maps subscription flow status values from the API to local values, as used by
         /// GetSubFlowStatus.
         /// </summary>
-        Dictionary<string, string> _dicSubFlowStatus;
+        Dictionary<string, string> _dicSubFlowStatus = new Dictionary<string, string> { { "PENDING", "P" }, { "AUTHORISED", "A" }, { "INVALIDATED", "I" } };
+
+        /// <summary>
+        /// a_file is a CSV of subscription entries (a header line naming APP's columns, and status);
+        /// pending and authorised ones go to APP, invalidated ones to APPDNY, each paying its quantity
+        /// at its IPO's offer price (ipo_master).
+        /// </summary>
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-            
+            CSVUtil l_csv = new CSVUtil { import_file = a_file };
+            l_csv.setHeaderLine("Y");
+            DataTable l_csv_data = l_csv.createColDefinationTable();
+            l_csv.importToTable(l_csv_data);
+            DataTable l_ipo_info = dbEngine.qeryDataTable("SELECT ipo_code, offer_price FROM ipo_master");
+            DataTable l_product_app = CreateProductIpoAppDataTable("APP");
+            DataTable l_product_app_dny = CreateProductIpoAppDataTable("APPDNY");
+            processPendingRecord(l_product_app, l_csv_data, l_ipo_info, a_importInfo);
+            processAuthorisedRecord(l_product_app, l_csv_data, l_ipo_info, a_importInfo);
+            processInvalidatedRecord(l_product_app_dny, l_csv_data, l_ipo_info, a_importInfo);
+            dbEngine.bulkCopyData(l_product_app, l_product_app.TableName);
+            dbEngine.bulkCopyData(l_product_app_dny, l_product_app_dny.TableName);
         }
 
         /// <summary>
@@ -39,13 +56,15 @@ namespace lib.interfacefile
 
         private string GetSubFlowStatus(string apiSubFlowStatus)
         {
-            return null;
+            return _dicSubFlowStatus.TryGetValue(apiSubFlowStatus, out string l_status) ? l_status : apiSubFlowStatus;
         }
 
+        /// <summary>An empty table of the application table tableName (APP or APPDNY).</summary>
         private DataTable CreateProductIpoAppDataTable(string tableName)
         {
-           
-            return null;
+            DataTable l_table = dbEngine.qeryDataTable("SELECT * FROM " + tableName + " WHERE 1 = 0");
+            l_table.TableName = tableName;
+            return l_table;
         }
 
         /// <summary>
@@ -57,7 +76,17 @@ namespace lib.interfacefile
             DataTable a_ipo_info,
             ParameterRow a_importInfo)
         {
-
+            foreach (DataRow l_csv in a_csv_data.Rows)
+            {
+                if (GetSubFlowStatus(l_csv["status"].ToString()) == "P")
+                {
+                    DataRow l_app = l_product_app.NewRow();
+                    TransUtil.fromDataRowToDataRow(l_csv, l_app);
+                    l_app["status"] = "P";
+                    l_app["amount"] = Convert.ToDecimal(l_csv["qty"]) * Convert.ToDecimal(DataTableUtils.filter(a_ipo_info, new[] { "ipo_code" }, new[] { l_csv["ipo_id"].ToString() }).Rows[0]["offer_price"]);
+                    l_product_app.Rows.Add(l_app);
+                }
+            }
         } // end of processPendingRecord
 
         /// <summary>
@@ -69,7 +98,17 @@ namespace lib.interfacefile
             DataTable a_ipo_info,
             ParameterRow a_importInfo)
         {
-
+            foreach (DataRow l_csv in a_csv_data.Rows)
+            {
+                if (GetSubFlowStatus(l_csv["status"].ToString()) == "A")
+                {
+                    DataRow l_app = l_product_app.NewRow();
+                    TransUtil.fromDataRowToDataRow(l_csv, l_app);
+                    l_app["status"] = "A";
+                    l_app["amount"] = Convert.ToDecimal(l_csv["qty"]) * Convert.ToDecimal(DataTableUtils.filter(a_ipo_info, new[] { "ipo_code" }, new[] { l_csv["ipo_id"].ToString() }).Rows[0]["offer_price"]);
+                    l_product_app.Rows.Add(l_app);
+                }
+            }
         } // end of processAuthorisedRecord
 
         /// <summary>
@@ -81,7 +120,17 @@ namespace lib.interfacefile
             DataTable a_ipo_info,
             ParameterRow a_importInfo)
         {
-
+            foreach (DataRow l_csv in a_csv_data.Rows)
+            {
+                if (GetSubFlowStatus(l_csv["status"].ToString()) == "I")
+                {
+                    DataRow l_app = l_product_app.NewRow();
+                    TransUtil.fromDataRowToDataRow(l_csv, l_app);
+                    l_app["status"] = "I";
+                    l_app["amount"] = Convert.ToDecimal(l_csv["qty"]) * Convert.ToDecimal(DataTableUtils.filter(a_ipo_info, new[] { "ipo_code" }, new[] { l_csv["ipo_id"].ToString() }).Rows[0]["offer_price"]);
+                    l_product_app.Rows.Add(l_app);
+                }
+            }
         } // end of processInvalidatedRecord
     } // end of class UploadIPOSubscription
 }

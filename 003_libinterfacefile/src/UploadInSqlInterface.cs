@@ -11,7 +11,7 @@ namespace lib.interfaceFile
     public class UploadInSqlInterface : InterfaceWorkerBase
     {
         //Add interface dependent properties here
-        FormulaCalcCommon calc;
+        FormulaCalcCommon calc = new FormulaCalcCommon();
 
         string l_upload_table_name;
         string l_user;
@@ -49,7 +49,7 @@ namespace lib.interfaceFile
             + dbEngine.toSqlValue(l_user) + ", * FROM [" + this.l_sheet_query + "]" ;
 
             dbEngine.executeNonQueryStatement(l_query, dbEngine.createParameterList());
-            if (a_importInfo.calc_batch != "")
+            if (!string.IsNullOrEmpty(a_importInfo.calc_batch))
                 calc.runProc(a_sysdate, a_importInfo.calc_batch);
         }
 

@@ -107,22 +107,22 @@ namespace lib.interfacefile
 
         private void processGARVANEXProductMaster(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private void processTWProdMasterMEGA(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private void processSelbedorUSProdMaster(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private void processGARTEVO(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         /// <summary>
@@ -130,28 +130,27 @@ namespace lib.interfacefile
         /// </summary>
         private void processHKEXStockMaster(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo, bool a_isNew)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private void processDortatorTrade(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private void processUSProdMaster(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private void processIBUSXml(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private void processIBXml(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private IDictionary loadIBXmlConfig(string a_config_path)
@@ -205,7 +204,7 @@ namespace lib.interfacefile
 
         private void processPelvodexCSV(DataTable a_upload, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            dbEngine.bulkCopyData(a_upload, a_importInfo.upload_table_name);
         }
 
         private object prepareDateTime(DateTime inputDateTime)

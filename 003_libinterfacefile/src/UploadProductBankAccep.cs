@@ -33,7 +33,9 @@ namespace lib.interfacefile
         }
 
         private void processbankaccep(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
-           
+           l_upload_tables = a_importInfo.upload_table_name;
+           ExcelUtil.readFirstSheetExcelFile(ref l_excel, a_file, false);
+           dbEngine.bulkCopyData(l_excel, l_upload_tables);
         }
     }
 }

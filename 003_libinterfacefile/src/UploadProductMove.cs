@@ -26,8 +26,11 @@ namespace lib.interfacefile
         }
 
         private void processProductMoveInternal(string a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
-           
-
+            l_upload_tables = a_importInfo.upload_table_name;
+            CSVUtil l_csv = new CSVUtil { import_file = a_file, import_table = l_upload_tables, colDefinition = a_importInfo.column_defination };
+            l_csv.setColumnSeperator(a_importInfo.column_seperator);
+            l_csv.setHeaderLine(a_importInfo.header_line);
+            l_csv.importAllToTable();
         }
     }
 

@@ -8,6 +8,7 @@ using lib.bo;
 using lib.common;
 using System.Xml.Serialization;
 using System;
+using System.IO;
 
 namespace lib.interfacefile
 {
@@ -25,22 +26,58 @@ namespace lib.interfacefile
 
         private void processHKEXStockMaster(string a_uploadProgram, string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            IndexCons l_indexCons = FromXml<IndexCons>(File.ReadAllText(a_file));
+            DataTable l_tier = constructUPLOAD_PRODUCT_TIER(a_uploadProgram);
+            Dictionary<string, string> l_tierMapping = constructIndexTierMapping();
+            Dictionary<string, string> l_typeMapping = constructIndexTypeMapping();
+            foreach (IndexConsIndexConsData l_data in l_indexCons.List)
+            {
+                DataRow l_row = l_tier.NewRow();
+                l_row["product_code"] = l_data.ProductCode;
+                l_row["country_code"] = l_data.CountryCode;
+                l_row["product_group"] = l_data.ProductGroup;
+                l_row["tier"] = l_tierMapping.TryGetValue(l_data.ProductGroup, out string l_value) ? l_value : null;
+                l_row["index_type"] = l_typeMapping.TryGetValue(l_data.ProductGroup, out l_value) ? l_value : null;
+                l_tier.Rows.Add(l_row);
+            }
+            dbEngine.bulkCopyData(l_tier, l_tier.TableName);
         }
 
+        /// <summary>
+        /// An empty UPLOAD_PRODUCT_TIER table; each row added is recorded under uploadProgram.
+        /// </summary>
         public DataTable constructUPLOAD_PRODUCT_TIER(string uploadProgram)
         {
-            return null;
+            DataTable l_table = new DataTable("UPLOAD_PRODUCT_TIER");
+            l_table.Columns.Add("upload_program").DefaultValue = uploadProgram;
+            l_table.Columns.Add("product_code");
+            l_table.Columns.Add("country_code");
+            l_table.Columns.Add("product_group");
+            l_table.Columns.Add("tier");
+            l_table.Columns.Add("index_type");
+            return l_table;
         }
 
+        /// <summary>The tier of each index (the ProductGroup of a constituent), from product_tier_index_mapping.</summary>
         public Dictionary<string, string> constructIndexTierMapping()
         {
-            return null;
+            Dictionary<string, string> l_mapping = new Dictionary<string, string>();
+            foreach (DataRow l_row in dbEngine.qeryDataTable("SELECT index_code, tier FROM product_tier_index_mapping").Rows)
+            {
+                l_mapping[l_row["index_code"].ToString()] = l_row["tier"].ToString();
+            }
+            return l_mapping;
         }
 
+        /// <summary>The type of each index, from product_tier_index_mapping.</summary>
         public Dictionary<string, string> constructIndexTypeMapping()
         {
-            return null;
+            Dictionary<string, string> l_mapping = new Dictionary<string, string>();
+            foreach (DataRow l_row in dbEngine.qeryDataTable("SELECT index_code, index_type FROM product_tier_index_mapping").Rows)
+            {
+                l_mapping[l_row["index_code"].ToString()] = l_row["index_type"].ToString();
+            }
+            return l_mapping;
         }
 
         /// <summary>
@@ -49,7 +86,10 @@ namespace lib.interfacefile
         /// </summary>
         protected T FromXml<T>(String xml) 
         {
-            return default(T);
+            using (StringReader l_reader = new StringReader(xml))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(l_reader);
+            }
         }
 
         /// <summary>
@@ -75,10 +115,11 @@ namespace lib.interfacefile
             {
                 get
                 {
-                    return null;
+                    return this.versionField;
                 }
                 set
                 {
+                    this.versionField = value;
                 }
             }
 
@@ -86,10 +127,11 @@ namespace lib.interfacefile
             {
                 get
                 {
-                    return 0;
+                    return this.totalField;
                 }
                 set
                 {
+                    this.totalField = value;
                 }
             }
 
@@ -102,10 +144,11 @@ namespace lib.interfacefile
             {
                 get
                 {
-                    return null;
+                    return this.listField;
                 }
                 set
                 {
+                    this.listField = value;
                 }
             }
         }
@@ -130,10 +173,11 @@ namespace lib.interfacefile
             {
                 get
                 {
-                    return null;
+                    return this.productCodeField;
                 }
                 set
                 {
+                    this.productCodeField = value;
                 }
             }
 
@@ -141,10 +185,11 @@ namespace lib.interfacefile
             {
                 get
                 {
-                    return null;
+                    return this.countryCodeField;
                 }
                 set
                 {
+                    this.countryCodeField = value;
                 }
             }
 
@@ -152,10 +197,11 @@ namespace lib.interfacefile
             {
                 get
                 {
-                    return null;
+                    return this.productGroupField;
                 }
                 set
                 {
+                    this.productGroupField = value;
                 }
             }
         }

@@ -32,17 +32,30 @@ namespace lib.interfacefile
 
         private void processHTAISPMarketTrade(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-            
+            ExcelUtil.readFirstSheetExcelFile(ref l_excel, a_file, false);
+            foreach (string ls_tablename in l_upload_tables)
+            {
+                dbEngine.bulkCopyData(exdatatable(ls_tablename), ls_tablename);
+            }
         }
 
+        /// <summary>An empty table of the columns of the database table ls_tablename.</summary>
         private DataTable dtcreate(string ls_tablename)
         {
-            return null;
+            return dbEngine.qeryDataTable("SELECT * FROM " + ls_tablename + " WHERE 1 = 0");
         }
 
+        /// <summary>The sheet's rows from l_start_row, in the columns of ls_tablename that the sheet names.</summary>
         private DataTable exdatatable(string ls_tablename)
         {
-            return null;
+            DataTable l_table = dtcreate(ls_tablename);
+            for (int i = l_start_row; i < l_excel.Rows.Count; i++)
+            {
+                DataRow l_row = l_table.NewRow();
+                TransUtil.fromDataRowToDataRow(l_excel.Rows[i], l_row);
+                l_table.Rows.Add(l_row);
+            }
+            return l_table;
         }
     }
 }

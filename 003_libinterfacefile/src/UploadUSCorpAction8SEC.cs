@@ -26,13 +26,15 @@ namespace lib.interfaceFile
 
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
-
+            processfile = a_file;
+            sysdate = a_sysdate;
+            importInfo = a_importInfo;
+            fileInfo = new FileInfo(a_file);
+            process();
         }
         public DataTable parseFile(string filename)
         {
-            DataTable table = new DataTable();
-            StreamReader reader = new StreamReader(filename);
-            return table;
+            return parseUSCorpAction(filename, sysdate);
         }
 
         public int process()
@@ -61,7 +63,7 @@ namespace lib.interfaceFile
                 a_row["issue_name"] = (tokens[4]).Replace("<BR>", "\n");
                 a_row["event_type"] = tokens[5];
                 a_row["payment_date"] = TransformUtil.convertAnyDateTimeFormat(tokens[7], "ddmmmyyyy");
-                a_row["ex_date"] = tokens[6];
+                a_row["ex_date"] = TransformUtil.convertAnyDateTimeFormat(tokens[6], "ddmmmyyyy");
                 a_row["record_date"] = TransformUtil.convertAnyDateTimeFormat(tokens[8], "ddmmmyyyy");
 
                 if (tokens[23] == "*CA Solution Available for Reorganization Offers*")

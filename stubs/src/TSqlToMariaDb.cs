@@ -2,6 +2,9 @@
 // that the jobs' SQL really uses into MariaDB's before it runs; the SQL in the code stays as written.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -31,7 +34,60 @@ namespace stubs
             l_sql = function(l_sql, "DATEADD", a => "DATE_ADD(" + a[2] + ", INTERVAL " + a[1] + " " + a[0].Trim() + ")");
             l_sql = function(l_sql, "CONVERT", a => a.Count >= 2 && Regex.IsMatch(a[0].Trim(), @"^(DATE|DATETIME)$", RegexOptions.IgnoreCase)
                 ? "CAST(" + a[1] + " AS " + a[0].Trim() + ")" : null);
+            string l_given = l_sql;
+            l_sql = Regex.Replace(l_sql, @"\*\s+FROM\s+\[([^\]|]+)\|([^\]|]*)\|([^\]]*)\]", m => fileSource(m, l_given), RegexOptions.IgnoreCase);
             return l_sql;
+        }
+
+        /// <summary>
+        /// "* FROM [path|sheet$|separator table]", the file source that SQL Server read over OLE DB
+        /// (UploadInSqlInterface), read here: the rows of the workbook's sheet, or of the text file split
+        /// by the separator (what comes before the name of the table the statement inserts into; a comma
+        /// when none), the first row naming the columns, as a table of literals (an empty cell is NULL).
+        /// </summary>
+        private static string fileSource(Match a_source, string a_sql)
+        {
+            string l_path = a_source.Groups[1].Value, l_separator = a_source.Groups[3].Value;
+            Match l_into = Regex.Match(a_sql, @"\bINSERT\s+INTO\s+(\S+)", RegexOptions.IgnoreCase);
+            if (l_into.Success && l_separator.EndsWith(l_into.Groups[1].Value, StringComparison.OrdinalIgnoreCase))
+                l_separator = l_separator.Substring(0, l_separator.Length - l_into.Groups[1].Value.Length);
+            List<object[]> l_rows = new List<object[]>();
+            if (Regex.IsMatch(l_path, @"\.xlsx?$", RegexOptions.IgnoreCase))
+            {
+                GemBox.Spreadsheet.ExcelFile l_book = new GemBox.Spreadsheet.ExcelFile();
+                l_book.LoadXlsx(l_path, GemBox.Spreadsheet.XlsxOptions.PreserveMakeCopy);
+                string l_sheet = a_source.Groups[2].Value.TrimEnd('$');
+                foreach (GemBox.Spreadsheet.ExcelRow l_row in l_book.Worksheets.First(w => string.Equals(w.Name, l_sheet, StringComparison.OrdinalIgnoreCase)).Rows)
+                    l_rows.Add(l_row.AllocatedCells.Select(c => c.Value).ToArray());
+            }
+            else
+                foreach (string l_line in File.ReadAllLines(l_path))
+                    l_rows.Add(l_line.Split(new[] { l_separator.Length == 0 ? "," : l_separator }, StringSplitOptions.None));
+            l_rows.RemoveAll(r => r.All(v => v == null || v.ToString().Trim().Length == 0));
+
+            object[] l_header = l_rows.Count > 0 ? l_rows[0] : new object[0];
+            StringBuilder l_table = new StringBuilder();
+            for (int r = 1; r < Math.Max(l_rows.Count, 2); r++)
+            {
+                l_table.Append(r == 1 ? "SELECT " : " UNION ALL SELECT ");
+                for (int c = 0; c < l_header.Length; c++)
+                {
+                    object l_value = r < l_rows.Count && c < l_rows[r].Length ? l_rows[r][c] : null;
+                    l_table.Append(c == 0 ? "" : ", ").Append(literal(l_value));
+                    string l_name = Convert.ToString(l_header[c], CultureInfo.InvariantCulture).Trim();
+                    if (r == 1) l_table.Append(" AS `").Append(l_name.Length == 0 ? "F" + (c + 1) : l_name.Replace("`", "``")).Append('`');
+                }
+            }
+            return "l_source.* FROM (" + l_table + (l_rows.Count < 2 ? " LIMIT 0" : "") + ") l_source";
+        }
+
+        private static string literal(object a_value)
+        {
+            if (a_value == null || a_value.ToString().Length == 0) return "NULL";
+            if (a_value is DateTime l_date) return "'" + l_date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+            if (a_value is bool l_bool) return l_bool ? "1" : "0";
+            if (a_value is double l_number) return l_number.ToString("R", CultureInfo.InvariantCulture);
+            return "'" + a_value.ToString().Replace("\\", "\\\\").Replace("'", "''") + "'";
         }
 
         /// <summary>Replaces each call NAME(args) whose rule gives a text; nested calls are rewritten first.</summary>

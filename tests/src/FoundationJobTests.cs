@@ -66,7 +66,7 @@ namespace tests
         public void exportClientDetailWritesEveryClientWhenTheProfileNamesNone()
         {
             exec("DELETE FROM client WHERE client_code LIKE 'T-CD%'");
-            exec("INSERT INTO client VALUES ('T-CD1', 'Chan Tai Man', 'A123', '555'), ('T-CD2', 'Lee Siu Ming', 'B456', '666')");
+            exec("INSERT INTO client (client_code, client_name, id_no, phone) VALUES ('T-CD1', 'Chan Tai Man', 'A123', '555'), ('T-CD2', 'Lee Siu Ming', 'B456', '666')");
             string l_file = tempFile(".csv");
             examples.RunInterface.run("ExportClientDetail", l_file, DateTime.Today);
             string l_text = File.ReadAllText(l_file);

@@ -27,17 +27,18 @@ namespace tests
         }
 
         /// <summary>Deletes the T12 rows of the table, then inserts the rows (@p0 = D, @p1 = the day after).</summary>
-        static void rows(string a_table, string a_key, string a_values)
+        static void rows(string a_table, string a_key, string a_values, string a_columns = "")
         {
             exec("DELETE FROM " + a_table + " WHERE " + a_key + " LIKE 'T12%'");
-            exec("INSERT INTO " + a_table + " VALUES " + a_values, D, D.AddDays(1));
+            exec("INSERT INTO " + a_table + a_columns + " VALUES " + a_values, D, D.AddDays(1));
         }
 
         static void apps()
         {
+            const string c_app = " (ipo_id, app_no, app_date, client_code, id_type, id_number, id_country, qty, amount)";
             rows("APP", "app_no", "('I9', 'T12-A1', @p0, 'C1', 'HKID', 'A1234567', NULL, 1000, 10000.5), ('I9', 'T12-A2', @p0, 'C2', 'PASSPORT', 'P99', 'US', 2, 20),"
-                + " ('I9', 'T12-A4', @p1, 'C4', 'HKID', 'B1', NULL, 1, 1)");
-            rows("APPDNY", "app_no", "('I9', 'T12-A3', @p0, 'C3', 'BR', '12345678', NULL, 5, 50)");
+                + " ('I9', 'T12-A4', @p1, 'C4', 'HKID', 'B1', NULL, 1, 1)", c_app);
+            rows("APPDNY", "app_no", "('I9', 'T12-A3', @p0, 'C3', 'BR', '12345678', NULL, 5, 50)", c_app);
         }
 
         [Fact]

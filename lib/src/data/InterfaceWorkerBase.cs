@@ -113,8 +113,9 @@ namespace lib.data
         /// <summary>
         /// Reads the first sheet of a_file into a_table by column index: rows from
         /// a_settings.ignoreRows, at most maxRows of them and maxColumns cells a row, up to the first
-        /// empty row; each cell is converted to defaultExcelType, passed through handleExcelDataCell,
-        /// and a cell that can't be stored is reported to errorExcelDelegate.
+        /// empty row; a first row that repeats the table's column names is taken as a header. Each cell
+        /// is converted to defaultExcelType, passed through handleExcelDataCell, and a cell that can't
+        /// be stored is reported to errorExcelDelegate.
         /// </summary>
         protected DataTable importExcelByRange(string a_file, DataTable a_table, ImportExcelUploadSetting a_settings)
         {
@@ -126,6 +127,8 @@ namespace lib.data
             {
                 GemBox.Spreadsheet.ExcelCellCollection l_cells = l_rows[r].AllocatedCells;
                 if (l_cells.Cast<GemBox.Spreadsheet.ExcelCell>().All(c => c.Value == null)) break;
+                if (r == a_settings.ignoreRows && Enumerable.Range(0, l_columns).All(c => c < l_cells.Count
+                    && string.Equals(Convert.ToString(l_cells[c].Value).Trim(), a_table.Columns[c].ColumnName, StringComparison.OrdinalIgnoreCase))) continue;
                 DataRow l_row = a_table.NewRow();
                 for (int c = 0; c < l_columns && c < l_cells.Count; c++)
                 {

@@ -72,6 +72,29 @@ namespace GemBox.Spreadsheet
             m_worksheets = new ExcelWorksheetCollection(m_workbook);
         }
 
+        /// <summary>
+        /// Loads a delimited text as a workbook of one sheet, a row a line and a text cell a value
+        /// (a value in double quotes may hold the separator; a doubled quote in it is one quote).
+        /// </summary>
+        public void LoadCsv(TextReader a_reader, char a_separator)
+        {
+            m_workbook = new XSSFWorkbook();
+            ISheet l_sheet = m_workbook.CreateSheet("Sheet1");
+            string l_line;
+            for (int r = 0; (l_line = a_reader.ReadLine()) != null; r++)
+            {
+                IRow l_row = l_sheet.CreateRow(r);
+                string[] l_values = System.Text.RegularExpressions.Regex.Split(l_line, System.Text.RegularExpressions.Regex.Escape(a_separator.ToString()) + "(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
+                for (int c = 0; c < l_values.Length; c++)
+                {
+                    string l_value = l_values[c].Length > 1 && l_values[c].StartsWith("\"") && l_values[c].EndsWith("\"")
+                        ? l_values[c].Substring(1, l_values[c].Length - 2).Replace("\"\"", "\"") : l_values[c];
+                    if (l_value.Length > 0) l_row.CreateCell(c).SetCellValue(l_value);
+                }
+            }
+            m_worksheets = new ExcelWorksheetCollection(m_workbook);
+        }
+
         private static bool isOle2(byte[] a_bytes)
         {
             byte[] l_sig = { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 };

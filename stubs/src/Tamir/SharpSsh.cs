@@ -39,7 +39,7 @@ namespace Tamir.SharpSsh.jsch
         private readonly string m_host;
         private readonly string m_user;
         private readonly string m_password;
-        private readonly int m_port = 22;
+        private int m_port = 22;
         private SftpClient m_client;
 
         internal Session(string a_host, string a_user, string a_password)
@@ -65,6 +65,12 @@ namespace Tamir.SharpSsh.jsch
         public void setConfig(string a_key, string a_value)
         {
             m_config[a_key] = a_value;
+        }
+
+        /// <summary>The port connect() uses (22 unless set).</summary>
+        public void setPort(int a_port)
+        {
+            m_port = a_port;
         }
 
         /// <summary>
@@ -148,7 +154,7 @@ namespace Tamir.SharpSsh
 {
     using Tamir.SharpSsh.jsch;
 
-    /// <summary>An SFTP transfer to one host (port 22) with a user name and password.</summary>
+    /// <summary>An SFTP transfer to one host (port 22, or its session's setPort) with a user name and password.</summary>
     public class Sftp
     {
         private readonly Session m_session;
