@@ -21,21 +21,14 @@ namespace tests
 
         static ParameterRow profile(string a_job, string a_name) { ParameterRow l_p = examples.RunInterface.profile(engine, a_job); l_p.Name = a_name; return l_p; }
 
-        // ZipFile's (string, string) methods: tests.csproj lacks System.IO.Compression.FileSystem
-        static void zipFile(string a_method, string a_from, string a_to)
-        {
-            Type.GetType("System.IO.Compression.ZipFile, System.IO.Compression.FileSystem, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089", true)
-                .GetMethod(a_method, new[] { typeof(string), typeof(string) }).Invoke(null, new object[] { a_from, a_to });
-        }
-
-        static string zipText(string a_zip) { string l_dir = tempFile(""); zipFile("ExtractToDirectory", a_zip, l_dir); string l_f = Directory.GetFiles(l_dir).Single(); return Path.GetFileName(l_f) + "|" + File.ReadAllText(l_f); }
+        static string zipText(string a_zip) { string l_dir = tempFile(""); System.IO.Compression.ZipFile.ExtractToDirectory(a_zip, l_dir); string l_f = Directory.GetFiles(l_dir).Single(); return Path.GetFileName(l_f) + "|" + File.ReadAllText(l_f); }
 
         static string zip(params string[] a_nameText)
         {
             string l_dir = tempFile(""), l_zip = tempFile(".zip");
             Directory.CreateDirectory(l_dir);
             for (int i = 0; i < a_nameText.Length; i += 2) File.WriteAllText(Path.Combine(l_dir, a_nameText[i]), a_nameText[i + 1]);
-            zipFile("CreateFromDirectory", l_dir, l_zip);
+            System.IO.Compression.ZipFile.CreateFromDirectory(l_dir, l_zip);
             return l_zip;
         }
 
