@@ -27,7 +27,7 @@ namespace tests
             l_web.start(WebServer.DEFAULT_PREFIX);
             List<string> l_shown = new List<string>();
             Exception l_error = null;
-            Thread l_ui = new Thread(() =>
+            WaitHandle l_ui = ClientThread.run(() =>
             {
                 try
                 {
@@ -59,9 +59,7 @@ namespace tests
                     l_error = ex;
                 }
             });
-            l_ui.SetApartmentState(ApartmentState.STA);
-            l_ui.Start();
-            bool l_ended = l_ui.Join(TimeSpan.FromMinutes(3));
+            bool l_ended = l_ui.WaitOne(TimeSpan.FromMinutes(3));
             l_web.stop();
 
             Assert.True(l_ended, "closing the main form ends the message loop");

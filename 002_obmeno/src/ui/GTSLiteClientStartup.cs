@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data.Common;
-using System.Net;
 using lib.data;
 using lib.info;
 using lib.service;
@@ -18,11 +17,6 @@ namespace obmeno.ui
     {
         public void startup()
         {
-            // The price-feed views read their token probe's answer without closing it, so each
-            // keeps its connection to the web server; the default of two a server would stop the
-            // third view's probe.
-            //ServicePointManager.DefaultConnectionLimit = 100;
-
             string l_user = ConfigurationManager.AppSettings["LogonUser"];
             IDBEngine l_db = ClientInfo.CurrentDBEngine;
             List<DbParameter> l_params = l_db.createParameterList();

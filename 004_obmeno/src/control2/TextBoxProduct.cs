@@ -207,7 +207,7 @@ namespace obmeno.control2
             DataRow row;
           
                  // A code with '#' is kept as a shortcut in the id, so it is expanded to look up
-                 // the row and the id is then written back into column 0.
+                 // the row and the id is then written back into product_id.
                  if (_last_valid_id.IndexOf('#') > -1)
                   {
                     // Assumes an "exchange:code" id; without a ':' the index 1 access throws.
@@ -218,7 +218,7 @@ namespace obmeno.control2
                     row = OBMENOClientInfo.getProductById(exch + ":" + OBMENOClientInfo.getProductCodeFromShortcut(exch, code));
 
                     // This changes the returned row in place.
-                    row[0] = _last_valid_id;
+                    row["product_id"] = _last_valid_id;
                 }
                  else
                 {
@@ -371,13 +371,13 @@ namespace obmeno.control2
                 product_info = OBMENOClientInfo.getFirstProductByCode(OBMENOClientInfo.getProductCodeFromShortcut("%",a_code));
 
                 
-                    // Takes the exchange from the "exchange:code" id in column 0 of the found row.
-                    String exch = product_info[0].ToString().Split(':')[0];
-                    // A '#' shortcut replaces column 0 with the exchange plus the code as typed,
+                    // Takes the exchange from the "exchange:code" product_id of the found row.
+                    String exch = product_info["product_id"].ToString().Split(':')[0];
+                    // A '#' shortcut replaces product_id with the exchange plus the code as typed,
                     // so the id keeps the shortcut.
                     if (a_code.IndexOf('#') > -1)
                     {
-                        product_info[0] = exch + ":" + a_code;
+                        product_info["product_id"] = exch + ":" + a_code;
                     }
 
                         return product_info;
@@ -393,7 +393,7 @@ namespace obmeno.control2
                     {
                         // The id is built from exchangeCode, so a null market gives an id that
                         // starts with ":".
-                        product_info[0] = exchangeCode + ":" + a_code;
+                        product_info["product_id"] = exchangeCode + ":" + a_code;
                     }
 
 

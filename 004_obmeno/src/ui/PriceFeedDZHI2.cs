@@ -136,8 +136,8 @@ namespace obmeno.ui
             reqstrm.Write(postStr, 0, postStr.Length);
             reqstrm.Close();
 
-            StreamReader reader = new StreamReader(request.GetResponse().GetResponseStream());
-            return reader.ReadToEnd();
+            using (StreamReader reader = new StreamReader(request.GetResponse().GetResponseStream()))
+                return reader.ReadToEnd();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Drawing;
 using lib.ui.form;
 using lib.util;
+using obmeno.control;
 using obmeno.info;
 
 namespace obmeno.ui
@@ -19,10 +20,17 @@ namespace obmeno.ui
             return OBMENOClientInfo.CurrentCommonClientSetting.ServerSetting.UrlBaseWeb;
         }
 
-        /// <summary>A command that the vendor's page sent through the bound object, on the UI thread.</summary>
+        private readonly OrderInputFormFactory m_orderInputViewFactory = new OrderInputFormFactory();
+
+        /// <summary>A command that the vendor's page sent through the bound object, on the UI thread: the quote goes into an order input for the user.</summary>
         public void processCommand(string a_command)
         {
             Library.debugOut(this, "command from the page: {0}", a_command);
+            // "DONE" is the views' mark for no command waiting; a second call they queued before the first ran passes it on.
+            if (a_command != "DONE")
+            {
+                m_orderInputViewFactory.showOrderInput(this, a_command);
+            }
         }
 
         /// <summary>Shows the product on the vendor's page; a page that takes no product leaves it as it is.</summary>

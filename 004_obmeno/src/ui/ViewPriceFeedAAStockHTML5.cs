@@ -38,9 +38,8 @@ namespace obmeno.ui
 
         string command_this = "DONE";
 
-        public ViewPriceFeedAAStockHTML5(string a_size)
+        public ViewPriceFeedAAStockHTML5(string a_size) : this()
         {
-            InitializeComponent();
             init(Library.toInt((a_size.Split(new char[] { ',' }))[0]), Library.toInt((a_size.Split(new char[] { ',' }))[1]));
         }
 
@@ -83,7 +82,7 @@ namespace obmeno.ui
 
                 #region new code get web token                
                 string urlPelvodexQuoteGetToken = "/obmeno.web/Web2/app/probe.aspx?action=PelvodexQuoteGetToken";
-                string getTokenResponse = new StreamReader(((HttpWebRequest)WebRequest.Create(getBaseWebUrl() + urlPelvodexQuoteGetToken)).GetResponse().GetResponseStream()).ReadToEnd();
+                string getTokenResponse = new WebClient().DownloadString(getBaseWebUrl() + urlPelvodexQuoteGetToken);
                 #endregion
                 IDictionary remarks = ((ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY)).getUserRemarks();
                 string message = "";

@@ -25,9 +25,8 @@ namespace obmeno.ui
         private static readonly byte[] initVectorBytes = System.Text.Encoding.ASCII.GetBytes("tu89geji340t89u2");
         private obmeno.control.OrderInputFormFactory orderInputViewFactory = new obmeno.control.OrderInputFormFactory();
 
-        public ViewPriceFeedBradaViaHTML5(string a_size)
+        public ViewPriceFeedBradaViaHTML5(string a_size) : this()
         {
-            this.InitializeComponent();
             // parent form should send these parameters in.
 
             this.init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));
@@ -68,6 +67,7 @@ namespace obmeno.ui
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 StreamReader reader = new StreamReader(response.GetResponseStream());
                 string strxmlGetToken = reader.ReadToEnd();
+                response.Close();
 
                 debugOut("UrlPelvodexQuoteGetToken received, length = " + strxmlGetToken.Length);
 

@@ -33,9 +33,8 @@ namespace obmeno.ui
         private System.ComponentModel.IContainer components;
         private OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
         private string command_this = "DONE";
-        public ViewPriceFeedBradaVia_SS_HTML5(String a_size)
+        public ViewPriceFeedBradaVia_SS_HTML5(String a_size) : this()
         {
-            InitializeComponent();
             init(lib.util.Library.toInt(a_size.Split(new char[]{','})[0]), lib.util.Library.toInt(a_size.Split(new char[]{','})[1]));
         }
 
@@ -77,6 +76,7 @@ namespace obmeno.ui
                 HttpWebResponse res_token = (HttpWebResponse)request.GetResponse();
                 StreamReader sr_token = new StreamReader(res_token.GetResponseStream());
                 string result_token = sr_token.ReadToEnd();
+                res_token.Close();
 
                 ISecurityService service = (ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY);
                 IDictionary remarks = service.getUserRemarks();

@@ -31,9 +31,8 @@ namespace obmeno.ui
         private System.ComponentModel.IContainer components;
         private OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
         private string command_this = "DONE";
-        public ViewPriceFeedDZHIHTML5(String a_size)
+        public ViewPriceFeedDZHIHTML5(String a_size) : this()
         {
-            InitializeComponent();
             init(lib.util.Library.toInt(a_size.Split(new char[]{','})[0]), lib.util.Library.toInt(a_size.Split(new char[]{','})[1]));
         }
 
@@ -69,6 +68,7 @@ namespace obmeno.ui
                 HttpWebResponse res_token = (HttpWebResponse)request.GetResponse();
                 StreamReader sr_token = new StreamReader(res_token.GetResponseStream());
                 string result_token = sr_token.ReadToEnd();
+                res_token.Close();
 
                 //URL - Need for HK DZHI for SP Script
                 ISecurityService service = (ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY);

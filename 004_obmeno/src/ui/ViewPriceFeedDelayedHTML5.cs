@@ -27,9 +27,8 @@ namespace obmeno.ui
         private System.ComponentModel.IContainer components;
         private OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
         private string command_this = "DONE";
-        public ViewPriceFeedDelayedHTML5(String a_size)
+        public ViewPriceFeedDelayedHTML5(String a_size) : this()
         {
-            InitializeComponent();
             init(lib.util.Library.toInt(a_size.Split(new char[]{','})[0]),lib.util.Library.toInt(a_size.Split(new char[]{','})[1]));
         }
 

@@ -22,9 +22,8 @@ namespace obmeno.ui
         private static readonly byte[] initVectorBytes = System.Text.Encoding.ASCII.GetBytes("tu89geji340t89u2");
         private obmeno.control.OrderInputFormFactory orderInputViewFactory = new obmeno.control.OrderInputFormFactory();
 
-        public ViewPriceFeedOtherHTML5(string a_size)
+        public ViewPriceFeedOtherHTML5(string a_size) : this()
         {
-            this.InitializeComponent();
             // parent form should send these parameters in.
 
             this.init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));

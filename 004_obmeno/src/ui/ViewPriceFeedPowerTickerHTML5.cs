@@ -24,9 +24,8 @@ namespace obmeno.ui
         private obmeno.control.OrderInputFormFactory orderInputViewFactory = new obmeno.control.OrderInputFormFactory();
         private string command_last = "";
 
-        public ViewPriceFeedPowerTickerHTML5(string a_size)
+        public ViewPriceFeedPowerTickerHTML5(string a_size) : this()
         {
-            this.InitializeComponent();
             // parent form should send these parameters in.
 
             this.init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));

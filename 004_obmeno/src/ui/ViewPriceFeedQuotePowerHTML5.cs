@@ -32,9 +32,8 @@ namespace obmeno.ui
         private String command_this = "DONE";
         private Thread pc = null;
 
-        public ViewPriceFeedQuotePowerHTML5(String a_size)
+        public ViewPriceFeedQuotePowerHTML5(String a_size) : this()
         {
-            this.InitializeComponent();
             init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));
         }
 
@@ -70,6 +69,7 @@ namespace obmeno.ui
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 
                 string tokenStr = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                httpResponse.Close();
 
                 IDictionary usersetting = ((ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY)).getUserRemarks();
 

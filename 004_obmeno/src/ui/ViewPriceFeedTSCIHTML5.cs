@@ -36,9 +36,8 @@ namespace obmeno.ui
         private String command_this = "DONE";
         private Thread pc = null;
 
-        public ViewPriceFeedTSCIHTML5(String a_size)
+        public ViewPriceFeedTSCIHTML5(String a_size) : this()
         {
-            this.InitializeComponent();
             init(Library.toInt(a_size.Split(',')[0]), Library.toInt(a_size.Split(',')[1]));
         }
 
@@ -67,6 +66,7 @@ namespace obmeno.ui
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 
                 string tokenStr = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                httpResponse.Close();
 
                 IDictionary usersetting = ((ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY)).getUserRemarks();
 

@@ -184,13 +184,15 @@ namespace obmeno.ui.sp
         {
                 feed.setExchangeProduct(a_exchg, a_product);
 
+                // The market is set first, as a change of market clears the product box.
+                txtExchange.Text = a_exchg;
+
                 // A code the user already typed is kept; only an empty box is filled.
                 if (Library.isEmpty(txtStock.Text))
                 {
                     txtStock.Text = a_product;
                 }
 
-                txtExchange.Text = a_exchg;
                 setupExchangeInfo(a_exchg);
 
 
@@ -244,11 +246,10 @@ namespace obmeno.ui.sp
             // Clearing first also resets the product's last valid id and name label.
             txtStock.clearText();
 
+            // The market is set before the product, as its ValueChanged handler clears the box.
+            this.txtExchange.Text = a_exchg;
             txtStock.Text = a_product;
             setupExchangeInfo(a_exchg);
-            // Setting the market text may raise ValueChanged, whose handler clears the product box
-            // again.
-            this.txtExchange.Text = a_exchg;
         }
 
 
@@ -376,7 +377,6 @@ namespace obmeno.ui.sp
             // txtStock
             // 
             this.txtStock.AcceptsReturn = true;
-            this.txtStock.CausesValidation = false;
             this.txtStock.Location = new System.Drawing.Point(104, 3);
             this.txtStock.lookupExchangeKey = null;
             this.txtStock.lookupProductKey = null;
