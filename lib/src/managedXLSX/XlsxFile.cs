@@ -147,26 +147,7 @@ namespace lib.managedXLSX
         /// <summary>The cell's value as text ("" for an empty cell; numbers and dates in the invariant culture).</summary>
         public string getCellString(int a_row, int a_column)
         {
-            object l_value = getCellValue(a_row, a_column);
-            if (l_value == null)
-            {
-                return "";
-            }
-            if (l_value is double l_number)
-            {
-                return l_number.ToString("G15", CultureInfo.InvariantCulture);
-            }
-            if (l_value is DateTime l_date)
-            {
-                return l_date.TimeOfDay == TimeSpan.Zero
-                    ? l_date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)
-                    : l_date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-            }
-            if (l_value is bool l_flag)
-            {
-                return l_flag ? "TRUE" : "FALSE";
-            }
-            return (string)l_value;
+            return lib.common.SpreadsheetReader.cellText(getCellValue(a_row, a_column));
         }
 
         /// <summary>The type of the cell's value (System.String, System.Double, System.DateTime, System.Boolean); System.DBNull for an empty cell.</summary>
