@@ -26,6 +26,22 @@ namespace tests
             return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + a_extension);
         }
 
+        /// <summary>A temp file holding a_text.</summary>
+        internal static string file(string a_extension, string a_text)
+        {
+            string l_file = tempFile(a_extension);
+            File.WriteAllText(l_file, a_text);
+            return l_file;
+        }
+
+        /// <summary>Queries with values bound as @p0, @p1, ...</summary>
+        internal static DataTable query(string a_sql, params object[] a_values)
+        {
+            var l_params = engine.createParameterList();
+            for (int i = 0; i < a_values.Length; i++) l_params.Add(engine.createParameter("p" + i, a_values[i]));
+            return engine.qeryDataTable(a_sql, l_params);
+        }
+
         [Fact]
         public void exportReleaseHoldFundWritesTheFundsReleasedByToday()
         {

@@ -15,7 +15,6 @@ namespace tests
     {
         static readonly DateTime s_day = new DateTime(2026, 3, 2);
 
-        static string file(string a_ext, string a_text) { string l_f = tempFile(a_ext); File.WriteAllText(l_f, a_text); return l_f; }
 
         static object scalar(string a_sql) { return engine.getScalar(a_sql); }
 

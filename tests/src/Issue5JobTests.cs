@@ -11,18 +11,9 @@ namespace tests
     {
         private static readonly DateTime s_day = new DateTime(2026, 3, 2);
 
-        private static DataTable query(string a_sql, params object[] a_values)
-        {
-            var l_params = engine.createParameterList();
-            for (int i = 0; i < a_values.Length; i++) l_params.Add(engine.createParameter("p" + i, a_values[i]));
-            return engine.qeryDataTable(a_sql, l_params);
-        }
-
         private static string upload(string a_job, string a_text)
         {
-            string l_file = tempFile(".csv");
-            File.WriteAllText(l_file, a_text);
-            return examples.RunInterface.run(a_job, l_file, s_day);
+            return examples.RunInterface.run(a_job, file(".csv", a_text), s_day);
         }
 
         private static string download(string a_job)

@@ -14,12 +14,6 @@ namespace tests
     {
         private static readonly DateTime s_date = new DateTime(2026, 3, 2);
 
-        private static string file(string a_extension, string a_text)
-        {
-            string l_file = tempFile(a_extension);
-            File.WriteAllText(l_file, a_text);
-            return l_file;
-        }
 
         private static DataTable rows(string a_sql) { return engine.qeryDataTable(a_sql); }
 
