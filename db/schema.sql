@@ -1340,16 +1340,35 @@ CREATE TABLE IF NOT EXISTS upload_client_acc2 (
     acct_type   VARCHAR(10) NULL
 );
 
--- UploadHKEXDCTextField: on SQL Server the procedure reads the list itself through the OLE DB provider string
--- (p_url); MariaDB cannot open a file, so here it records the request.
+-- UploadHKEXDCTextField: the procedure reads the list itself, the file named by the provider string's Data Source
+-- (p_url; no header line), storing each line in trader_ref_hkex (trader_id, the first field; other_fields, the
+-- rest of the line as given), and records the request.
+CREATE TABLE IF NOT EXISTS trader_ref_hkex (
+    trader_id    VARCHAR(50)   NOT NULL PRIMARY KEY,
+    other_fields VARCHAR(1000) NULL
+);
 CREATE TABLE IF NOT EXISTS trader_ref_hkex_upload (
     file_name   VARCHAR(500)  NULL,
     url         VARCHAR(1000) NULL,
     spec_biname VARCHAR(50)   NULL,
     upload_time DATETIME      NULL
 );
+DELIMITER //
 CREATE OR REPLACE PROCEDURE proc_Sub_Update_TraderRef_HKEX(IN p_filename VARCHAR(500), IN p_url VARCHAR(1000), IN p_spec_BIname VARCHAR(50))
+BEGIN
+    DECLARE l_rest LONGTEXT DEFAULT REPLACE(CONVERT(LOAD_FILE(SUBSTRING_INDEX(SUBSTRING_INDEX(p_url, 'Data Source=', -1), ';', 1)) USING utf8mb4), '\r', '');
+    DECLARE l_line TEXT;
+    WHILE l_rest <> '' DO
+        SET l_line = SUBSTRING_INDEX(l_rest, '\n', 1);
+        SET l_rest = SUBSTRING(l_rest, CHAR_LENGTH(l_line) + 2);
+        IF TRIM(l_line) <> '' THEN
+            REPLACE INTO trader_ref_hkex (trader_id, other_fields)
+                VALUES (SUBSTRING_INDEX(l_line, ',', 1), NULLIF(SUBSTRING(l_line, CHAR_LENGTH(SUBSTRING_INDEX(l_line, ',', 1)) + 2), ''));
+        END IF;
+    END WHILE;
     INSERT INTO trader_ref_hkex_upload (file_name, url, spec_biname, upload_time) VALUES (p_filename, p_url, p_spec_BIname, NOW());
+END //
+DELIMITER ;
 
 -- UploadSpMarketTrade: the sheet's trades, into both tables.
 CREATE TABLE IF NOT EXISTS SP_MARKET_TRADE (

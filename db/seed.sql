@@ -124,6 +124,8 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upl
 
 -- The back office's own custodian (GeneralMapping.BOS_CODE), looked up by ExcelUploadPortfolio.
 INSERT IGNORE INTO custodian_code (custodian_code, bic_code) VALUES ('BOS', 'BOSXHKHH');
+-- The trading group that the profile's trading_group_code names, and its account centre.
+INSERT INTO trading_group (tg_code, acct_centre_code, acct_centre_desc) VALUES ('TG01', 'AC01', 'Account Centre 01');
 
 -- ============================================================================ issue 10
 -- ============================================================================ issue 10
@@ -317,7 +319,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, fro
 -- FileHKExSysCodeGARTEVO, ...US, FileIB_VentureActivity, FileIB_IndexOption, FileIB_IndexOptionHKEX, ...Pelvodex;
 -- Interface_Name UploadDORTATORTradeWeb); UploadClient by Name (ImportClientWSBI, ImportCLIDATAWSBI,
 -- ImportClientSCN_AutoGenID). UploadReferenceData's quantity and adviser files lie beside its file, named in file_name.
--- UploadHKEXDCTextField's procedure is given from_path + HKEXDCTradeIDListV2.0.csv.
+-- UploadHKEXDCTextField's procedure is given from_path + HKEXDCTradeIDListV2.0.csv and stores its trader ids in trader_ref_hkex.
 -- UploadBOCEddaMatching: column_defination is the widths of the fixed-width fields.
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, from_path, file_name, column_seperator, header_line, column_defination) VALUES
     ('UploadProduct', 'UPLOAD', 'Upload HKEX Stock Master', 'FileHKExSysCode', 'product', NULL, NULL, NULL, NULL, NULL),
@@ -330,11 +332,17 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upl
     ('UploadClient', 'UPLOAD', 'Import Client WSBI', 'ImportClientWSBI', 'client', NULL, NULL, NULL, NULL, NULL),
     ('UploadFundOrder', 'UPLOAD', 'Upload Fund Order RUN Result', 'UploadFundOrder', 'fund_order', NULL, NULL, ',', 'N',
      'order_no,order_date,client_code,fund_code,buy_sell,units,amount,status'),
-    ('UploadHKEXDCTextField', 'UPLOAD', 'Upload HKEX DC Trader Id', 'UploadHKEXDCTextField', 'trader_ref_hkex_upload', '/tmp/', NULL, NULL, NULL, NULL),
+    ('UploadHKEXDCTextField', 'UPLOAD', 'Upload HKEX DC Trader Id', 'UploadHKEXDCTextField', 'trader_ref_hkex', '/tmp/', NULL, NULL, NULL, NULL),
     ('UploadSpMarketTrade', 'UPLOAD', 'Upload SP Market Trade', 'UploadSpMarketTrade', 'SP_MARKET_TRADE', NULL, NULL, NULL, NULL, NULL),
     ('UploadUSCorpAction8SEC', 'UPLOAD', 'Upload US Corporate Action 8SEC', 'UploadUSCorpAction8SEC', 'ref_us_corp_action_labor', NULL, NULL, NULL, NULL, NULL),
     ('UploadBOCEddaMatching', 'UPLOAD', 'Upload BOC eDDA Matching', 'UploadBOCEddaMatching', 'upload_cbbc_result_cb', NULL, NULL, NULL, NULL, '20,10,20,2'),
     ('UploadBrokerTradeALVAVEX', 'UPLOAD', 'Upload Broker Trade ALVAVEX', 'UploadBrokerTradeALVAVEX', 'Broker_Trade_ALVAVEX', NULL, NULL, NULL, NULL, NULL);
+
+-- UploadBrokerTradeALVAVEX: the broker's control account 101000060 and its client (the job's B_client_code),
+-- a main account whose class, category and status give account type 17.
+INSERT INTO client (client_code, client_name, Main_Acct_Ind, broker_type, account_class, account_cat_code, SPSA_Ind, account_status) VALUES
+    ('G01001', 'ALVAVEX broker account', '1', 'B1', '1', '1', 'N', '1');
+INSERT INTO Client_account (client_code, control_acct_no) VALUES ('G01001', '101000060');
 
 -- The fields of UploadProduct's file (comma-separated) and of UploadClient's sheet, in order.
 INSERT INTO Params_UploadRecordInfo (interface_id, seq, field_name) VALUES

@@ -95,11 +95,13 @@ namespace tests
         {
             exec("DELETE FROM fund_order WHERE order_no = 'T16-F1'; DELETE FROM upload_cbbc_result_cb WHERE edda_ref = 'T16-DDA'");
             run("UploadFundOrder", file(".csv", "T16-F1,2026-03-02,C1,FUND1,B,100.5,1005.00,DONE\n"));
-            string l_list = file(".csv", "trader\n");
+            string l_list = Path.Combine(scalar("SELECT from_path FROM Params_UploadExportFile WHERE interface_id = 'UploadHKEXDCTextField'"), "HKEXDCTradeIDListV2.0.csv");
+            exec("DELETE FROM trader_ref_hkex WHERE trader_id LIKE 'T16-%'");
+            File.WriteAllText(l_list, "T16-T1,P1,Trader One\r\n\r\nT16-T2,P2\r\n");
             run("UploadHKEXDCTextField", l_list);
             run("UploadBOCEddaMatching", file(".txt", "T16-DDA".PadRight(20) + "C1".PadRight(10) + "012345678901".PadRight(20) + "CX\n"));
-            Assert.Equal("DONE Locate C1/012345678901/CX/Y", scalar("SELECT CONCAT_WS(' ', (SELECT status FROM fund_order WHERE order_no = 'T16-F1'), "
-                + "(SELECT spec_biname FROM trader_ref_hkex_upload WHERE file_name = '" + l_list + "'), (SELECT CONCAT_WS('/', client_code, bank_acct_no, status, processed) FROM upload_cbbc_result_cb WHERE edda_ref = 'T16-DDA'))"));
+            Assert.Equal("DONE T16-T1:P1,Trader One/T16-T2:P2 C1/012345678901/CX/Y", scalar("SELECT CONCAT_WS(' ', (SELECT status FROM fund_order WHERE order_no = 'T16-F1'), "
+                + "(SELECT GROUP_CONCAT(trader_id, ':', other_fields ORDER BY trader_id SEPARATOR '/') FROM trader_ref_hkex WHERE trader_id LIKE 'T16-%'), (SELECT CONCAT_WS('/', client_code, bank_acct_no, status, processed) FROM upload_cbbc_result_cb WHERE edda_ref = 'T16-DDA'))"));
         }
 
         [Fact]
@@ -114,9 +116,7 @@ namespace tests
         public void alvavexTradesTakeTheBrokerOfTheProductsMarket()
         {
             string l_file = Path.Combine(Path.GetTempPath(), "T16AVX020326.txt");
-            exec("DELETE FROM Broker_Trade_ALVAVEX WHERE upload_filename = 'T16AVX020326.txt'; DELETE FROM Client_account WHERE control_acct_no = '101000060'; "
-                + "INSERT INTO Client_account (client_code, control_acct_no) VALUES ('T16-CL', '101000060'); "
-                + "REPLACE INTO client (client_code, Main_Acct_Ind, broker_type, account_class, account_cat_code, account_status) VALUES ('T16-CL', '1', 'B1', '1', '1', '1'); "
+            exec("DELETE FROM Broker_Trade_ALVAVEX WHERE upload_filename = 'T16AVX020326.txt'; "
                 + "REPLACE INTO product (product_id, product_code, Multiple, stamp_duty_ind, HK_broker_type, US_broker_type) VALUES (991611, 'T16HK1', 1, 'A', '1', NULL), (991612, 'T16US1', 1, NULL, NULL, '3')");
             Func<string, string, string> line = (a_side, a_product) => ("".PadRight(22) + a_side + "1000".PadLeft(15, '0')).PadRight(89) + "20260304" + "".PadRight(10) + a_product.PadRight(141) + "0000000120500";
             File.WriteAllText(l_file, line("B", "T16HK1") + "\n" + line("S", "T16US1") + "\n");

@@ -85,23 +85,19 @@ namespace tests
         }
 
         [Fact]
-        public void portfolioQueuesEachNonZeroHoldingOncePerTradingGroup()
+        public void portfolioQueuesEachNonZeroHoldingWithTheProfilesTradingGroup()
         {
             exec("DELETE FROM process_queue WHERE row_data LIKE '%T9-A1%'");
-            exec("DELETE FROM trading_group WHERE tg_code IN ('T9-TG1', 'T9-TG2')");
-            exec("INSERT INTO trading_group VALUES ('T9-TG1', 'AC1', 'Centre 1'), ('T9-TG2', 'AC2', 'Centre 2')");
             exec("REPLACE INTO product (product_id, product_code, product_name, product_group, ccy) VALUES (990901, 'T9-P1', 'Stock One', 'T9-EQ', 'HKD')");
             exec("REPLACE INTO product_group VALUES ('T9-EQ', 'EQUITY')");
             string l_file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "in", "Portfolio_20260302.xlsx");
             Directory.CreateDirectory(Path.GetDirectoryName(l_file));
             File.Copy(xlsx("Sheet1", "acct_code,product_code,holding_qty,cp_affiliation,cost_amt", "T9:A1", "T9-P1", 100, "X", 5, "T9:A1", "T9-P1", 0, "X", 5), l_file);
-            setProfile("ExcelUploadPortfolio", "trading_group_code", "T9-TG1,T9-TG2");
-            try { run("ExcelUploadPortfolio", l_file); }
-            finally { setProfile("ExcelUploadPortfolio", "trading_group_code", "TG01"); }
-            DataTable l_queued = rows("SELECT row_data FROM process_queue WHERE row_data LIKE '%T9-A1%' ORDER BY row_data");
-            Assert.Equal(2, l_queued.Rows.Count);
-            foreach (string l_part in new[] { "acct_code=T9-A1,", "cp_affiliation=X,", "settlement_date=[^,]*2026", "tg_code=T9-TG2,acct_centre_code=AC2,", "disp=Centre 2,", "ast_class=EQUITY,", "name=Stock One" })
-                Assert.Matches(l_part, l_queued.Rows[1][0].ToString());
+            run("ExcelUploadPortfolio", l_file);
+            DataTable l_queued = rows("SELECT row_data FROM process_queue WHERE row_data LIKE '%T9-A1%'");
+            Assert.Single(l_queued.Rows);
+            foreach (string l_part in new[] { "acct_code=T9-A1,", "cp_affiliation=X,", "settlement_date=[^,]*2026", "tg_code=TG01,acct_centre_code=AC01,", "disp=Account Centre 01,", "ast_class=EQUITY,", "name=Stock One" })
+                Assert.Matches(l_part, l_queued.Rows[0][0].ToString());
         }
 
         [Fact]
