@@ -220,8 +220,7 @@ INSERT INTO sys_command (command_name, command) VALUES
     ('DzhiMktData.GetPriceQuoteAccess', 'SELECT iv_code, login_id, password, iv_broker_code, iv_param, rt_quote_page_url FROM price_quote_access WHERE user_code = @cacc_user_code'),
     ('RTQuotes.GetURL', 'SELECT iv_broker_code, iv_param, rt_quote_page_url FROM rt_quote_url WHERE iv_code = @iv_code AND url_rank = @rank AND exchange_code = @exchange_code');
 
--- ============================================================================ issue 9
--- ============================================================================ issue 9
+-- ============================================================================ Excel uploads
 -- The Excel uploads: CACC channel info, currencies, cash positions, client accounts, portfolio,
 -- products and trading groups.
 
@@ -364,8 +363,7 @@ CREATE TABLE IF NOT EXISTS csv_upload_product_trade_ticket (
     price        DECIMAL(20,6) NULL
 );
 
--- ============================================================================ issue 10
--- ============================================================================ issue 10
+-- ============================================================================ GARTEVO and CYVILOR exports
 -- The GARTEVO and CYVILOR exports, client statements and reports.
 
 -- getDateLookup of the GARTEVO/CYVILOR exports: the days added to the run date to give the date exported
@@ -471,8 +469,7 @@ CREATE OR REPLACE PROCEDURE proc_export_ClientStatement(IN p_date DATE)
       FROM client_trade WHERE trade_date = p_date
     ORDER BY client_code, ref_no;
 
--- ============================================================================ issue 5
--- ============================================================================ issue 5
+-- ============================================================================ CACC credit and cash jobs
 -- CACC credit, transaction balance, cash-move, cash-out, user-list and CME audit-trail jobs.
 
 -- CSVUploadCaccCredit fills it (upload_table_name), CSVExportCaccCredit writes it out.
@@ -578,10 +575,9 @@ CREATE TABLE IF NOT EXISTS cme_audit_trail (
     `Offer Size`               VARCHAR(30)  NULL
 );
 
--- ============================================================================ issue 6
--- ============================================================================ issue 6
+-- ============================================================================ margin tiers and client accounts
 -- Margin tiers, Vision short-sell trading groups and client-account files.
--- CSVUploadMarginTier checks each tier's product in `product` (created by issue 9's schema).
+-- CSVUploadMarginTier checks each tier's product in `product` (created with the Excel uploads).
 
 -- CSVUploadMarginTier fills it (upload_table_name), CSVExportMarginTier writes it out.
 CREATE TABLE IF NOT EXISTS margin_tier (
@@ -615,8 +611,7 @@ CREATE TABLE IF NOT EXISTS Client_account (
     control_acct_no VARCHAR(50) NULL
 );
 
--- ============================================================================ issue 11
--- ============================================================================ issue 11
+-- ============================================================================ BCAN, HKIDR, B2H and BRADAVIA jobs
 -- BCAN and HKIDR client-identifier files, B2H day-begin and day-end files, BRADAVIA files.
 
 -- UploadBCAN (UploadBCANAffiliate): which entries of the affiliates' zip to take (the end of
@@ -762,9 +757,9 @@ CREATE TABLE IF NOT EXISTS bradavia_cacc_bank_acc (
     ccy         VARCHAR(10) NULL
 );
 
--- ============================================================================ issue 12
--- ============================================================================ issue 12
--- Needs (created by other issues' schema files): product (issue 9), ref_calendar (issue 10).
+-- ============================================================================ fund, fee and IPO exports
+-- Fund, fee, IPO, stock-master, intraday, margin-ratio, stock-transaction and notification exports.
+-- Needs (created in other sections): product (Excel uploads), ref_calendar (GARTEVO and CYVILOR exports).
 
 -- ExportStatementNotificationsQUASATIX: PARAMETER_CODE1 = the template-format XML file (may be empty),
 -- PARAMETER_CODE2 = the e-mail language of clients whose language is neither EN nor CH.
@@ -924,14 +919,13 @@ CREATE TABLE IF NOT EXISTS sharppoint_back_to_front (
     qty           DECIMAL(20,4) NOT NULL
 );
 
--- ============================================================================ issue 13
--- ============================================================================ issue 13
+-- ============================================================================ RALNENIX and SMARTS exports
 -- The RALNENIX and SMARTS exports.
 
 -- RALNENIXTradesExcludeMarketsExport: the markets whose trades it leaves out (comma-separated, e.g. 'US,SG').
 ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS exclude_markets VARCHAR(200) NULL;
 
--- The clients' trades (client_trade, issue 10) and orders (client_order, issue 10): RALNENIXTradesExport,
+-- The clients' trades (client_trade, GARTEVO and CYVILOR exports) and orders (client_order, the same): RALNENIXTradesExport,
 -- RALNENIXTradesExcludeMarketsExport, RALNENIXBloombergExport, SMARTSTradesExport, RALNENIXOrdersExport.
 -- A trade's market, which RALNENIXTradesExcludeMarketsExport leaves out by.
 ALTER TABLE client_trade ADD COLUMN IF NOT EXISTS market VARCHAR(20) NULL;
@@ -945,10 +939,9 @@ CREATE TABLE IF NOT EXISTS margin_account (
     credit_limit DECIMAL(18,2) NULL
 );
 
--- ============================================================================ issue 78
--- ============================================================================ issues 7 and 8
--- CaccTradeUpload.cs: IPO master, CACC trades, custodian balances, CACC authorisations (7);
--- the CTP, SCN, IXTENIA, bank sub-account and 8Sec exports (8).
+-- ============================================================================ CaccTradeUpload.cs uploads and exports
+-- CaccTradeUpload.cs: its uploads (IPO master, CACC trades, custodian balances, CACC authorisations)
+-- and its exports (CTP, SCN, IXTENIA, bank sub-account and 8Sec).
 
 -- UploadIpoMaster (upload_table_name): the IPO master; a blank cell is NULL.
 CREATE TABLE IF NOT EXISTS ipo_master (
@@ -1002,16 +995,17 @@ CREATE TABLE IF NOT EXISTS cacc_auth (
     create_time    DATETIME     NULL
 );
 
--- ---------------------------------------------------------------------------- issue 8
--- The exports also read tables that other issues create: cacc_cash_move (issue 5: ExportTransCaccCashCTP,
--- the CACC cash transactions of the run's date), product (issue 9: CSVStockMasterExportSCN), trade_execution
--- (issue 12: CSVTradeExecution8Sec), ref_calendar, client_product_position and client_cash_balance (issue 10:
+-- ---------------------------------------------------------------------------- CaccTradeUpload.cs exports
+-- The exports also read tables of other sections: cacc_cash_move (CACC credit and cash jobs: ExportTransCaccCashCTP,
+-- the CACC cash transactions of the run's date), product (Excel uploads: CSVStockMasterExportSCN), trade_execution
+-- (fund, fee and IPO exports: CSVTradeExecution8Sec), ref_calendar, client_product_position and client_cash_balance
+-- (GARTEVO and CYVILOR exports:
 -- CSVTradingCalExport8Sec, CSVStockBalanceExportIXTENIA / CSVStockBalanceExport8Sec, CSVCashBalanceExport8Sec).
 
 -- NewBankSubAccClientExport: each client account's sub-account at the bank.
 ALTER TABLE Client_account ADD COLUMN IF NOT EXISTS sub_acct_no VARCHAR(50) NULL;
 
--- CSVCorpActionExport8Sec: the US corporate actions that UploadUSCorpAction8SEC (issue 16) loads; it
+-- CSVCorpActionExport8Sec: the US corporate actions that UploadUSCorpAction8SEC (product, client and reference uploads) loads; it
 -- writes the dates as yyyyMMdd text.
 CREATE TABLE IF NOT EXISTS ref_us_corp_action_labor (
     act_symbol   VARCHAR(50)  NULL,
@@ -1028,11 +1022,11 @@ CREATE TABLE IF NOT EXISTS fx_rate (
     rate DECIMAL(20,8) NULL
 );
 
--- ============================================================================ issue 14
+-- ============================================================================ option, price, trade and cash uploads
 -- Assignment summary, auto-exercise, capital adjustment, closing prices, DCASS holdings,
 -- market-product mapping, trade execution, currencies, cash hold and cash in/out.
--- Needs (created by other issues' schema files): product, process_queue (issue 9), cash_in_out
--- (issue 10), trade_execution (issue 12).
+-- Needs (created in other sections): product, process_queue (Excel uploads), cash_in_out
+-- (GARTEVO and CYVILOR exports), trade_execution (fund, fee and IPO exports).
 
 -- The profile settings these jobs read by name.
 ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS interface_name VARCHAR(100) NULL;   -- MarketProductMapping, TradeExecution
@@ -1144,12 +1138,13 @@ CREATE OR REPLACE PROCEDURE prc_upd_CashHold(IN p_File_name VARCHAR(1000), IN p_
     UPDATE cash_hold_upload SET upload_file = p_File_name, release_ind = p_Release_Ind, seq = p_Seq, run_id = p_Run_Id
     WHERE upload_file IS NULL;
 
--- UploadCashInOut stores the cash movements into cash_in_out (issue 10), its profile's
+-- UploadCashInOut stores the cash movements into cash_in_out (GARTEVO and CYVILOR exports), its profile's
 -- column_defination naming the fields by the table's columns.
 
--- ============================================================================ issue 15
--- ============================================================================ issue 15
--- Needs (created by other issues' schema files): exchange_fee_rate (issue 12), seq_report (issue 16).
+-- ============================================================================ settings-driven uploads
+-- The settings-driven uploaders, exchange fee rates and the YINS SFTP upload.
+-- Needs (created in other sections): exchange_fee_rate (fund, fee and IPO exports), seq_report (product, client and
+-- reference uploads).
 
 -- UploadInterface: the settings of the generic upload (rows counted from 1, Y/N flags); column_seperator,
 -- upload_table_name (one or more, separated by ",") and calc_batch are the profile's own.
@@ -1211,12 +1206,11 @@ CREATE TABLE IF NOT EXISTS upload_file_lines (
     line    VARCHAR(4000) NULL
 );
 
--- ============================================================================ issue 16
--- ============================================================================ issue 16
+-- ============================================================================ product, client and reference uploads
 -- Products, product tiers and moves, IPO reference data, subscriptions and allotments, clients, fund orders,
 -- HKEX trader ids, SP market trades, US corporate actions, BOC eDDA matching, ALVAVEX broker trades.
--- Needs (created by other issues' schema files): product, product_group (issue 9), Client_account (issue 6),
--- fund_order, APP, APPDNY (issue 12), ipo_master, ref_us_corp_action_labor (issues 7 and 8).
+-- Needs (created in other sections): product, product_group (Excel uploads), Client_account (margin tiers and client
+-- accounts), fund_order, APP, APPDNY (fund, fee and IPO exports), ipo_master, ref_us_corp_action_labor (CaccTradeUpload.cs).
 
 -- UploadProduct: the product master of the profile's upload_table_name (product), its fields the profile's
 -- record definitions (seed). UploadReferenceData: an IPO's product; UploadBrokerTradeALVAVEX: the product's

@@ -89,8 +89,7 @@ INSERT INTO price_quote_access (user_code, iv_code, login_id, password, iv_broke
 INSERT INTO rt_quote_url (iv_code, exchange_code, url_rank, iv_broker_code, iv_param, rt_quote_page_url) VALUES
     ('DZHI', 'HKEX', 1, 'DEMOBRK', 'HK', 'http://127.0.0.1:18080/dzhi/RTQuoteDelay.aspx');
 
--- ============================================================================ issue 9
--- ============================================================================ issue 9
+-- ============================================================================ Excel uploads
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name) VALUES
     ('ExcelUploadCACCChannelInfo', 'UPLOAD', 'Excel Upload CACC Channel Info', 'ExcelUploadCACCChannelInfo', 'cacc_channel_info'),
     ('RALNENIXExcelUploadCACCChannelInfo', 'UPLOAD', 'RALNENIX Excel Upload CACC Channel Info', 'RALNENIXExcelUploadCACCChannelInfo', 'cacc_channel_info'),
@@ -127,8 +126,7 @@ INSERT IGNORE INTO custodian_code (custodian_code, bic_code) VALUES ('BOS', 'BOS
 -- The trading group that the profile's trading_group_code names, and its account centre.
 INSERT INTO trading_group (tg_code, acct_centre_code, acct_centre_desc) VALUES ('TG01', 'AC01', 'Account Centre 01');
 
--- ============================================================================ issue 10
--- ============================================================================ issue 10
+-- ============================================================================ GARTEVO and CYVILOR exports
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, column_seperator, header_line, sql_param_value) VALUES
     ('ExportAuditTrailListingGARTEVO', 'DOWNLOAD', 'Export Audit Trail Listing GARTEVO', 'ExportAuditTrailListingGARTEVO', ',', 'Y', '0'),
     ('ExportCashInOutGARTEVO', 'DOWNLOAD', 'Export Cash In Out GARTEVO', 'ExportCashInOutGARTEVO', NULL, NULL, '0'),
@@ -148,8 +146,7 @@ INSERT INTO sys_command (command_name, command) VALUES
     ('Client_ProductPosition_by_Currency',
      'SELECT CAST(NULL AS CHAR(8)) AS buss_date, client_code, ccy, SUM(market_value) AS amount FROM client_product_position GROUP BY client_code, ccy ORDER BY client_code, ccy');
 
--- ============================================================================ issue 5
--- ============================================================================ issue 5
+-- ============================================================================ CACC credit and cash jobs
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, header_line, column_defination) VALUES
     ('CSVUploadCaccCredit', 'UPLOAD', 'Upload CACC Credit', 'CSVUploadCaccCredit', 'cacc_credit', ',', 'Y', 'acct_no,ccy,credit_limit,expiry_date,remark'),
     ('CSVUploadCaccCreditHistory', 'UPLOAD', 'Upload CACC Credit History', 'CSVUploadCaccCreditHistory', 'cacc_credit_history', ',', 'Y', 'credit_date,acct_no,ccy,credit_limit,remark'),
@@ -163,8 +160,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upl
     ('ExportUser', 'DOWNLOAD', 'Export User', 'ExportUser', NULL, ',', 'Y', NULL),
     ('CSVCMEExportAuditTrail', 'DOWNLOAD', 'Export CME Audit Trail', 'CSVCMEExportAuditTrail', NULL, ',', 'Y', NULL);
 
--- ============================================================================ issue 6
--- ============================================================================ issue 6
+-- ============================================================================ margin tiers and client accounts
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, header_line) VALUES
     ('CSVUploadMarginTier', 'UPLOAD', 'Upload Margin Tier', 'CSVUploadMarginTier', 'margin_tier', ',', 'Y'),
     ('CSVExportMarginTier', 'DOWNLOAD', 'Export Margin Tier', 'CSVExportMarginTier', NULL, ',', 'Y'),
@@ -180,8 +176,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, col
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, import_table_name, column_seperator, header_line, backup_path) VALUES
     ('CSVUploadClientAccALBEVIO', 'UPLOAD', 'Upload Client Account ALBEVIO', 'CSVUploadClientAccALBEVIO', 'csv_upload_clientacc', 'csv_upload_clientacc', ',', 'N', '/tmp/albevio_backup');
 
--- ============================================================================ issue 11
--- ============================================================================ issue 11
+-- ============================================================================ BCAN, HKIDR, B2H and BRADAVIA jobs
 -- UploadBCAN, UploadHKIDR, UploadB2HDayBeginFiles, ExportBCAN and ExportB2HDayEndFiles choose their
 -- file by Name (UploadBCANResult, UploadBCANFullImage, UploadBCANMappingFromBOS, UploadBCANClientType,
 -- UploadBCANAffiliate; UploadHKIDRResult, UploadHKIDRFullImage, UploadHKIDRMappingFromBOS,
@@ -202,8 +197,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upl
     ('UploadAvgCostBRADAVIA', 'UPLOAD', 'Upload Avg Cost BRADAVIA', 'UploadAvgCostBRADAVIA', 'bradavia_avg_cost', NULL, NULL),
     ('UploadCaccBankAccBRADAVIA', 'UPLOAD', 'Upload CACC Bank Acc BRADAVIA', 'UploadCaccBankAccBRADAVIA', 'bradavia_cacc_bank_acc', NULL, NULL);
 
--- ============================================================================ issue 12
--- ============================================================================ issue 12
+-- ============================================================================ fund, fee and IPO exports
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, from_path, PARAMETER_CODE2) VALUES
     ('ExportEipoAPP', 'DOWNLOAD', 'Export eIPO APP', 'ExportEipoAPP', NULL, NULL),
     ('ExportExchangeFeeRate', 'DOWNLOAD', 'Export Exchange Fee Rate', 'ExportExchangeFeeRate', '/tmp/', NULL),
@@ -224,8 +218,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, fro
 INSERT IGNORE INTO ref_calendar (date_of_day)
     SELECT DATE '2025-01-01' + INTERVAL seq DAY FROM seq_0_to_3652 WHERE WEEKDAY(DATE '2025-01-01' + INTERVAL seq DAY) < 5;
 
--- ============================================================================ issue 13
--- ============================================================================ issue 13
+-- ============================================================================ RALNENIX and SMARTS exports
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, column_seperator, header_line, exclude_markets) VALUES
     ('RALNENIXBloombergExport', 'DOWNLOAD', 'Export RALNENIX Bloomberg', 'RALNENIXBloombergExport', '|', 'Y', NULL),
     ('RALNENIXMarginAcExport', 'DOWNLOAD', 'Export RALNENIX Margin Accounts', 'RALNENIXMarginAcExport', ',', 'Y', NULL),
@@ -234,8 +227,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, col
     ('RALNENIXTradesExcludeMarketsExport', 'DOWNLOAD', 'Export RALNENIX Trades Exclude Markets', 'RALNENIXTradesExcludeMarketsExport', ',', 'Y', 'US'),
     ('SMARTSTradesExport', 'DOWNLOAD', 'Export SMARTS Trades', 'SMARTSTradesExport', ',', 'Y', NULL);
 
--- ============================================================================ issue 78
--- ============================================================================ issues 7 and 8
+-- ============================================================================ CaccTradeUpload.cs uploads and exports
 -- UploadCaccTrade reads the layout that Name names: OmgeoTradeAlloc, GartevoTrade (the settings below),
 -- BloombergTrades, BloombergTradeAlloc, BloombergTradeAllocExcel, IASIA, ABC, DalvibexDailyTranCSV,
 -- FounderTrades, FounderTrades2, DranonoMMCsv.
@@ -258,8 +250,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, col
     ('CSVStockBalanceExport8Sec', 'DOWNLOAD', 'Export Stock Balance 8Sec', 'CSVStockBalanceExport8Sec', ',', 'Y'),
     ('CSVCashBalanceExport8Sec', 'DOWNLOAD', 'Export Cash Balance 8Sec', 'CSVCashBalanceExport8Sec', ',', 'Y');
 
--- ============================================================================ issue 14
--- ============================================================================ issue 14
+-- ============================================================================ option, price, trade and cash uploads
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name) VALUES
     ('AssignmentSummary', 'UPLOAD', 'Assignment Summary', 'AssignmentSummary', 'assignment_summary'),
     ('CapitalAdjustment', 'UPLOAD', 'Capital Adjustment', 'CapitalAdjustment', 'capital_adjustment'),
@@ -297,8 +288,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upl
     ('UploadCashInOut', 'UPLOAD', 'Upload Cash In Out', 'UploadCashInOut', 'cash_in_out', 'S2B',
      'bank_acct_no=H,2,13;txn_date=H,14,21;ref_no=D,2,11;client_code=D,12,21;in_out=D,22,22;ccy=D,23,25;amount=D,26,37');
 
--- ============================================================================ issue 15
--- ============================================================================ issue 15
+-- ============================================================================ settings-driven uploads
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name, column_seperator, file_type,
     excel_header_row, remove_row, remove_first_row, parse_csv_instead_of_gembox, self_defined_value) VALUES
     ('UploadInterface', 'UPLOAD', 'Upload Interface', 'UploadInterface', 'upload_interface_cash', '|', 'CSV', 1, 1, 'Y', 'N',
@@ -313,8 +303,7 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upl
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, from_path, backup_path, host, username, port) VALUES
     ('UploadFileToSFTPYINS', 'UPLOAD', 'Upload File To SFTP YINS', 'UploadFileToSFTPYINS', '/tmp/yins/', '/tmp/yins/backup/', '127.0.0.1', 'yins', 22);
 
--- ============================================================================ issue 16
--- ============================================================================ issue 16
+-- ============================================================================ product, client and reference uploads
 -- UploadProduct picks its handler by Name (FileSecurityContractInfo, ...MEGA, ...Selbedor, ...GARTEVO, FileHKExSysCode,
 -- FileHKExSysCodeGARTEVO, ...US, FileIB_VentureActivity, FileIB_IndexOption, FileIB_IndexOptionHKEX, ...Pelvodex;
 -- Interface_Name UploadDORTATORTradeWeb); UploadClient by Name (ImportClientWSBI, ImportCLIDATAWSBI,

@@ -15,8 +15,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 15: the settings-driven uploaders, exchange fee rates and the YINS SFTP upload.</summary>
-    public class Issue15JobTests
+    /// <summary>The settings-driven uploaders, exchange fee rates and the YINS SFTP upload.</summary>
+    public class SettingsDrivenUploadJobTests
     {
         static readonly DateTime D = new DateTime(2026, 3, 2);
 

@@ -5,8 +5,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 13: the RALNENIX and SMARTS exports.</summary>
-    public class Issue13JobTests
+    /// <summary>The RALNENIX and SMARTS exports.</summary>
+    public class RalnenixSmartsExportJobTests
     {
         private static readonly DateTime s_day = new DateTime(2026, 3, 2);
 

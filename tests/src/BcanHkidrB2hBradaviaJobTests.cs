@@ -10,8 +10,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 11: the BCAN, HKIDR, B2H and BRADAVIA jobs, run as the back office runs them.</summary>
-    public class Issue11JobTests
+    /// <summary>The BCAN, HKIDR, B2H and BRADAVIA jobs, run as the back office runs them.</summary>
+    public class BcanHkidrB2hBradaviaJobTests
     {
         static readonly DateTime s_day = new DateTime(2026, 3, 2);
 

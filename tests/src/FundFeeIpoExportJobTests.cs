@@ -7,8 +7,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 12: fund, fee, IPO, stock-master, intraday, margin-ratio, stock-transaction and notification exports.</summary>
-    public class Issue12JobTests
+    /// <summary>Fund, fee, IPO, stock-master, intraday, margin-ratio, stock-transaction and notification exports.</summary>
+    public class FundFeeIpoExportJobTests
     {
         static readonly DateTime D = new DateTime(2026, 3, 2);
 

@@ -5,8 +5,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 10: the GARTEVO and CYVILOR exports, client statements and reports.</summary>
-    public class Issue10JobTests
+    /// <summary>The GARTEVO and CYVILOR exports, client statements and reports.</summary>
+    public class GartevoCyvilorExportJobTests
     {
         static readonly DateTime s_day = new DateTime(2031, 5, 6);
         const string c_trade = "trade_no, client_code, trade_date, product_code, buy_sell, qty, price, amount, ccy";

@@ -6,8 +6,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 5: CACC credit, transaction balance, cash-move, cash-out, user-list and CME audit-trail jobs.</summary>
-    public class Issue5JobTests
+    /// <summary>CACC credit, transaction balance, cash-move, cash-out, user-list and CME audit-trail jobs.</summary>
+    public class CaccCreditCashJobTests
     {
         private static readonly DateTime s_day = new DateTime(2026, 3, 2);
 

@@ -7,8 +7,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 6: margin tiers, Vision short-sell trading groups and client-account files.</summary>
-    public class Issue6JobTests
+    /// <summary>Margin tiers, Vision short-sell trading groups and client-account files.</summary>
+    public class MarginTierClientAccountJobTests
     {
         private static readonly DateTime s_day = new DateTime(2026, 3, 2);
         private const string ALBEVIO_FILE = "client_id;client_control_acct;client_name;dc_flag;DEMAPP\nT6-C1,T6-A1,Chan, D ,T\nT6-C2,T6-A9,Lee,C,F\n";

@@ -8,8 +8,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 9: the Excel uploads, each run as the back office runs it (examples.RunInterface).</summary>
-    public class Issue9JobTests
+    /// <summary>The Excel uploads, each run as the back office runs it (examples.RunInterface).</summary>
+    public class ExcelUploadJobTests
     {
         /// <summary>An xlsx file of one sheet: its columns, then the cells row by row.</summary>
         static string xlsx(string a_sheet, string a_cols, params object[] a_cells)

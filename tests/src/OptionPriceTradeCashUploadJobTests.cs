@@ -7,8 +7,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 14: option, price, holding, trade, currency and cash uploads, run as the back office runs them.</summary>
-    public class Issue14JobTests
+    /// <summary>Option, price, holding, trade, currency and cash uploads, run as the back office runs them.</summary>
+    public class OptionPriceTradeCashUploadJobTests
     {
         static string run(string a_job, string a_text, string a_ext = ".csv")
         {

@@ -8,8 +8,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 16: the product, IPO, client, fund-order, trade and reference uploads, run as the back office runs them.</summary>
-    public class Issue16JobTests
+    /// <summary>The product, IPO, client, fund-order, trade and reference uploads, run as the back office runs them.</summary>
+    public class ProductClientReferenceUploadJobTests
     {
         static readonly DateTime s_day = new DateTime(2026, 3, 2);
 

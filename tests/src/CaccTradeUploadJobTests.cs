@@ -9,8 +9,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 7: the uploads of CaccTradeUpload.cs, run as the back office runs them.</summary>
-    public class Issue7JobTests
+    /// <summary>The uploads of CaccTradeUpload.cs, run as the back office runs them.</summary>
+    public class CaccTradeUploadJobTests
     {
         private static readonly DateTime s_date = new DateTime(2026, 3, 2);
 

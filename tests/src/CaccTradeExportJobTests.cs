@@ -5,8 +5,8 @@ using static tests.FoundationJobTests;
 
 namespace tests
 {
-    /// <summary>Issue 8: the CSV exports of CaccTradeUpload.cs, run as the back office runs them.</summary>
-    public class Issue8JobTests
+    /// <summary>The CSV exports of CaccTradeUpload.cs, run as the back office runs them.</summary>
+    public class CaccTradeExportJobTests
     {
         private static string export(string a_interfaceId, DateTime a_date)
         {
