@@ -49,62 +49,43 @@ namespace lib.interfaceFile
 		//-----------------------------------------------------------------------
 		private int processBoStaffBOS()
 		{
-			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT staff_code, staff_name FROM bostaff ORDER BY staff_code");
-			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
-			l_csv.export_file = this.processFile;
-			l_csv.export_table = l_table;
-			l_csv.exportTable();
-			return l_table.Rows.Count;
+			return exportQuery("SELECT staff_code, staff_name FROM bostaff ORDER BY staff_code");
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBocltgrpBOS()
 		{
-			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT group_code, group_name FROM bocltgrp ORDER BY group_code");
-			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
-			l_csv.export_file = this.processFile;
-			l_csv.export_table = l_table;
-			l_csv.exportTable();
-			return l_table.Rows.Count;
+			return exportQuery("SELECT group_code, group_name FROM bocltgrp ORDER BY group_code");
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBorsklvlBOS()
 		{
-			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT risk_level, risk_desc FROM borsklvl ORDER BY risk_level");
-			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
-			l_csv.export_file = this.processFile;
-			l_csv.export_table = l_table;
-			l_csv.exportTable();
-			return l_table.Rows.Count;
+			return exportQuery("SELECT risk_level, risk_desc FROM borsklvl ORDER BY risk_level");
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBolvldefBOS()
 		{
-			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT level_code, level_desc FROM bolvldef ORDER BY level_code");
-			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
-			l_csv.export_file = this.processFile;
-			l_csv.export_table = l_table;
-			l_csv.exportTable();
-			return l_table.Rows.Count;
+			return exportQuery("SELECT level_code, level_desc FROM bolvldef ORDER BY level_code");
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBosvrchgBOS()
 		{
-			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT charge_code, charge_desc, rate FROM bosvrchg ORDER BY charge_code");
-			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
-			l_csv.export_file = this.processFile;
-			l_csv.export_table = l_table;
-			l_csv.exportTable();
-			return l_table.Rows.Count;
+			return exportQuery("SELECT charge_code, charge_desc, rate FROM bosvrchg ORDER BY charge_code");
 		}
 
 		//-----------------------------------------------------------------------
 		private int processBoglexrtBOS()
 		{
-			System.Data.DataTable l_table = dbEngine.qeryDataTable("SELECT ccy, rate FROM boglexrt ORDER BY ccy");
+			return exportQuery("SELECT ccy, rate FROM boglexrt ORDER BY ccy");
+		}
+
+		//-----------------------------------------------------------------------
+		private int exportQuery(string a_sql)
+		{
+			System.Data.DataTable l_table = dbEngine.qeryDataTable(a_sql);
 			lib.util.CSVUtil l_csv = new lib.util.CSVUtil();
 			l_csv.export_file = this.processFile;
 			l_csv.export_table = l_table;
