@@ -1,6 +1,4 @@
 using System;
-using lib.service;
-using lib.util;
 namespace lib.interfaceFile
 {
 	/// <summary>
@@ -31,16 +29,8 @@ namespace lib.interfaceFile
 		//-----------------------------------------------------------------------
 		public int process()
 		{
-			IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
-			var l_params = l_engine.createParameterList();
-			l_params.Add(l_engine.createParameter("move_date", l_date.Date));
-			CSVUtil l_csv = new CSVUtil();
-			l_csv.setColumnSeperator(importInfo.column_seperator);
-			l_csv.setHeaderLine(importInfo.header_line);
-			l_csv.export_file = processFile;
-			l_csv.export_table = l_engine.qeryDataTable("SELECT ref_no, acct_no, ccy, dbcr, amount, status FROM cacc_cash_move WHERE move_date = @move_date ORDER BY ref_no", l_params);
-			l_csv.exportTable();
-			return l_csv.export_table.Rows.Count;
+			// the same file as the GARTEVO cash-move export
+			return new CSVGTSCaccCashMoveExportGARTEVO(processFile, l_date, importInfo).process();
 		}
 
 		//-----------------------------------------------------------------------
