@@ -63,13 +63,8 @@ namespace lib.interfaceFile
 
         private int processEbrokerFOS()
         {
-            CSVUtil csv = new CSVUtil();
-            csv.setColumnSeperator(importInfo.column_seperator);
-            csv.setHeaderLine(importInfo.header_line);
-            csv.export_file = processFile;
-            csv.export_table = dbEngine.qeryDataTable("SELECT client_code, control_acct_no FROM Client_account ORDER BY client_code, control_acct_no");
-            csv.exportTable();
-            return csv.export_table.Rows.Count;
+            // the FOS file has the BOS layout
+            return processBradaviaBOS();
         }
 
         public ParameterRow getParamRow()
