@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using Xunit;
 using static tests.FoundationJobTests;
 
@@ -11,29 +10,17 @@ namespace tests
     {
         private static readonly DateTime s_day = new DateTime(2026, 3, 2);
 
-        private static string upload(string a_job, string a_text)
-        {
-            return examples.RunInterface.run(a_job, file(".csv", a_text), s_day);
-        }
-
-        private static string download(string a_job)
-        {
-            string l_file = tempFile(".csv");
-            examples.RunInterface.run(a_job, l_file, s_day);
-            return File.ReadAllText(l_file);
-        }
-
         [Fact]
         public void caccCreditUploadStoresBlankCellsAsNullWithTheUserAndTheExportWritesThem()
         {
             exec("DELETE FROM cacc_credit WHERE acct_no LIKE 'T5-%'");
-            Assert.Contains("2 rows loaded", upload("CSVUploadCaccCredit", "acct_no,ccy,credit_limit,expiry_date,remark\nT5-C1,HKD,1000.50,2026-12-31,first\nT5-C2,USD,200, ,\n"));
+            Assert.Contains("2 rows loaded", upload("CSVUploadCaccCredit", "acct_no,ccy,credit_limit,expiry_date,remark\nT5-C1,HKD,1000.50,2026-12-31,first\nT5-C2,USD,200, ,\n", s_day));
             DataTable l_rows = query("SELECT * FROM cacc_credit WHERE acct_no = @p0", "T5-C2");
             Assert.Equal(DBNull.Value, l_rows.Rows[0]["expiry_date"]);
             Assert.Equal(DBNull.Value, l_rows.Rows[0]["remark"]);
             Assert.Equal("demo", l_rows.Rows[0]["create_by"]);
             Assert.NotEqual(DBNull.Value, l_rows.Rows[0]["create_time"]);
-            string l_text = download("CSVExportCaccCredit");
+            string l_text = download("CSVExportCaccCredit", s_day);
             Assert.StartsWith("acct_no,ccy,credit_limit,expiry_date,remark,create_by", l_text);
             Assert.Contains("T5-C1,HKD,1000.50,2026-12-31,first,demo,", l_text);
             Assert.Contains("T5-C2,USD,200.00,,,demo,", l_text);
@@ -43,9 +30,9 @@ namespace tests
         public void caccCreditHistoryUploadStoresTheRowsAndTheExportWritesThem()
         {
             exec("DELETE FROM cacc_credit_history WHERE acct_no LIKE 'T5-%'");
-            Assert.Contains("2 rows loaded", upload("CSVUploadCaccCreditHistory", "credit_date,acct_no,ccy,credit_limit,remark\n2026-03-01,T5-H1,HKD,900,\n2026-03-02,T5-H1,HKD,1000,raised\n"));
+            Assert.Contains("2 rows loaded", upload("CSVUploadCaccCreditHistory", "credit_date,acct_no,ccy,credit_limit,remark\n2026-03-01,T5-H1,HKD,900,\n2026-03-02,T5-H1,HKD,1000,raised\n", s_day));
             Assert.Equal(1, query("SELECT * FROM cacc_credit_history WHERE acct_no = @p0 AND remark IS NULL", "T5-H1").Rows.Count);
-            string l_text = download("CSVExportCaccCreditHistory");
+            string l_text = download("CSVExportCaccCreditHistory", s_day);
             Assert.Contains("2026-03-01,T5-H1,HKD,900.00,,demo,", l_text);
             Assert.Contains("2026-03-02,T5-H1,HKD,1000.00,raised,demo,", l_text);
         }
@@ -54,7 +41,7 @@ namespace tests
         public void caccTranBalUploadStampsTheBusinessDateAndTheUser()
         {
             exec("DELETE FROM cacc_tran_bal WHERE acct_no LIKE 'T5-%'");
-            upload("CSVUploadCaccTranBal", "acct_no,ccy,tran_bal\nT5-B1,HKD,12.34\nT5-B2,USD,-5\n");
+            upload("CSVUploadCaccTranBal", "acct_no,ccy,tran_bal\nT5-B1,HKD,12.34\nT5-B2,USD,-5\n", s_day);
             DataTable l_rows = query("SELECT * FROM cacc_tran_bal WHERE acct_no LIKE 'T5-%' ORDER BY acct_no");
             Assert.Equal(2, l_rows.Rows.Count);
             Assert.Equal(-5m, l_rows.Rows[1]["tran_bal"]);
@@ -69,7 +56,7 @@ namespace tests
             exec("INSERT INTO cacc_cash_move VALUES (@p0, 'T5-M1', 'T5-A1', 'HKD', 'D', 100, 'OK'), (@p1, 'T5-M2', 'T5-A1', 'HKD', 'C', 5, 'OK')", s_day, s_day.AddDays(1));
             foreach (string l_job in new[] { "CSVGTSCaccCashMoveExportGARTEVO", "CSVGTSCaccCashMoveExportSELVINIA" })
             {
-                string l_text = download(l_job);
+                string l_text = download(l_job, s_day);
                 Assert.StartsWith("ref_no,acct_no,ccy,dbcr,amount,status\r\n", l_text);
                 Assert.Contains("T5-M1,T5-A1,HKD,D,100.00,OK", l_text);
                 Assert.DoesNotContain("T5-M2", l_text);
@@ -81,7 +68,7 @@ namespace tests
         {
             exec("DELETE FROM cash_out WHERE ref_no LIKE 'T5-%'");
             exec("INSERT INTO cash_out VALUES ('T5-O1', @p0, 'T5-CL1', 'HKD', 50.5, '123-456')", s_day);
-            Assert.Contains("T5-O1,2026-03-02,T5-CL1,HKD,50.50,123-456", download("CSVCashOutExportQUASATIX"));
+            Assert.Contains("T5-O1,2026-03-02,T5-CL1,HKD,50.50,123-456", download("CSVCashOutExportQUASATIX", s_day));
         }
 
         [Fact]
@@ -89,7 +76,7 @@ namespace tests
         {
             foreach (string l_job in new[] { "CSVUserListExportQuasatix", "ExportUser" })
             {
-                string l_text = download(l_job);
+                string l_text = download(l_job, s_day);
                 Assert.StartsWith("user_code,user_name,site_id,language,default_exchange_code\r\n", l_text);
                 Assert.Contains("demo,Demo User,DEMO,eng,HKEX", l_text);
             }
@@ -100,7 +87,7 @@ namespace tests
         {
             exec("DELETE FROM cme_audit_trail WHERE `Account Number` LIKE 'T5-%'");
             exec("INSERT INTO cme_audit_trail (trade_date, `Sending Timestamps`, `Account Number`, `Offer Size`) VALUES (@p0, '20260302-09:30:00.000', 'T5-ACC1', '3'), (@p1, 'x', 'T5-ACC2', '1')", s_day, s_day.AddDays(1));
-            string[] l_lines = download("CSVCMEExportAuditTrail").Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] l_lines = download("CSVCMEExportAuditTrail", s_day).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(46, l_lines[0].Split(',').Length);
             Assert.StartsWith("Sending Timestamps,Receiving Timestamps,", l_lines[0]);
             Assert.EndsWith(",Offer Price,Offer Size", l_lines[0]);

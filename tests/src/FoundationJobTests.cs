@@ -34,6 +34,20 @@ namespace tests
             return l_file;
         }
 
+        /// <summary>Runs the upload job a_job on a temp .csv file holding a_text, as of a_day.</summary>
+        internal static string upload(string a_job, string a_text, DateTime a_day)
+        {
+            return examples.RunInterface.run(a_job, file(".csv", a_text), a_day);
+        }
+
+        /// <summary>Runs the export job a_job into a temp .csv file, as of a_day, and returns what it wrote.</summary>
+        internal static string download(string a_job, DateTime a_day)
+        {
+            string l_file = tempFile(".csv");
+            examples.RunInterface.run(a_job, l_file, a_day);
+            return File.ReadAllText(l_file);
+        }
+
         /// <summary>Queries with values bound as @p0, @p1, ...</summary>
         internal static DataTable query(string a_sql, params object[] a_values)
         {

@@ -13,18 +13,6 @@ namespace tests
         private static readonly DateTime s_day = new DateTime(2026, 3, 2);
         private const string ALBEVIO_FILE = "client_id;client_control_acct;client_name;dc_flag;DEMAPP\nT6-C1,T6-A1,Chan, D ,T\nT6-C2,T6-A9,Lee,C,F\n";
 
-        private static string upload(string a_job, string a_text)
-        {
-            return examples.RunInterface.run(a_job, file(".csv", a_text), s_day);
-        }
-
-        private static string download(string a_job)
-        {
-            string l_file = tempFile(".csv");
-            examples.RunInterface.run(a_job, l_file, s_day);
-            return File.ReadAllText(l_file);
-        }
-
         private static void albevioSetUp()
         {
             exec("DELETE FROM csv_upload_clientacc WHERE client_id LIKE 'T6-%'");
@@ -40,11 +28,11 @@ namespace tests
             exec("DELETE FROM margin_tier WHERE product_code LIKE 'T6-%'");
             exec("DELETE FROM product WHERE product_id = 96000001");
             exec("INSERT INTO product (product_id, product_code) VALUES (96000001, 'T6-P1')");
-            Assert.Contains("1 rows loaded", upload("CSVUploadMarginTier", "product_code,margin_tier\nT6-P1,2\nT6-P9,3\n"));
+            Assert.Contains("1 rows loaded", upload("CSVUploadMarginTier", "product_code,margin_tier\nT6-P1,2\nT6-P9,3\n", s_day));
             DataTable l_rows = query("SELECT * FROM margin_tier WHERE product_code LIKE 'T6-%'");
             Assert.Equal(s_day, l_rows.Rows[0]["buss_date"]);
             Assert.Equal("demo", l_rows.Rows[0]["create_user"]);
-            string l_text = download("CSVExportMarginTier");
+            string l_text = download("CSVExportMarginTier", s_day);
             Assert.StartsWith("product_code,margin_tier,buss_date", l_text);
             Assert.Contains("T6-P1,2,2026-03-02", l_text);
             Assert.DoesNotContain("T6-P9", l_text);
@@ -54,7 +42,7 @@ namespace tests
         public void visionShortsellTradingGroupUploadStoresTheGroups()
         {
             exec("DELETE FROM vision_shortsell_trading_group WHERE tg_code LIKE 'T6-%'");
-            Assert.Contains("2 rows loaded", upload("CSVUploadVisionShortsellTradingGroup", "tg_code\nT6-TG1\nT6-TG2\n"));
+            Assert.Contains("2 rows loaded", upload("CSVUploadVisionShortsellTradingGroup", "tg_code\nT6-TG1\nT6-TG2\n", s_day));
             Assert.Equal(2, query("SELECT * FROM vision_shortsell_trading_group WHERE tg_code LIKE 'T6-%'").Rows.Count);
         }
 
@@ -62,7 +50,7 @@ namespace tests
         public void albevioUploadStoresTheRowsByTheFoxproHeaderTrimmedAndMapped()
         {
             albevioSetUp();
-            Assert.Contains("2 rows loaded", upload("CSVUploadClientAccALBEVIO", ALBEVIO_FILE));
+            Assert.Contains("2 rows loaded", upload("CSVUploadClientAccALBEVIO", ALBEVIO_FILE, s_day));
             DataTable l_rows = query("SELECT * FROM csv_upload_clientacc WHERE client_id LIKE 'T6-%' ORDER BY client_id");
             Assert.Equal("T6-A1", l_rows.Rows[0]["client_control_acct"]);
             Assert.Equal("D", l_rows.Rows[0]["dc_flag"]);
@@ -82,9 +70,9 @@ namespace tests
             try
             {
                 Console.SetError(l_first);
-                upload("CSVUploadClientAccALBEVIO", ALBEVIO_FILE);
+                upload("CSVUploadClientAccALBEVIO", ALBEVIO_FILE, s_day);
                 Console.SetError(l_second);
-                upload("CSVUploadClientAccALBEVIO", ALBEVIO_FILE);
+                upload("CSVUploadClientAccALBEVIO", ALBEVIO_FILE, s_day);
             }
             finally { Console.SetError(l_stderr); }
             Assert.Contains("ERROR 0168 [csv_upload_clientacc, T6-A9, T6-C2", l_first.ToString());
@@ -99,8 +87,8 @@ namespace tests
         public void clientAccountImportStoresTheAccountsAndTheExportWritesThem()
         {
             exec("DELETE FROM Client_account WHERE client_code LIKE 'T6-%'");
-            Assert.Contains("2 rows loaded", upload("ClientAccountImport", "client_code,control_acct_no\nT6-C5,T6-A5\nT6-C6,T6-A6\n"));
-            string l_text = download("ClientAccountExport");
+            Assert.Contains("2 rows loaded", upload("ClientAccountImport", "client_code,control_acct_no\nT6-C5,T6-A5\nT6-C6,T6-A6\n", s_day));
+            string l_text = download("ClientAccountExport", s_day);
             Assert.StartsWith("client_code,control_acct_no", l_text);
             Assert.Contains("T6-C5,T6-A5\r\nT6-C6,T6-A6", l_text);
         }

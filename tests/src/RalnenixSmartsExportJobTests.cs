@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Xunit;
 using static tests.FoundationJobTests;
 
@@ -19,18 +18,11 @@ namespace tests
                 + "('T13-3', 'C2', @p1, '5', 'B', 400, 60, 24000, 'HKD', 'HK')", s_day, s_day.AddDays(1));
         }
 
-        private static string download(string a_job)
-        {
-            string l_file = tempFile(".csv");
-            examples.RunInterface.run(a_job, l_file, s_day);
-            return File.ReadAllText(l_file);
-        }
-
         [Fact]
         public void ralnenixTradesExportWritesTheDaysTrades()
         {
             trades();
-            string l_text = download("RALNENIXTradesExport");
+            string l_text = download("RALNENIXTradesExport", s_day);
             Assert.StartsWith("trade_no,trade_date,market,client_code,product_code,buy_sell,qty,price,amount,ccy\r\n", l_text);
             Assert.Contains("T13-1,2026-03-02,HK,C1,700,B,100,350.2000,35020.00,HKD", l_text);
             Assert.Contains("T13-2,2026-03-02,US,C1,AAPL,S,10,200.0000,2000.00,USD", l_text);
@@ -41,7 +33,7 @@ namespace tests
         public void ralnenixTradesExcludeMarketsExportLeavesOutTheProfilesMarkets()
         {
             trades();
-            string l_text = download("RALNENIXTradesExcludeMarketsExport");
+            string l_text = download("RALNENIXTradesExcludeMarketsExport", s_day);
             Assert.Contains("T13-1,2026-03-02,HK,C1,700", l_text);
             Assert.DoesNotContain("T13-2", l_text);
             Assert.DoesNotContain("T13-3", l_text);
@@ -51,7 +43,7 @@ namespace tests
         public void ralnenixBloombergExportWritesTheExportDatesTradesInItsProfilesLayout()
         {
             trades();
-            string l_text = download("RALNENIXBloombergExport");
+            string l_text = download("RALNENIXBloombergExport", s_day);
             Assert.StartsWith("trade_no|trade_date|market|", l_text);
             Assert.Contains("T13-2|2026-03-02|US|C1|AAPL|S|10|200.0000|2000.00|USD", l_text);
             Assert.DoesNotContain("T13-3", l_text);
@@ -61,7 +53,7 @@ namespace tests
         public void smartsTradesExportWritesTheDaysTrades()
         {
             trades();
-            string l_text = download("SMARTSTradesExport");
+            string l_text = download("SMARTSTradesExport", s_day);
             Assert.Contains("T13-1,2026-03-02,HK,C1,700,B,100,350.2000,35020.00,HKD", l_text);
             Assert.Contains("T13-2,2026-03-02,US", l_text);
             Assert.DoesNotContain("T13-3", l_text);
@@ -73,7 +65,7 @@ namespace tests
             exec("DELETE FROM client_order WHERE order_no LIKE 'T13-%'");
             exec("INSERT INTO client_order (order_no, client_code, order_date, product_code, buy_sell, qty, price, order_type, order_status) VALUES "
                 + "('T13-O1', 'C1', @p0, '700', 'B', 100, 350, 'LIMIT', 'FILLED'), ('T13-O2', 'C1', @p1, '5', 'S', 400, 61, 'LIMIT', 'QUEUED')", s_day, s_day.AddDays(1));
-            string l_text = download("RALNENIXOrdersExport");
+            string l_text = download("RALNENIXOrdersExport", s_day);
             Assert.StartsWith("order_no,order_date,client_code,product_code,buy_sell,qty,price,order_type,order_status\r\n", l_text);
             Assert.Contains("T13-O1,2026-03-02,C1,700,B,100,350.0000,LIMIT,FILLED", l_text);
             Assert.DoesNotContain("T13-O2", l_text);
@@ -84,7 +76,7 @@ namespace tests
         {
             exec("DELETE FROM margin_account WHERE acct_no LIKE 'T13-%'");
             exec("INSERT INTO margin_account VALUES ('T13-M1', 'C1', 'Chan Tai Man', 'HKD', 500000), ('T13-M2', 'C2', 'Lee, Siu Ming', 'USD', NULL)");
-            string l_text = download("RALNENIXMarginAcExport");
+            string l_text = download("RALNENIXMarginAcExport", s_day);
             Assert.StartsWith("acct_no,client_code,acct_name,ccy,credit_limit\r\n", l_text);
             Assert.Contains("T13-M1,C1,Chan Tai Man,HKD,500000.00\r\n", l_text);
             Assert.Contains("T13-M2,C2,\"Lee, Siu Ming\",USD,\r\n", l_text);
