@@ -1163,6 +1163,7 @@ ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS decimal_cols VARCHA
 ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS host VARCHAR(100) NULL;
 ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS username VARCHAR(100) NULL;
 ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS port INT NULL;
+ALTER TABLE Params_UploadExportFile ADD COLUMN IF NOT EXISTS password VARCHAR(100) NULL;
 
 -- UploadInterface: the client cash file of the profile.
 CREATE TABLE IF NOT EXISTS upload_interface_cash (

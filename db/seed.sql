@@ -300,8 +300,8 @@ INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upl
 INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, upload_table_name) VALUES
     ('UploadFileLines', 'UPLOAD', 'Upload File Lines', 'UploadFileLines', 'upload_file_lines'),
     ('UploadExchangeFeeRate', 'UPLOAD', 'Upload Exchange Fee Rate', 'UploadExchangeFeeRate', 'exchange_fee_rate');
-INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, from_path, backup_path, host, username, port) VALUES
-    ('UploadFileToSFTPYINS', 'UPLOAD', 'Upload File To SFTP YINS', 'UploadFileToSFTPYINS', '/tmp/yins/', '/tmp/yins/backup/', '127.0.0.1', 'yins', 22);
+INSERT INTO Params_UploadExportFile (interface_id, type, DISPLAY_NAME, Name, from_path, backup_path, host, username, port, password) VALUES
+    ('UploadFileToSFTPYINS', 'UPLOAD', 'Upload File To SFTP YINS', 'UploadFileToSFTPYINS', '/tmp/yins/', '/tmp/yins/backup/', '127.0.0.1', 'yins', 22, '<SFTP_PASSWORD>');
 
 -- ============================================================================ product, client and reference uploads
 -- UploadProduct picks its handler by Name (FileSecurityContractInfo, ...MEGA, ...Selbedor, ...GARTEVO, FileHKExSysCode,

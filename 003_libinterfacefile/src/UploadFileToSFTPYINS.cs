@@ -41,7 +41,7 @@ namespace lib.interfaceFile
 
             string host = importInfo.get("host");
             string username = importInfo.get("username");
-            string password = "<SFTP_PASSWORD>";
+            string password = importInfo.get("password");
             int port = Convert.ToInt32(importInfo["port"]);
 
             string sourcefile = fileInfo.FullName;
@@ -52,30 +52,34 @@ namespace lib.interfaceFile
 
         private void uploadFiletoSFTP(string host, string username, string password, int port, string destinationpath, string sourcefile)
         {
+            var SftpClient = new Tamir.SharpSsh.Sftp(host, username, password);
+            Tamir.SharpSsh.jsch.Session session = SftpClient.GetSession();
             try
             {
-                var SftpClient = new Tamir.SharpSsh.Sftp(host, username, password);
                 // Need to set this else you will get an error "timeout while waiting for a channel"
                 SftpClient.OperationTimeout = Int32.MaxValue;
-                Tamir.SharpSsh.jsch.Session session = SftpClient.GetSession();
                 JSch.setConfig("StrictHostKeyChecking", "no");
                 session.setConfig("PreferredAuthentications", "password");
                 session.setPort(port);
                 session.connect();
                 SftpClient.Connect();
-                var filesToUpload = Directory.GetFiles(@importInfo.from_path, "*YN_INST_*", SearchOption.TopDirectoryOnly);
+                var filesToUpload = new[] { sourcefile };
                 foreach (var srcFile in filesToUpload)
                 {
                     destinationpath = Path.GetFileName(srcFile).Replace("epcloud_inst_header_", "");
                     SftpClient.Put(srcFile, destinationpath);
                 }
-                SftpClient.Close();
-                session.disconnect();
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
-            }            
+                throw;
+            }
+            finally
+            {
+                SftpClient.Close();
+                session.disconnect();
+            }
         }
     }
 }

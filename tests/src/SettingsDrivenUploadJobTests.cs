@@ -135,7 +135,7 @@ namespace tests
         }
 
         [Fact]
-        public void uploadFileToSFTPYINSPutsEachInstructionFileUnderItsOwnName()
+        public void uploadFileToSFTPYINSPutsTheGivenInstructionFileUnderItsOwnNameAndFailsWhenRefused()
         {
             // a private sshd (Debian's openssh-server) on a free port of 127.0.0.1, its own host key, a test user whose home is l_dir
             string l_dir = tempFile(""), l_from = Directory.CreateDirectory(l_dir + "/from").FullName, l_backup = Directory.CreateDirectory(l_dir + "/backup").FullName;
@@ -157,9 +157,11 @@ namespace tests
                 exec("UPDATE Params_UploadExportFile SET host = '127.0.0.1', username = 't15yins', port = @p0, from_path = @p1, backup_path = @p2"
                     + " WHERE interface_id = 'UploadFileToSFTPYINS'", l_port, l_from, l_backup);
                 examples.RunInterface.run("UploadFileToSFTPYINS", l_from + "/epcloud_inst_header_YN_INST_1", D);
-                Assert.Equal(new[] { "1", "2" }, new[] { "1", "2" }.Select(n => File.ReadAllText(l_dir + "/YN_INST_" + n)));
-                Assert.False(File.Exists(l_dir + "/other"));
+                Assert.Equal("1", File.ReadAllText(l_dir + "/YN_INST_1"));
+                Assert.False(File.Exists(l_dir + "/YN_INST_2") || File.Exists(l_dir + "/other"));
                 Assert.Single(Directory.GetFiles(l_backup, "epcloud_inst_header_YN_INST_1_*"));
+                exec("UPDATE Params_UploadExportFile SET username = 'nobody' WHERE interface_id = 'UploadFileToSFTPYINS'");
+                Assert.ThrowsAny<Exception>(() => examples.RunInterface.run("UploadFileToSFTPYINS", l_from + "/epcloud_inst_header_YN_INST_2", D));
             }
             finally
             {
