@@ -90,9 +90,11 @@ namespace lib.interfaceFile
                     var res = GeneralUtility.parseDateString(this.processFile, date);
                     string sMsg = "";
                     int count = 0;
+                    IDBEngine dbEngine = ObjectRepository.getServerService(ServiceNames.DB_ENGINE) as IDBEngine;
                     if (res.success) {
                         // The delete runs before the inserts so that re-importing the same date
-                        // does not leave duplicate rows.
+                        // does not leave duplicate rows; both stand or fall together.
+                        dbEngine.executeNonQueryStatement("START TRANSACTION");
                         query.delete(res.settle_date, importInfo.get("interface_name"));
 
                         for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
@@ -108,6 +110,14 @@ namespace lib.interfaceFile
                                 sMsg = $"{this.processFile} sucessfully";
                                 count++;
                             }
+                        }
+                        // A failed insert keeps the mappings the delete removed.
+                        if (count < dt1.Rows.Count) {
+                            dbEngine.executeNonQueryStatement("ROLLBACK");
+                            count = 0;
+                            sMsg = $"{this.processFile} failed";
+                        } else {
+                            dbEngine.executeNonQueryStatement("COMMIT");
                         }
                     } else {
                         sMsg = "Filename was wrong";

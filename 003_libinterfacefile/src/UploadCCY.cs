@@ -47,8 +47,7 @@ namespace lib.interfaceFile
                 // The match is exact and case-sensitive; a padded or lower-case header is not
                 // found and the scan runs to end of file.
                 if ("CURRENCY CODE" == item[0]) {
-                    // temp keeps the zero-based line index of the header; the data loop then uses
-                    // it as a minimum column count, e.g. a header on line 3 gives temp = 2.
+                    // temp keeps the zero-based line index of the header.
                     temp = itemCounter;
                     break;
                 } else {
@@ -72,14 +71,13 @@ namespace lib.interfaceFile
                 item = csvFile.readLine();
                 DataRow rec = dt.NewRow();
 
-                // Lines with no more cells than temp are skipped, and so are lines whose first
-                // cell is empty.
-                if (item != null && temp < item.Length)
+                // Lines whose first cell is empty are skipped.
+                if (item != null)
                     if (item.Length > 0)
-                        for (int i = 0; i < lstHeader.Count; i++) {
+                        for (int i = 0; i < lstHeader.Count && i < item.Length; i++) {
                             if (!String.IsNullOrEmpty(item[0])) {
-                                // Data values are indexed by header position, so a data line
-                                // shorter than the header line throws IndexOutOfRangeException.
+                                // Data values are indexed by header position; the cells a short
+                                // line lacks are left empty.
                                 rec[lstHeader[i]] = item[i];
                             }
                         }

@@ -84,6 +84,10 @@ namespace tests
             Assert.StartsWith("process() returned 1", examples.RunInterface.run("MarketProductMapping", l_file, new DateTime(2026, 3, 2)));
             Assert.Equal("HK|ASSTKMAP", rows("SELECT market, interface_name FROM market_product_mapping WHERE product_code = 'T14-MP1'"));
             Assert.Equal("T14-EQ", rows("SELECT product_group FROM product WHERE product_id = 991402"));
+            // a mapping the table refuses (market too long) keeps the day's mappings as they were
+            File.WriteAllText(l_file, "market,group,type,code,date\nHK,T14-EQ,STOCK,T14-MP2,20260302\nHK-MARKET-NAME-TOO-LONG,T14-EQ,STOCK,T14-MP3,20260302\n");
+            Assert.StartsWith("process() returned 0", examples.RunInterface.run("MarketProductMapping", l_file, new DateTime(2026, 3, 2)));
+            Assert.Equal("T14-MP1", rows("SELECT product_code FROM market_product_mapping WHERE interface_name = 'ASSTKMAP' AND product_code LIKE 'T14-%'"));
         }
 
         [Fact]
@@ -102,8 +106,8 @@ namespace tests
         public void uploadCcyStoresTheRowsBelowItsHeaderLine()
         {
             exec("DELETE FROM upload_ccy WHERE `CURRENCY CODE` LIKE 'T1%'");
-            run("UploadCCY", "Currencies,,\nCURRENCY CODE,CURRENCY NAME,EXCHANGE RATE\nT1U,Test Dollar,7.8\n,,\n");
-            Assert.Equal("T1U|Test Dollar|7.80000000", rows("SELECT * FROM upload_ccy WHERE `CURRENCY CODE` LIKE 'T1%'"));
+            run("UploadCCY", "Currencies,,\nCURRENCY CODE,CURRENCY NAME,EXCHANGE RATE\nT1U,Test Dollar,7.8\n,,\nT1V,Short Dollar\n");
+            Assert.Equal("T1U|Test Dollar|7.80000000 T1V|Short Dollar|", rows("SELECT * FROM upload_ccy WHERE `CURRENCY CODE` LIKE 'T1%' ORDER BY 1"));
         }
 
         [Fact]
