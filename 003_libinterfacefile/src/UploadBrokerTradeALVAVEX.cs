@@ -72,7 +72,7 @@ namespace lib.interfaceFile
                     TransUtil.convertToDecimal((fileRow.Substring(22, 1).Equals("S") ? "-" : "") + fileRow.Substring(23, 15)) - (decimal)calc_row["Qty"] :
                     (fileRow.Substring(22, 1).Equals("B") ? TransUtil.convertToDecimal(fileRow.Substring(23, 15)) : TransUtil.convertToDecimal("-" + fileRow.Substring(23, 15))));
 
-                row["Tran_type"] = "";
+                row["Tran_type"] = fileRow.Substring(22, 1).Equals("B") ? "C" : "";
                 row["B_client_code"] = "G01001";
                 row["Client_type"] = DataTableUtils.filter(client_code, new string[] { "Main_Acct_Ind" }, new string[] { "1" }).Rows[0]["broker_type"];
                 row["Trade_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
@@ -243,7 +243,7 @@ namespace lib.interfaceFile
             + "'" + (productCode["local_market_type"]) + "',"
             + "'" + (productCode["current_factor"]) + "',"
             + "'" + (productCode["last_amt_decimal_point"]) + "',"
-            + (double.Parse((productCode["Multiple"] != "" ? ((double)productCode["Multiple"])
+            + (double.Parse((productCode["Multiple"].ToString() != "" ? Convert.ToDouble(productCode["Multiple"])
                 : 0) + "")) + "),0)accrou_int";
             return (decimal)dbEngine.qerySingleDataStatement(l_calcu_query)["accrou_int"];
         }

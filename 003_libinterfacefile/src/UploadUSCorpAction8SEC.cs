@@ -47,7 +47,7 @@ namespace lib.interfaceFile
         public DataTable parseUSCorpAction(string fileName, DateTime a_create_time)
         {
             DataTable a_table = dbEngine.qeryDataTable("select * from ref_us_corp_action_labor where 1=0");
-            StreamReader reader = new StreamReader(fileName);
+            using StreamReader reader = new StreamReader(fileName);
             DataTable us_holiday = dbEngine.qeryDataTable("select * from ref_holiday where Marketcode='US'");
             DataRow a_row = a_table.NewRow();
             string line;
@@ -114,13 +114,13 @@ namespace lib.interfaceFile
                     // move payment_date past holidays
 
                     var backup_date=payment_date;
-                    var r = (us_holiday.Select("holiday_date = '" + payment_date + "'"));
+                    var r = (us_holiday.Select("holiday_date = #" + payment_date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "#"));
                     int counter = 0;
 
                     while (r.Length > 0)
                     {
                         payment_date = payment_date.AddDays(1);
-                        r = us_holiday.Select("holiday_date = '" + payment_date + "'");
+                        r = us_holiday.Select("holiday_date = #" + payment_date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "#");
                         counter = counter + 1;
                         if(counter > 50)
                         {
@@ -135,7 +135,7 @@ namespace lib.interfaceFile
                     }
 
 
-                    a_row["payment_date"] = payment_date.ToString("yyyyMMdd");
+                    a_row["payment_date"] = payment_date.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 }
 
                 a_table.Rows.Add(a_row);

@@ -108,7 +108,10 @@ namespace tests
         public void usCorporateActionsMoveThePaymentDatePastUsHolidays()
         {
             exec("DELETE FROM ref_us_corp_action_labor WHERE act_symbol = 'T16AAPL'; REPLACE INTO ref_holiday VALUES ('US', '2026-03-16')");
-            run("UploadUSCorpAction8SEC", file(".txt", "7|X|T16AAPL|NASDAQ|Apple<BR>Inc|DIV|13MAR2026|16MAR2026|14MAR2026||||0|T16X|From|T16Y|To|1:2|R|15|PCT|||Cash\n"));
+            System.Globalization.CultureInfo l_culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ar-SA");   // a desk whose dates are not the Gregorian invariant ones
+            try { run("UploadUSCorpAction8SEC", file(".txt", "7|X|T16AAPL|NASDAQ|Apple<BR>Inc|DIV|13MAR2026|16MAR2026|14MAR2026||||0|T16X|From|T16Y|To|1:2|R|15|PCT|||Cash\n")); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = l_culture; }
             Assert.Equal("20260313 20260317 20260314 15.0000 To 2026-03-02", scalar("SELECT CONCAT_WS(' ', ex_date, payment_date, record_date, tax_rate, IssueNameTo, DATE(Create_time)) FROM ref_us_corp_action_labor WHERE act_symbol = 'T16AAPL'"));
         }
 
@@ -117,12 +120,13 @@ namespace tests
         {
             string l_file = Path.Combine(Path.GetTempPath(), "T16AVX020326.txt");
             exec("DELETE FROM Broker_Trade_ALVAVEX WHERE upload_filename = 'T16AVX020326.txt'; "
-                + "REPLACE INTO product (product_id, product_code, Multiple, stamp_duty_ind, HK_broker_type, US_broker_type) VALUES (991611, 'T16HK1', 1, 'A', '1', NULL), (991612, 'T16US1', 1, NULL, NULL, '3')");
+                + "REPLACE INTO product (product_id, product_code, Multiple, stamp_duty_ind, HK_broker_type, US_broker_type) VALUES (991611, 'T16HK1', 1, 'A', '1', NULL), (991612, 'T16US1', NULL, NULL, NULL, '3')");
             Func<string, string, string> line = (a_side, a_product) => ("".PadRight(22) + a_side + "1000".PadLeft(15, '0')).PadRight(89) + "20260304" + "".PadRight(10) + a_product.PadRight(141) + "0000000120500";
             File.WriteAllText(l_file, line("B", "T16HK1") + "\n" + line("S", "T16US1") + "\n");
             run("UploadBrokerTradeALVAVEX", l_file);
             Assert.Equal("T16HK1 20260302 1000.0000 12.0500 B1 _383 A204 17,T16US1 20260302 -1000.0000 12.0500 B1 _388  17", scalar("SELECT GROUP_CONCAT(CONCAT_WS(' ', product_code, "
                 + "trade_date, qty, price, client_type, broker_no, CCASS_instt_ID, account_type) ORDER BY product_code) FROM Broker_Trade_ALVAVEX WHERE upload_filename = 'T16AVX020326.txt'"));
+            Assert.Equal("2", scalar("SELECT COUNT(upload_seq) FROM Broker_Trade_ALVAVEX WHERE upload_filename = 'T16AVX020326.txt'"));   // buys and sells are linked to their summary
         }
     }
 }
