@@ -33,10 +33,9 @@ namespace lib.interfaceFile
 
         public string convertToCobolPICture(decimal a_value, bool is_signed, int a_interger_length, int a_decimal_point)
         {
-            if (a_value == 0)
-                return "".PadRight(a_interger_length + a_decimal_point, '0');
-            else
-                return (a_value.ToString("#", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(a_interger_length + a_decimal_point, '0');
+            string l_digits = (Math.Round(Math.Abs(a_value), a_decimal_point, MidpointRounding.AwayFromZero) * (decimal)Math.Pow(10, a_decimal_point))
+                .ToString("0", System.Globalization.CultureInfo.InvariantCulture).PadLeft(a_interger_length + a_decimal_point, '0');
+            return is_signed ? (a_value < 0 ? "-" : "+") + l_digits : l_digits;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace lib.interfaceFile
                 DefaultFile.Close();
             }
                        
-            var tablExport = dbEngine.qeryDataTable("exec prc_exp_exchgfeerate '"+DateTime.Now.ToString("yyyyMMdd")+"'");
+            var tablExport = dbEngine.qeryDataTable("exec prc_exp_exchgfeerate '"+a_sysdate.ToString("yyyyMMdd")+"'");
 
             var csv = new CSVUtil();
             csv.setColumnSeperator("|");

@@ -222,7 +222,7 @@ namespace lib.interfaceFile
 			l_newData = "";
 			for (int i = 0; i < a_len; i++)
 			{
-				if (a_len - i <= a_data.Length)
+				if (!a_padRight && a_len - i <= a_data.Length)
 				{
 					l_newData += a_data[a_data.Length - (a_len - i)];
 				}

@@ -63,10 +63,6 @@ namespace lib.interfaceFile
 					// Data starts at row 20, so rows 2 to 19 are never read.
 					for (int l_row = 20; l_row <= excelReader.WorkingWorksheetDimension.EndRow; l_row++)
 					{
-						// The row is added before the skip checks, so skipped lines still leave an
-						// empty row in importInfo.
-						lib.data.ParameterRow l_row_data = this.importInfo.addRow();
-
 						String a_security_no = Convert.ToString(excelReader.getCellValue(l_row, 1));
 
 						if (excelReader.getCellType(l_row, 2).ToString() == "System.String")
@@ -83,6 +79,9 @@ namespace lib.interfaceFile
 						{
 							continue;
 						}
+
+						// The row is added after the skip checks, so skipped lines leave no row in importInfo.
+						lib.data.ParameterRow l_row_data = this.importInfo.addRow();
 
 						// SECURITY_NO keeps the raw cell value without filterValue, unlike the
 						// other columns.
@@ -110,30 +109,35 @@ namespace lib.interfaceFile
 			// prices from row 6.
 			lib.managedXLSX.XlsxFile excelReader = new lib.managedXLSX.XlsxFile(this.processFile);
 			excelReader.disableSharedStrings();
-			excelReader.setWorkingSheet(0);
-
-			// An empty or unparsable date cell throws here before any row is added.
-			DateTime l_date = Convert.ToDateTime(Convert.ToString(excelReader.getCellValue(1, 2)));
-			string l_productId = Convert.ToString(excelReader.getCellValue(2, 2));
-			string l_security_no = Convert.ToString(excelReader.getCellValue(3, 2));
-
-			// Every row to EndRow adds a price row, blank ones included, each tagged with the
-			// header values.
-			for (int l_row = 6; l_row <= excelReader.WorkingWorksheetDimension.EndRow; l_row++)
+			try
 			{
-				lib.data.ParameterRow l_row_data = this.importInfo.addRow();
+				excelReader.setWorkingSheet(0);
 
-				l_row_data["PRODUCT_ID"] = Convert.ToString(l_productId);
-				l_row_data["SECURITY_NO"] = Convert.ToString(l_security_no);
-				l_row_data["HISTORICAL_DATE"] = l_date;
+				// An empty or unparsable date cell throws here before any row is added.
+				DateTime l_date = Convert.ToDateTime(Convert.ToString(excelReader.getCellValue(1, 2)));
+				string l_productId = Convert.ToString(excelReader.getCellValue(2, 2));
+				string l_security_no = Convert.ToString(excelReader.getCellValue(3, 2));
 
-				l_row_data["INDICATIVE_YIELD"] = filterValue(excelReader.getCellValue(l_row, 1));
-				l_row_data["CLEAN_PRICE"] = filterValue(excelReader.getCellValue(l_row, 2));
-				l_row_data["DIRTY_PRICE"] = filterValue(excelReader.getCellValue(l_row, 3));
-				l_row_data["ACCRUED_INT"] = filterValue(excelReader.getCellValue(l_row, 4));
+				// Every row to EndRow adds a price row, blank ones included, each tagged with the
+				// header values.
+				for (int l_row = 6; l_row <= excelReader.WorkingWorksheetDimension.EndRow; l_row++)
+				{
+					lib.data.ParameterRow l_row_data = this.importInfo.addRow();
+
+					l_row_data["PRODUCT_ID"] = Convert.ToString(l_productId);
+					l_row_data["SECURITY_NO"] = Convert.ToString(l_security_no);
+					l_row_data["HISTORICAL_DATE"] = l_date;
+
+					l_row_data["INDICATIVE_YIELD"] = filterValue(excelReader.getCellValue(l_row, 1));
+					l_row_data["CLEAN_PRICE"] = filterValue(excelReader.getCellValue(l_row, 2));
+					l_row_data["DIRTY_PRICE"] = filterValue(excelReader.getCellValue(l_row, 3));
+					l_row_data["ACCRUED_INT"] = filterValue(excelReader.getCellValue(l_row, 4));
+				}
 			}
-
-			excelReader.stopReader();
+			finally
+			{
+				excelReader.stopReader();
+			}
 			return 1;
 		}
 

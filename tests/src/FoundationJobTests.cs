@@ -120,13 +120,15 @@ namespace tests
         }
 
         [Fact]
-        public void uploadBondProductAddsARowForEachSheetRowFromRow20()
+        public void uploadBondProductAddsARowForEachSheetRowFromRow20ButTheLeftOutOnes()
         {
             DataTable l_sheet = new DataTable();
             foreach (string l_name in new[] { "Security No", "Khmer Security No", "Coupon" }) l_sheet.Columns.Add(l_name);
             for (int i = 2; i < 20; i++) l_sheet.Rows.Add("ignored", "", "");
             l_sheet.Rows.Add("B001", "KH001", "5.5");
             l_sheet.Rows.Add("B002", "KH002", "6");
+            l_sheet.Rows.Add("B003", "c", "7");   // marked C: left out
+            l_sheet.Rows.Add("", "KH004", "8");   // no security number: left out
             string l_file = tempFile(".xlsx");
             ExcelExportUtil.exportExcelFile(l_sheet, l_file, "Bonds");
             Assert.Contains("2 rows in the profile", examples.RunInterface.run("UploadBondProduct", l_file, DateTime.Today));

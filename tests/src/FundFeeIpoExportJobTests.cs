@@ -64,7 +64,7 @@ namespace tests
         [Fact]
         public void exportExchangeFeeRateWritesTheRatesInForceToItsFolderAndReturnsThem()
         {
-            rows("exchange_fee_rate", "exchg_code", "('T12E', 'HKD', '2020-01-01', 'old', '', ''), ('T12E', 'HKD', '2021-01-01', 'new', '', '')");
+            rows("exchange_fee_rate", "exchg_code", "('T12E', 'HKD', '2020-01-01', 'old', '', ''), ('T12E', 'HKD', '2021-01-01', 'new', '', ''), ('T12E', 'HKD', '2026-06-01', 'after the day', '', '')");
             string l_name = "T12-" + Guid.NewGuid().ToString("N") + "-<DATE>.csv";
             examples.RunInterface.run("ExportExchangeFeeRate", l_name, D);
             string l_text = File.ReadAllText("/tmp/" + l_name.Replace("<DATE>", "20260302"));
