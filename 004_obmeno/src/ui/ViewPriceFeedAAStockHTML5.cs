@@ -152,8 +152,7 @@ namespace obmeno.ui
                     quotingPriceToOrder = true;
                     this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() =>
                     {
-                        string tmpCommand = command_this;
-                        command_this = "DONE";
+                        string tmpCommand = Interlocked.Exchange(ref command_this, "DONE");
                         processCommand(tmpCommand);
                         quotingPriceToOrder = false;
                     }));

@@ -122,8 +122,7 @@ namespace obmeno.ui
                     this.BeginInvoke(new MethodInvoker(
                     delegate()
                     {
-                        String command_tmp = command_this;
-                        command_this = "DONE";
+                        String command_tmp = System.Threading.Interlocked.Exchange(ref command_this, "DONE");
                         processCommand(command_tmp);
                         return;
                     }

@@ -73,10 +73,8 @@ namespace obmeno.ui
                 {
                     this.BeginInvoke((MethodInvoker)(() =>
                     {
-                        var command = this.command_this;
+                        var command = Interlocked.Exchange(ref this.command_this, "DONE");
                         {
-                            this.command_this = "DONE";
-
                             this.processCommand(command);
                         }
                     }));

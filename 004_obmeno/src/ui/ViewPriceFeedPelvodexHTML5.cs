@@ -136,8 +136,7 @@ namespace obmeno.ui
                 {
                     this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() =>
                     {
-                        string tmpCommand = command_this;
-                        command_this = "DONE";
+                        string tmpCommand = Interlocked.Exchange(ref command_this, "DONE");
                         processCommand(tmpCommand);
 
                     }));

@@ -111,8 +111,7 @@ namespace obmeno.ui
                 {
                     this.BeginInvoke((MethodInvoker)delegate ()
                     {
-                        String ref_command_this = this.command_this;
-                        this.command_this = "DONE";
+                        String ref_command_this = Interlocked.Exchange(ref this.command_this, "DONE");
                         this.processCommand(ref_command_this);
                     });
                 }
