@@ -75,8 +75,6 @@ namespace obmeno.ui
 
                 // to remove "Could not create SSL/TLS secure channel." in IIS Server 2008
                 ServicePointManager.SecurityProtocol =
-                    SecurityProtocolType.Tls |
-                    SecurityProtocolType.Tls11 |
                     SecurityProtocolType.Tls12;
 
 

@@ -56,10 +56,7 @@ namespace obmeno.ui
 
                 String vWebControlBaseUrl = "/obmeno.web/RTQuotes.aspx";
 
-                System.Net.ServicePointManager.SecurityProtocol = 
-                    lib.info.AppInfo.CurrentSecuritySession.site_id == "SELVINIA" ?
-                    SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 :
-                    SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                 String strGetTokenurl = "/obmeno.web/Web2/app/probe.aspx?action=PelvodexQuoteGetToken";
 

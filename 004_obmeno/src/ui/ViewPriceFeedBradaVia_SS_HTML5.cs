@@ -58,16 +58,7 @@ namespace obmeno.ui
 
                 string ls_url = "/obmeno.web/RTQuotes.aspx";
 
-                if (AppInfo.CurrentSecuritySession.site_id == "SELVINIA")
-                {
-                    int il_security_protocol = ((int)SecurityProtocolType.Tls11 | (int)SecurityProtocolType.Tls12);
-                    ServicePointManager.SecurityProtocol = (SecurityProtocolType)il_security_protocol;
-                }
-                else
-                {                                                            
-                    int il_security_protocol = ((int)SecurityProtocolType.Ssl3 | (int)SecurityProtocolType.Tls | (int)SecurityProtocolType.Tls11 | (int)SecurityProtocolType.Tls12);
-                    ServicePointManager.SecurityProtocol = (SecurityProtocolType)il_security_protocol;
-                }
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
 
                 string ls_url_token = "/obmeno.web/Web2/app/probe.aspx?action=PelvodexQuoteGetToken";

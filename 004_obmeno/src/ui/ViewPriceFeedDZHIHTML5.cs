@@ -59,7 +59,7 @@ namespace obmeno.ui
 
                 string ls_url = OBMENOClientInfo.CurrentCommonClientSetting.ServerSetting.UrlRTQuotes;
 
-                int il_security_protocol = ((int)SecurityProtocolType.Ssl3 | (int)SecurityProtocolType.Tls| (int)SecurityProtocolType.Tls11| (int)SecurityProtocolType.Tls12);
+                int il_security_protocol = (int)SecurityProtocolType.Tls12;
                 ServicePointManager.SecurityProtocol = (SecurityProtocolType)il_security_protocol;
 
                 string ls_url_token = getBaseWebUrl() + "/obmeno.web/Web2/app/probe.aspx?action=PelvodexQuoteGetToken";

@@ -68,8 +68,6 @@ namespace obmeno.ui
                 string url = OBMENOClientInfo.CurrentCommonClientSetting.ServerSetting.UrlRTQuotes;
                 // to remove "Could not create SSL/TLS secure channel." in IIS Server 2008
                 ServicePointManager.SecurityProtocol =
-                    SecurityProtocolType.Tls |
-                    SecurityProtocolType.Tls11 |
                     SecurityProtocolType.Tls12;
 
 
