@@ -124,7 +124,7 @@ namespace obmeno.ui
 
                 message = getTokenResponse + "#####" + aastock_rtquote_username + "#####" + aastock_rtquote_pwd + "#####" + aastock_language;
                 message = AESEncrypt(message, "AES_KEY_PLACEHOLDER");
-                url = url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=AASTOCK&GTSToken=" + message;
+                url = url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=AASTOCK&GTSToken=" + Uri.EscapeDataString(message);
 
                 string CBrowserString = getBaseWebUrl() + url;
                 debugOut("on load url = " + CBrowserString.Split('?')[0]);

@@ -82,9 +82,9 @@ namespace obmeno.ui
                 qsId = strxmlGetToken + "#####" + qsUser + "#####" + qsPwd + "#####" + qsLang;
                 qsId = AESEncrypt(qsId, "YOUR_QUOTE_PASSPHRASE");
 
-                vWebControlBaseUrl = vWebControlBaseUrl + "?site=" + lib.info.AppInfo.CurrentSecuritySession.site_id + "&iv=BRADAVIA&GTSToken=" + qsId;
+                vWebControlBaseUrl = vWebControlBaseUrl + "?site=" + lib.info.AppInfo.CurrentSecuritySession.site_id + "&iv=BRADAVIA&GTSToken=" + Uri.EscapeDataString(qsId);
                 String html5url = base.getBaseWebUrl() + vWebControlBaseUrl;
-                debugOut("on load url = " + html5url.Replace(qsId, "***"));
+                debugOut("on load url = " + html5url.Replace(Uri.EscapeDataString(qsId), "***"));
 
                 this.CBrowser.Load(html5url);
             }

@@ -84,7 +84,7 @@ namespace obmeno.ui
                 ls_url_token_full = result_token + "#####" + ls_link_user + "#####" + ls_link_pwd + "#####" + ls_lang;
                 ls_url_token_full = AESEncrypt(ls_url_token_full, "YOUR_AES_KEY");
 
-                ls_url = ls_url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=BRADAVIA_SS&GTSToken=" + ls_url_token_full;
+                ls_url = ls_url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=BRADAVIA_SS&GTSToken=" + Uri.EscapeDataString(ls_url_token_full);
                 
                 string ls_url_final = getBaseWebUrl() + ls_url;
 

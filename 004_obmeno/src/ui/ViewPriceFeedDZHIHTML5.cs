@@ -121,7 +121,7 @@ namespace obmeno.ui
                     ls_url_token_full = result_token + "#####" + ls_login_id + "#####" + ls_password + "#####" + ls_lang + "#####" + ls_broker_code + "#####" + ls_param;
                     ls_url_token_full = AESEncrypt(ls_url_token_full, "YOUR_AES_KEY");
 
-                    ls_url = ls_url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=DZHI&loginurl=" + ls_rt_url + "&GTSToken=" + ls_url_token_full;
+                    ls_url = ls_url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=DZHI&loginurl=" + Uri.EscapeDataString(ls_rt_url) + "&GTSToken=" + Uri.EscapeDataString(ls_url_token_full);
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace obmeno.ui
                     ls_url_token_full = result_token + "#####" + ls_login_id + "#####" + ls_password + "#####" + ls_lang + "#####" + ls_broker_code + "#####" + ls_param;
                     ls_url_token_full = AESEncrypt(ls_url_token_full, "YOUR_AES_KEY");
 
-                    ls_url = ls_url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=DZHI&loginurl="+ ls_rt_url + "&GTSToken=" + ls_url_token_full;
+                    ls_url = ls_url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=DZHI&loginurl="+ Uri.EscapeDataString(ls_rt_url) + "&GTSToken=" + Uri.EscapeDataString(ls_url_token_full);
                 }
                 
                 string ls_url_final = getBaseWebUrl() + ls_url;

@@ -108,7 +108,7 @@ namespace obmeno.ui
                     message = getTokenResponse + "#####" + aastock_rtquote_username + "#####" + aastock_rtquote_pwd + "#####" + aastock_language + "#####" + broker_code + "#####" + quote_form_param;
                     message = AESEncrypt(message, "AES_KEY_PLACEHOLDER");
 
-                    url = url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=AYERSQUOTES&loginurl=" + page_url + "&GTSToken=" + message;
+                    url = url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=AYERSQUOTES&loginurl=" + Uri.EscapeDataString(page_url) + "&GTSToken=" + Uri.EscapeDataString(message);
                 }
                 string CBrowserString = getBaseWebUrl() + url;
                 debugOut("on load url = " + CBrowserString.Split('?')[0]);

@@ -76,8 +76,8 @@ namespace obmeno.ui
                 }
 
                 System.Collections.IDictionary define_strlist = new System.Collections.Hashtable();
-                define_strlist["username"] = user_id;
-                define_strlist["password"] = pwd;
+                define_strlist["username"] = Uri.EscapeDataString(user_id);
+                define_strlist["password"] = Uri.EscapeDataString(pwd);
                 define_strlist["lang"] = lang;
 
                 String html5url = TemplateConvertor.convertTemplate(OBMENOClientInfo.CurrentFeature.UrlPowerTickerRTQuote, define_strlist);

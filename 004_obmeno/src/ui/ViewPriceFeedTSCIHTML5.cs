@@ -83,7 +83,7 @@ namespace obmeno.ui
 
                 chk_user = AESEncrypt(chk_user, "ENCRYPTION_KEY_PLACEHOLDER");
 
-                targetUrl = targetUrl + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=TSCI&GTSToken=" + chk_user;
+                targetUrl = targetUrl + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=TSCI&GTSToken=" + Uri.EscapeDataString(chk_user);
 
                 String full_url = this.getBaseWebUrl() + targetUrl;
                 debugOut("on load url = " + full_url.Split('?')[0]);
