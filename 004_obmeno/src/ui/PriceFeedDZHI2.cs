@@ -26,7 +26,7 @@ namespace obmeno.ui
         {
             get
             {
-                string prodGrp = product_id.Substring(0, product_id.Length - 2);
+                string prodGrp = product_id.Substring(0, Math.Max(0, product_id.Length - 2));
                 if (productGrpMapping.ContainsKey(exchange + ":" + prodGrp))
                 {
                     return productGrpMapping[exchange + ":" + prodGrp]["mapping_exchange"].ToString();
@@ -45,7 +45,7 @@ namespace obmeno.ui
         {
             get
             {
-                string prodGrp = product_id.Substring(0, product_id.Length - 2);
+                string prodGrp = product_id.Substring(0, Math.Max(0, product_id.Length - 2));
                 if (productGrpMapping.ContainsKey(exchange + ":" + prodGrp))
                 {
                     return Library.toString(productGrpMapping[exchange + ":" + prodGrp]["mapping_product_group"]) + product_id.Substring(product_id.Length - 2, 2);
