@@ -242,7 +242,7 @@ namespace obmeno.control2
                     throw new AppException("Error.NotFound", "=Product");
                 }
 
-                return OBMENOClientInfo.getProductById(_last_valid_id);
+                return findProductInfo();
             }
         }
 
