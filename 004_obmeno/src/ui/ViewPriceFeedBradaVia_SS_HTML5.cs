@@ -245,11 +245,11 @@ namespace obmeno.ui
             this.tableLayoutPanel.TabIndex = 1;
             this.tableLayoutPanel.SizeChanged += new System.EventHandler(this.tableLayoutPanel_SizeChanged);
             // 
-            // ViewPriceFeedQuotePowerHTML5
+            // ViewPriceFeedBradaVia_SS_HTML5
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.Controls.Add(this.tableLayoutPanel);
-            this.Name = "ViewPriceFeedQuotePowerHTML5";
+            this.Name = "ViewPriceFeedBradaVia_SS_HTML5";
             this.Size = new System.Drawing.Size(100, 140);
             this.BeforeExit += new System.ComponentModel.CancelEventHandler(this.ViewPriceFeedQuotePowerHTML5_BeforeExit);
             this.Controls.SetChildIndex(this.tableLayoutPanel, 0);

@@ -217,11 +217,11 @@ namespace obmeno.ui
             this.tableLayoutPanel.TabIndex = 1;
             this.tableLayoutPanel.SizeChanged += new System.EventHandler(this.tableLayoutPanel_SizeChanged);
             // 
-            // ViewPriceFeedPelvodexHTML5
+            // ViewPriceFeedDelayedHTML5
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.Controls.Add(this.tableLayoutPanel);
-            this.Name = "ViewPriceFeedPelvodexHTML5";
+            this.Name = "ViewPriceFeedDelayedHTML5";
             this.Size = new System.Drawing.Size(100, 100);
             this.BeforeExit += new System.ComponentModel.CancelEventHandler(this.ViewPriceFeedDelayedHTML5_BeforeExit);
             this.Controls.SetChildIndex(this.tableLayoutPanel, 0);

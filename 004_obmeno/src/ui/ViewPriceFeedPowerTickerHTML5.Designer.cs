@@ -57,7 +57,7 @@ namespace obmeno.ui
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.Controls.Add(this.tableLayoutPanel);
-            this.Name = "ViewPriceFeedMegaHubHTML5";
+            this.Name = "ViewPriceFeedPowerTickerHTML5";
             this.Size = new System.Drawing.Size(100, 100);
             this.BeforeExit += new System.ComponentModel.CancelEventHandler(this.ViewPriceFeedPowerTickerHTML5_BeforeExit);
             this.Controls.SetChildIndex(this.tableLayoutPanel, 0);
