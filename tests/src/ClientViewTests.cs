@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using CefSharp.WinForms;
 using lib.ui.appform;
+using lib.ui.form;
 using obmeno.control2;
 using obmeno.ui;
 using stubs.webserver;
@@ -67,8 +69,8 @@ namespace tests
     /// <summary>Each view opened from the main form, used as its page or its user uses it.</summary>
     public class ClientViewTests : IClassFixture<StartedClient>
     {
-        private const string WEB = "http://127.0.0.1:18080";
-        private const string Q = "/obmeno.web/RTQuotes.aspx?site=DEMO&iv=", TOKEN = "&GTSToken=[A-Za-z0-9+/]+=*$";
+        private const string WEB = "http://127.0.0.1:18080", WEB_IN_QUERY = "http%3A%2F%2F127.0.0.1%3A18080";
+        private const string Q = "/obmeno.web/RTQuotes.aspx?site=DEMO&iv=", TOKEN = "&GTSToken=([A-Za-z0-9]|%2B|%2F|%3D)+$";   // base64, URL-encoded
         private readonly StartedClient c;
 
         public ClientViewTests(StartedClient a_client) { c = a_client; }
@@ -77,10 +79,10 @@ namespace tests
         [InlineData("OBMENO.PriceFeedAAStock", "/obmeno.web/RTQuotes_AAStocks_HKFrame.aspx?site=DEMO&iv=AASTOCK", TOKEN, true, true)]
         [InlineData("OBMENO.PriceFeedBradaVia", Q + "BRADAVIA", TOKEN, true, true)]
         [InlineData("OBMENO.PriceFeedBradaVia_SS", Q + "BRADAVIA_SS", TOKEN, true, true)]
-        [InlineData("OBMENO.PriceFeedDZHI", Q + "DZHI&loginurl=" + WEB + "/dzhi/RTQuote.aspx", TOKEN, false, true)]
+        [InlineData("OBMENO.PriceFeedDZHI", Q + "DZHI&loginurl=" + WEB_IN_QUERY + "%2Fdzhi%2FRTQuote.aspx", TOKEN, false, true)]
         [InlineData("OBMENO.PriceFeedDelayed", "/delayquote/eng/Quote.aspx", "$", false, false)]
         [InlineData("OBMENO.PriceFeedOther", "/otherquote/RTQuote.aspx", "$", false, false)]
-        [InlineData("OBMENO.PriceFeedPelvodex", Q + "AYERSQUOTES&loginurl=" + WEB + "/ayers/RTQuote.aspx", TOKEN, false, true)]
+        [InlineData("OBMENO.PriceFeedPelvodex", Q + "AYERSQUOTES&loginurl=" + WEB_IN_QUERY + "%2Fayers%2FRTQuote.aspx", TOKEN, false, true)]
         [InlineData("OBMENO.PriceFeedPowerTicker", "/powerticker/RTQuote.aspx?username=demo_pticker&password=demo-pw-3&lang=en", "$", false, true)]
         [InlineData("OBMENO.PriceFeedQuotePower", Q + "QPOWER", TOKEN, true, true)]
         public void aPriceFeedShowsItsPageTakesAProductAndOpensThePagesQuote(string a_function, string a_page, string a_rest, bool a_takesProduct, bool a_bound)
@@ -88,6 +90,7 @@ namespace tests
             UIFunctionForm l_form = c.ui(() => c.main.startFunction(a_function));
             ChromiumWebBrowser l_browser = browserOf(l_form.view);
             Assert.Matches("^" + Regex.Escape(WEB + a_page) + a_rest, l_browser.Address);
+            Assert.Equal((SecurityProtocolType)0, ServicePointManager.SecurityProtocol & (SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11));
 
             c.ui(() => ((ViewPriceFeed)l_form.view).SetProductToPriceFeed("HKEX", "00700"));
             Assert.Equal(a_takesProduct ? new[] { "ChangeStock('00700');" } : new string[0], l_browser.Scripts);
@@ -112,11 +115,13 @@ namespace tests
             Assert.True(c.until(() => l_form.IsDisposed, d => d), "the view closes its window once shown");
         }
 
-        [Fact]
-        public void aViewMadeWithASizeHasItsPageAndCloses()
+        [Theory]
+        [InlineData(typeof(ViewPriceFeedOtherHTML5), "/otherquote/RTQuote.aspx")]
+        [InlineData(typeof(ViewPriceFeedPowerTickerHTML5), "/powerticker/RTQuote.aspx?username=demo_pticker&password=demo-pw-3&lang=en")]
+        public void aViewMadeWithASizeHasItsPageAndCloses(Type a_view, string a_page)
         {
-            UIFunctionForm l_form = c.ui(() => new UIFunctionForm(new ViewPriceFeedOtherHTML5("500,300"), "sized"));
-            Assert.Equal(WEB + "/otherquote/RTQuote.aspx 500,300", browserOf(l_form.view).Address + " " + l_form.ClientSize.Width + "," + l_form.ClientSize.Height);
+            UIFunctionForm l_form = c.ui(() => new UIFunctionForm((UIFunctionFormView)Activator.CreateInstance(a_view, "500,300"), "sized"));
+            Assert.Equal(WEB + a_page + " 500,300", browserOf(l_form.view).Address + " " + l_form.ClientSize.Width + "," + l_form.ClientSize.Height);
             c.ui(() => { l_form.Show(); l_form.Close(); });
             Assert.True(l_form.IsDisposed);
         }
@@ -172,13 +177,14 @@ namespace tests
         [Fact]
         public void theProductBoxNamesAProductAndRefusesAnUnknownOrInactiveOne()
         {
-            Assert.Equal("TENCENT|", leaveProductBox("00700"));
+            Assert.Equal("TENCENT|00700", leaveProductBox("00700"));
             Assert.Equal("|Product not found.", leaveProductBox("zzz"));
             Assert.Equal("|The product is not active: suspended.", leaveProductBox("08001"));
+            Assert.Equal("HANG SENG INDEX DEC25|HSIZ5", leaveProductBox("HSI#1", "HKF"));   // a shortcut
         }
 
-        /// <summary>Types a_code in a product box on HKEX and leaves it: the name label's text | the message shown.</summary>
-        private string leaveProductBox(string a_code)
+        /// <summary>Types a_code in a product box on a_exchange and leaves it: the name label's text | the message shown, then the code of the product it holds.</summary>
+        private string leaveProductBox(string a_code, string a_exchange = "HKEX")
         {
             string l_message = "";
             bool l_done = false;
@@ -192,14 +198,14 @@ namespace tests
                 using (Form l_form = new Form())
                 {
                     Label l_name = new Label { Dock = DockStyle.Bottom };
-                    TextBoxProduct l_box = new TextBoxProduct { exchangeCode = "HKEX", labelName = l_name, Dock = DockStyle.Top };
+                    TextBoxProduct l_box = new TextBoxProduct { exchangeCode = a_exchange, labelName = l_name, Dock = DockStyle.Top };
                     Button l_other = new Button { Dock = DockStyle.Top };
                     l_form.Controls.AddRange(new Control[] { l_other, l_box, l_name });
                     l_form.Show();
                     l_form.ActiveControl = l_box;
                     l_box.Text = a_code;
                     l_form.ActiveControl = l_other;
-                    return l_name.Text + "|" + l_message;
+                    return l_name.Text + "|" + l_message + (l_box.isValidProduct() ? l_box.productInfo["product_code"] : "");
                 }
             });
             l_done = true;
