@@ -103,7 +103,7 @@ CREATE TABLE VISION_ORDER_IMPORT (
 );
 
 -- ============================================================================ client
--- The OBMENO lite client (002_obmeno, 004_obmeno). Its own tables; the market and product tables
+-- The OBMENO lite client (StartClientLite, obmeno). Its own tables; the market and product tables
 -- carry the prefix client_ so as not to meet the back office's tables of those names.
 
 -- The users the client can take as logged on (.config LogonUser), and each user's remarks (the
