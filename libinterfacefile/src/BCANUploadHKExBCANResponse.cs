@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.IO;
 using System.IO.Compression;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -26,20 +25,17 @@ namespace lib.interfaceFile
 
         public FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.fileInfoValue;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.fileInfoValue = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             // These fields have to be set before process() runs, because it reads them instead of
@@ -60,7 +56,6 @@ namespace lib.interfaceFile
         /// A zip holds the response files of the affiliates along with ours: each of them is parsed,
         /// all with one create time.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable parseFile(string filename)
         {
             DateTime l_create_time = DateTime.Now;
@@ -79,7 +74,6 @@ namespace lib.interfaceFile
             return l_table;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             return dbEngine.bulkCopyData(parseFile(processfile), importInfo.upload_table_name);
@@ -90,7 +84,6 @@ namespace lib.interfaceFile
         /// share one timestamp. The file is comma-separated, its first line naming the fields
         /// (bcan,status,error_code); each row also gets the file's name.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable parseBCANResponse(string fileName, DateTime a_create_time)
         {
             CSVUtil l_csv = new CSVUtil();
@@ -103,7 +96,6 @@ namespace lib.interfaceFile
             return l_table;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void parseBCANAffiliate(string type, string path, string zip_format)
         {
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Data.OleDb;
 using System.IO;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -23,20 +22,17 @@ namespace lib.interfaceFile
 
         public FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.fileInfoValue;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.fileInfoValue = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVExportMarginTier(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             this.processFile = a_file;
@@ -47,7 +43,6 @@ namespace lib.interfaceFile
         /// Writes the margin tiers (the table CSVUploadMarginTier fills) to the file. Returns a
         /// count of records, and zero when nothing is written.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             var csv = new CSVUtil();
@@ -62,7 +57,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Gives the export settings back to the caller after processing.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return this.exportInfo;

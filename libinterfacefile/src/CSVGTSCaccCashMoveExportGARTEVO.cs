@@ -1,7 +1,6 @@
 using System;
 using System.Data.OleDb;
 using System.IO;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -25,20 +24,17 @@ namespace lib.interfaceFile
 
         public FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.fileInfoValue;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.fileInfoValue = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVGTSCaccCashMoveExportGARTEVO(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             this.processFile = a_file;
@@ -49,7 +45,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Returns a count of records, and zero when nothing is written.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
@@ -64,7 +59,6 @@ namespace lib.interfaceFile
             return l_csv.export_table.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return this.importInfo;

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -33,20 +32,17 @@ namespace lib.interfaceFile
 
         public FileInfo fileInfo
         {
-           [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.fileInfoValue;
             }
 
-           [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.fileInfoValue = value;
             }
        }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVUploadMarginTier(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             this.processFile = a_file;
@@ -59,7 +55,6 @@ namespace lib.interfaceFile
         /// The parameter has the same name as the processFile field and hides it inside this
         /// method.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processCSV(string processFile)
         {
             var csv = new CSVUtil();
@@ -77,7 +72,6 @@ namespace lib.interfaceFile
         /// Stores the tiers of the file whose product is available (in the product table) with the
         /// business date, time and user; a row of any other product is logged and left out.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             var tableImport = processCSV(this.processFile);
@@ -97,7 +91,6 @@ namespace lib.interfaceFile
             return dbEngine.bulkCopyData(tableImport, importInfo.upload_table_name);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return this.importInfo;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Data;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using GemBox.Spreadsheet;
 
 using lib.data;
@@ -33,7 +32,6 @@ namespace lib.interfaceFile
         /// </summary>
         private DateTime l_date;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public UploadIpoMaster(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -53,12 +51,10 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dd;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dd = value;
@@ -68,7 +64,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Parses the named CSV file into a DataTable; process() drives the load.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processIpoMasterCsv(string fileName)
         {
             CSVUtil csv = new CSVUtil();
@@ -100,7 +95,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Runs the upload and returns an int result to the caller.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             return dbEngine.bulkCopyData(processIpoMasterCsv(processFile), importInfo.upload_table_name);
@@ -109,7 +103,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Returns the import parameter row this instance was created with.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -119,28 +112,24 @@ namespace lib.interfaceFile
         /// The ToNullable helpers return an object rather than a typed value so that a blank cell
         /// can be stored as a database null instead of a default such as zero or an empty string.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableDateTimeObject(object value, string format)
         {
             string l_text = Convert.ToString(value).Trim();
             return l_text.Length == 0 ? DBNull.Value : (object)DateTime.ParseExact(l_text, format, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableStringObject(object value)
         {
             string l_text = Convert.ToString(value).Trim();
             return l_text.Length == 0 ? DBNull.Value : (object)l_text;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableDecimalObject(object value)
         {
             string l_text = Convert.ToString(value).Trim();
             return l_text.Length == 0 ? DBNull.Value : (object)decimal.Parse(l_text, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private object ToNullableIntObject(object value)
         {
             string l_text = Convert.ToString(value).Trim();
@@ -161,7 +150,6 @@ namespace lib.interfaceFile
         private ParameterRow importInfo;
         private DateTime l_date;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public UploadCaccTrade(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -180,7 +168,6 @@ namespace lib.interfaceFile
             /// </summary>
             public List<string> Records;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public OmgeoTradeAlloc()
             {
                 Records = new List<string>();
@@ -189,7 +176,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// Returns the record at the given position, split into its fields.
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public string[] GetRecord(int index)
             {
                 return Records[index].Split(',');
@@ -199,7 +185,6 @@ namespace lib.interfaceFile
             /// Returns every record that matches the key, so one trade can produce several
             /// allocation rows. An empty list can come back when nothing matches.
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public List<string[]> SearchRecords(string key)
             {
                 return Records.FindAll(r => r.StartsWith(key + ",")).ConvertAll(r => r.Split(','));
@@ -215,19 +200,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return de;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 de = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processOmgeoTradeAlloc(string fileName)
         {
             // trade lines "T,trade_ref,trade_date,settle_date,product_code,buy_sell,price,ccy,broker_code",
@@ -258,7 +240,6 @@ namespace lib.interfaceFile
         /// Also takes the import parameter row, so how this layout is read can depend on the import
         /// settings.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processGartevoTrade(string fileName, ParameterRow a_importInfo)
         {
             CSVUtil csv = new CSVUtil();
@@ -272,7 +253,6 @@ namespace lib.interfaceFile
             return dt;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processBloombergTrades(string fileName)
         {
             CSVUtil csv = new CSVUtil();
@@ -285,7 +265,6 @@ namespace lib.interfaceFile
             return dt;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processBloombergTradeAlloc(string fileName)
         {
             CSVUtil csv = new CSVUtil();
@@ -300,7 +279,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Excel form of the Bloomberg trade allocation import, as opposed to the text form above.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processBloombergTradeAllocExcel(string a_file_name)
         {
             // the sheet's first row names the columns
@@ -308,7 +286,6 @@ namespace lib.interfaceFile
             ExcelUtil.readFirstSheetExcelFile(ref dt, a_file_name, false);
             return dt;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processIASIA(string a_file_name)
         {
             CSVUtil csv = new CSVUtil();
@@ -318,7 +295,6 @@ namespace lib.interfaceFile
             csv.importToTable(dt);
             return dt;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processABC(string a_file_name)
         {
             CSVUtil csv = new CSVUtil();
@@ -330,7 +306,6 @@ namespace lib.interfaceFile
             return dt;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processDalvibexDailyTranCSV(string a_file_name)
         {
             CSVUtil csv = new CSVUtil();
@@ -344,7 +319,6 @@ namespace lib.interfaceFile
             return dt;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processFounderTrades(string a_file_name)
         {
             // the first line is the market of the file's trades
@@ -360,7 +334,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Second Founder trade layout, which is handled apart from processFounderTrades.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processFounderTrades2(string a_file_name)
         {
             CSVUtil csv = new CSVUtil();
@@ -371,7 +344,6 @@ namespace lib.interfaceFile
             csv.importToTable(dt);
             return dt;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processDranonoMMCsv(string a_file_name)
         {
             CSVUtil csv = new CSVUtil();
@@ -387,7 +359,6 @@ namespace lib.interfaceFile
         /// Picks the matching layout reader and loads its rows. The int result is returned to the
         /// caller.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = new DataTable();
@@ -408,7 +379,6 @@ namespace lib.interfaceFile
             return dbEngine.bulkCopyData(dt, importInfo.upload_table_name);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -417,7 +387,6 @@ namespace lib.interfaceFile
         /// Founder helpers: each builds a DataTable for one target, FounderImportTable for a given
         /// market and FounderImportUSTable for the US.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderTrade()
         {
             DataTable dt = new DataTable();
@@ -428,7 +397,6 @@ namespace lib.interfaceFile
             return dt;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderImportTable(string market)
         {
             DataTable dt = new DataTable();
@@ -442,14 +410,12 @@ namespace lib.interfaceFile
         /// <summary>
         /// US lines have no currency: their trades are in USD.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderImportUSTable()
         {
             DataTable dt = FounderImportTable("US");
             dt.Columns["ccy"].DefaultValue = "USD";
             return dt;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable FounderImportTable2()
         {
             return default(DataTable);
@@ -466,7 +432,6 @@ namespace lib.interfaceFile
         private ParameterRow importInfo;
         private DateTime l_date;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ExcelUploadCustodianAccBal(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -477,12 +442,10 @@ namespace lib.interfaceFile
         FileInfo df;
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return df;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 df = value;
@@ -493,7 +456,6 @@ namespace lib.interfaceFile
         /// The parameter hides the processFile field of the same name, so inside this method the
         /// argument is the file that gets read.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processExcel(string processFile)
         {
             // the sheet's first row names the columns; the balances are of the run's date
@@ -507,13 +469,11 @@ namespace lib.interfaceFile
             return dt;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             return ClientInfo.CurrentDBEngine.bulkCopyData(processExcel(processFile), importInfo.upload_table_name);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -529,7 +489,6 @@ namespace lib.interfaceFile
         private ParameterRow importInfo;        
         private DateTime l_date;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ExportTransCaccCashCTP(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -541,19 +500,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dg;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dg = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             IDBEngine l_engine = ClientInfo.CurrentDBEngine;
@@ -569,7 +525,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -584,7 +539,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVStockMasterExportSCN(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -595,19 +549,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dh;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dh = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT product_id, product_code, product_name, isin_code, product_group, ccy FROM product ORDER BY product_code");
@@ -620,7 +571,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -635,7 +585,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVTradeExecution8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -646,19 +595,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return di;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 di = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT transact_date, transact_type, product_code, amount, gross_amt, net_amt, client_code, broker_code FROM trade_execution ORDER BY transact_date, product_code");
@@ -671,7 +617,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -694,7 +639,6 @@ namespace lib.interfaceFile
         DateTime bussDate;
         DateTime createTime;
         string createUser;
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVUploadCACCTrade(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -706,12 +650,10 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dj;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dj = value;
@@ -721,7 +663,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// The parameter hides the processFile field of the same name.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataTable processCSV(string processFile)
         {
             CSVUtil csv = new CSVUtil();
@@ -744,13 +685,11 @@ namespace lib.interfaceFile
             return dt;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             return ClientInfo.CurrentDBEngine.bulkCopyData(processCSV(processFile), importInfo.upload_table_name);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -765,7 +704,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVStockBalanceExportIXTENIA(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -776,19 +714,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dk;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dk = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, product_code, ccy, qty, market_value FROM client_product_position ORDER BY client_code, product_code");
@@ -815,7 +750,6 @@ namespace lib.interfaceFile
         /// </summary>
         private string currentLogonUser;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVUploadCaccAuth(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -828,19 +762,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dl;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dl = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             // lines: acct_no, auth_name, auth_id_no, auth_type, effective_date, expiry_date (yyyyMMdd)
@@ -875,7 +806,6 @@ namespace lib.interfaceFile
         /// Returns an object so that a date can be passed to the database either as a value or as a
         /// null.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private object prepareDateTime(System.DateTime inputDateTime)
         {
             return inputDateTime == DateTime.MinValue ? DBNull.Value : (object)inputDateTime;
@@ -885,7 +815,6 @@ namespace lib.interfaceFile
         /// Turns an empty string into a null object so the column is stored as a database null
         /// rather than as an empty string.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private object formatEmptyStringAsNullObject(System.String input)
         {
             return String.IsNullOrEmpty(input) ? DBNull.Value : (object)input;
@@ -900,7 +829,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NewBankSubAccClientExport(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -911,19 +839,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dm;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dm = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, control_acct_no, sub_acct_no FROM Client_account WHERE sub_acct_no IS NOT NULL ORDER BY client_code");
@@ -936,7 +861,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -952,7 +876,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
       
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVTradingCalExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -963,19 +886,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dn;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dn = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT date_of_day FROM ref_calendar ORDER BY date_of_day");
@@ -988,7 +908,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -1003,7 +922,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVCorpActionExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -1014,19 +932,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dp;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dp = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT act_symbol, issue_name, event_type, ex_date, record_date, payment_date FROM ref_us_corp_action_labor ORDER BY ex_date, act_symbol");
@@ -1039,7 +954,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -1054,7 +968,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVFxRateExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -1065,19 +978,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dq;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dq = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT ccy, rate FROM fx_rate ORDER BY ccy");
@@ -1090,7 +1000,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -1105,7 +1014,6 @@ namespace lib.interfaceFile
         private string processFile;
         private ParameterRow importInfo;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVStockBalanceExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -1116,19 +1024,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return dr;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 dr = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, product_code, ccy, qty, market_value FROM client_product_position ORDER BY client_code, product_code");
@@ -1141,7 +1046,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;
@@ -1156,7 +1060,6 @@ namespace lib.interfaceFile
         private string processFile;        
         private ParameterRow importInfo;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public CSVCashBalanceExport8Sec(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFile = a_file;
@@ -1167,19 +1070,16 @@ namespace lib.interfaceFile
 
         public System.IO.FileInfo fileInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return ds;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 ds = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int process()
         {
             DataTable dt = ClientInfo.CurrentDBEngine.qeryDataTable("SELECT client_code, ccy, balance FROM client_cash_balance ORDER BY client_code, ccy");
@@ -1192,7 +1092,6 @@ namespace lib.interfaceFile
             return dt.Rows.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParameterRow getParamRow()
         {
             return importInfo;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.util;
 using lib.report;
@@ -13,7 +12,6 @@ namespace lib.interfaceFile
     /// </summary>
     public class ExcelExportIPOAERebate : InterfaceWorkerBase
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             var l_params = dbEngine.createParameterList();

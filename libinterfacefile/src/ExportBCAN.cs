@@ -3,7 +3,6 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
-using System.Runtime.CompilerServices;
 using System.Text;
 using lib.data;
 using lib.report;
@@ -28,7 +27,6 @@ namespace lib.interfaceFile
         /// <param name="a_file">file name, ex: 10001_201009</param>
         /// <param name="a_sysdate">system date time</param>
         /// <param name="a_exportInfo">export control data</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             MemoryStream l_stream = new MemoryStream();
@@ -59,7 +57,6 @@ namespace lib.interfaceFile
         /// lines of the affiliates' MAPP files (bcan_affiliate_file), numbered on after ours.
         /// A line: recno 8, BCAN 10 (right-aligned), ID type 2, ID country 2, ID number 20, name 60.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void exportBCANMAPP(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo, MemoryStream a_stream, bool a_merge_affiliate)
         {
             int l_recno = 0;
@@ -82,7 +79,6 @@ namespace lib.interfaceFile
         #endregion
 
         /// <summary>A line: recno 8, client code 20, BCAN 10 (right-aligned).</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void exportPELVODEX(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo, MemoryStream a_stream)
         {
             int l_recno = 0;
@@ -96,7 +92,6 @@ namespace lib.interfaceFile
         }
 
         /// <summary>A line: recno 8, BCAN 10 (right-aligned), client type 2.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void exportClientType(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo, MemoryStream a_stream)
         {
             int l_recno = 0;
@@ -113,13 +108,11 @@ namespace lib.interfaceFile
         /// Fixed-width field of a_byte_length bytes. The three-argument overload adds a choice of
         /// padding side.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getString(Object a_input, int a_byte_length)
         {
             return getString(a_input, a_byte_length, false);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void exportToZip(string sourcefile_path, string destinationfile_path)
         {
             using (ZipArchive l_zip = ZipFile.Open(destinationfile_path, ZipArchiveMode.Create))
@@ -131,7 +124,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// With a_pad_left set, padding goes before the value, for right-aligned fields.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getString(Object a_input, int a_byte_length, bool a_pad_left)
         {
             // a longer value is cut to the bytes it may have
@@ -148,7 +140,6 @@ namespace lib.interfaceFile
         /// Rewrites the record number inside a line that is already formatted, so renumbering after
         /// a merge keeps every other field as it is.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string replaceRecno(string a_line, int a_new_recno)
         {
             return getString(a_new_recno, 8, true) + a_line.Substring(Math.Min(8, a_line.Length));

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -13,7 +12,6 @@ namespace lib.interfaceFile
     /// </summary>
     public class ExportClientStatement : InterfaceWorkerBase
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             var l_params = dbEngine.createParameterList();

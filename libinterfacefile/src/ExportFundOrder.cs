@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -14,14 +13,12 @@ namespace lib.interfaceFile
     public class ExportFundOrder : InterfaceWorkerBase
     {
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             exportRUNOrderResult(a_file, a_sysdate, a_exportInfo);
             return new MemoryStream(File.ReadAllBytes(a_file));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void exportRUNOrderResult(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             var l_params = dbEngine.createParameterList();

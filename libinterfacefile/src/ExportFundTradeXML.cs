@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Xml;
 using System.Xml.Serialization;
 using lib.data;
@@ -16,7 +15,6 @@ namespace lib.interfaceFile
     /// </summary>
     public class ExportFundTradeXML : InterfaceWorkerBase
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             var l_params = dbEngine.createParameterList();
@@ -38,7 +36,6 @@ namespace lib.interfaceFile
             /// <param name="a_table"></param>
             /// <param name="a_exportInfo"></param>
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTrade(DataTable a_table, ParameterRow a_exportInfo)
             {
                 foreach (DataRow l_row in a_table.Rows)
@@ -50,7 +47,6 @@ namespace lib.interfaceFile
             /// </summary>
             /// <returns>fundtrade XML</returns>
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public string toXML()
             {
                 using (MemoryStream l_stream = new MemoryStream())
@@ -75,7 +71,6 @@ namespace lib.interfaceFile
             public string MessageId;
             public eFundTradeInsertSet TradeInsertSet;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public Request()
             {
             }
@@ -83,7 +78,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化单条交易记录(從DataRow產生)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public Request(DataRow a_row, ParameterRow a_exportInfo)
             {
                 MessageId = Convert.ToString(a_row["MessageId"]);
@@ -99,7 +93,6 @@ namespace lib.interfaceFile
             public eFundTradeSetDetail TradeSetDetail;
             public eFundTradeLegDetail TradeLegDetail;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeInsertSet()
             {
             }
@@ -107,7 +100,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化(從DataRow產生)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeInsertSet(DataRow a_row, ParameterRow a_exportInfo)
             {
                 TradeSetDetail = new eFundTradeSetDetail(a_row, a_exportInfo);
@@ -131,7 +123,6 @@ namespace lib.interfaceFile
             public string DuplicateChecking;
             public eFundTradeSetType TradeSetType;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeSetDetail()
             {
             }
@@ -139,7 +130,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化(從DataRow產生)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeSetDetail(DataRow a_row, ParameterRow a_exportInfo)
             {
                 Company = Convert.ToString(a_row["Company"]);
@@ -160,7 +150,6 @@ namespace lib.interfaceFile
             public string TradeSetSubType;
             public string TradeSetSubType2;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeSetType()
             {
             }
@@ -168,7 +157,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化(從DataRow產生)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeSetType(DataRow a_row, ParameterRow a_exportInfo)
             {
                 TradeSetTypeCode = Convert.ToString(a_row["TradeSetTypeCode"]);
@@ -208,7 +196,6 @@ namespace lib.interfaceFile
             public eFundTradeLegCharge TradeLegChargeADCOM;
             public eFundTradeLegCharge TradeLegChargeROUND;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegDetail()
             {
             }
@@ -216,7 +203,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化(從DataRow產生)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegDetail(DataRow a_row, ParameterRow a_exportInfo)
             {
                 TradeLegReference = Convert.ToString(a_row["TradeLegReference"]);
@@ -250,7 +236,6 @@ namespace lib.interfaceFile
             public string AllocationType;
             public string AllocationPartyReference;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegAllocation()
             {
             }
@@ -258,7 +243,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化(從DataRow產生)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegAllocation(DataRow a_row, ParameterRow a_exportInfo)
             {
                 AllocationPrice = Convert.ToDouble(a_row["AllocationPrice"]);
@@ -277,7 +261,6 @@ namespace lib.interfaceFile
             public string ChargeCurrency;
             public double ChargeAmount;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegCharge()
             {
             }
@@ -287,7 +270,6 @@ namespace lib.interfaceFile
             /// 
             /// 若 a_amount = 0, 不產生 Charge XML (呼叫者將該 Charge 欄位留為 null)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegCharge(string a_code, string a_ccy, double a_amount)
             {
                 ChargeCode = a_code;
@@ -298,7 +280,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// 初始化(從DataRow產生)
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundTradeLegCharge(DataRow a_row, ParameterRow a_exportInfo)
             {
                 ChargeCode = Convert.ToString(a_row["ChargeCode"]);
@@ -323,25 +304,21 @@ namespace lib.interfaceFile
             [XmlAttribute]
             public string ExternalReferenceType
             {
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 get
                 {
                     return externalReferenceTypeValue;
                 }
 
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
                     externalReferenceTypeValue = value;
                 }
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundSecurityReference()
             {
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public eFundSecurityReference(DataRow a_row, ParameterRow a_exportInfo)
             {
                 SecurityReference = Convert.ToString(a_row["SecurityReference"]);

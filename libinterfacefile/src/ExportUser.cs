@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -12,7 +11,6 @@ namespace lib.interfaceFile
     /// </summary>
     public class ExportUser : InterfaceWorkerBase
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             CSVUtil l_csv = new CSVUtil();

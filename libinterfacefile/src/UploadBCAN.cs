@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.IO.Compression;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.service;
 using lib.util;
@@ -19,7 +18,6 @@ namespace lib.interfaceFile
     public class UploadBCAN : InterfaceWorkerBase
     {
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             switch (a_importInfo.Name)
@@ -32,7 +30,6 @@ namespace lib.interfaceFile
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processResult(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             CSVUtil l_csv = new CSVUtil { import_file = a_file, import_table = "bcan_result" };
@@ -41,7 +38,6 @@ namespace lib.interfaceFile
         }
 
         /// <summary>The full image replaces the one before.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processFullImage(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             dbEngine.executeNonQueryStatement("DELETE FROM bcan_full_image");
@@ -50,7 +46,6 @@ namespace lib.interfaceFile
             l_csv.importAllToTable();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processMappingFromBOS(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             CSVUtil l_csv = new CSVUtil { import_file = a_file, import_table = "bcan_mapping" };
@@ -58,7 +53,6 @@ namespace lib.interfaceFile
             l_csv.importAllToTable();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processClientType(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             CSVUtil l_csv = new CSVUtil { import_file = a_file, import_table = "bcan_client_type" };
@@ -72,7 +66,6 @@ namespace lib.interfaceFile
         /// is empty) are the affiliates' files of this type. Their lines, as they are, replace the
         /// affiliates' lines of the type kept before (bcan_affiliate_file).
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void parseBCANAffiliate(string type, string path, string zip_format)
         {
             List<DbParameter> l_params = dbEngine.createParameterList();

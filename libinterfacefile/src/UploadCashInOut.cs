@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Data.OleDb;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.report;
 using lib.service;
@@ -29,7 +28,6 @@ namespace lib.interfaceFile
         private DateTime bussDate1;
         private string dayend_performed;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processFileReturn(a_file, a_sysdate, a_importInfo);
@@ -39,7 +37,6 @@ namespace lib.interfaceFile
         /// Loads the file in the layout that the profile's action_code names (MDB_BS, GARTEVO, S2B;
         /// any other is a plain fixed-length file) and returns the number of rows stored.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int processFileReturn(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             switch ((a_importInfo.action_code ?? "").ToUpper())
@@ -70,7 +67,6 @@ namespace lib.interfaceFile
             public List<Section> sectionList = new List<Section>();
             public List<string> errorLines;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public FixLengthSection(string partString, string[] ls, string outputString)
             {
                 parts = partString.Split(',');
@@ -111,7 +107,6 @@ namespace lib.interfaceFile
             public List<string> lines;
             public List<string> otherParts;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public Section(string[] p)
             {
                 parts = p;
@@ -127,7 +122,6 @@ namespace lib.interfaceFile
             /// <summary>
             /// Adds the line to the part it starts with, or to otherParts when it starts with none.
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public void AddRecord(string line)
             {
                 lines.Add(line);
@@ -143,7 +137,6 @@ namespace lib.interfaceFile
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int processFixLength_MDB_BS(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             return processFixLength(a_file, a_sysdate, a_importInfo);
@@ -154,7 +147,6 @@ namespace lib.interfaceFile
         /// the parts, in order, through its fields' sections); a field of an earlier part is taken
         /// from that part's first line in the record's section. Returns the number of rows stored.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int processFixLength(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             FixLengthUploadParam param = new FixLengthUploadParam(a_importInfo.column_defination);
@@ -191,13 +183,11 @@ namespace lib.interfaceFile
             return dbEngine.bulkCopyData(table, a_importInfo.upload_table_name);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int processFundTransferGARTEVO(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             return processFixLength(a_file, a_sysdate, a_importInfo);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int processS2BBatchPayment(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             return processFixLength(a_file, a_sysdate, a_importInfo);
@@ -220,7 +210,6 @@ namespace lib.interfaceFile
             /// </summary>
             public string originalString = "";
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public FixLengthUploadParam(string s)
             {
                 originalString = s;
@@ -234,21 +223,18 @@ namespace lib.interfaceFile
             }
 
             /// <summary>The part (record type) the field is in.</summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public string GetSection(string key)
             {
                 return paramDict[key].Split(',')[0].Trim();
             }
 
             /// <summary>The field's first position in its line, counted from 1.</summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public int GetFrom(string key)
             {
                 return int.Parse(paramDict[key].Split(',')[1].Trim());
             }
 
             /// <summary>The field's last position in its line (included).</summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public int GetTo(string key)
             {
                 return int.Parse(paramDict[key].Split(',')[2].Trim());

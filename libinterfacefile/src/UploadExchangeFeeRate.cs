@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using lib.data;
 using lib.service;
@@ -16,7 +15,6 @@ namespace lib.interfaceFile
     public class UploadExchangeFeeRate : InterfaceWorkerBase
     {
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processExchangeFeeRateRecords(a_file, a_sysdate, a_importInfo);
@@ -26,7 +24,6 @@ namespace lib.interfaceFile
         /// Reads the first sheet (a heading row, then a row a tier) and stores a rate a row: the tiers of
         /// an exchange, currency and start date joined line by line ("\r\n").
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processExchangeFeeRateRecords(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             ExcelFile l_excel = new ExcelFile();
@@ -50,7 +47,6 @@ namespace lib.interfaceFile
         }
 
         /// <summary>The sheet's columns: a row a tier.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable buildExcelExchangeFeeRate()
         {
             DataTable l_table = new DataTable();
@@ -64,7 +60,6 @@ namespace lib.interfaceFile
         }
 
         /// <summary>The upload table's columns: a row a rate.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable buildDatabaseUploadExchangeFeeRate()
         {
             DataTable l_table = new DataTable();

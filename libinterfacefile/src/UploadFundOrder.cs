@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using lib.data;
 using lib.report;
 using lib.service;
@@ -13,7 +12,6 @@ namespace lib.interfaceFile
     public class UploadFundOrder : InterfaceWorkerBase
     {
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             processRUNOrderResult(a_file, a_sysdate, a_importInfo);
@@ -22,7 +20,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Takes the same file, date and import settings that processFile receives.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processRUNOrderResult(string a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             CSVUtil csv = new CSVUtil { import_file = a_file, import_table = a_importInfo.upload_table_name, colDefinition = a_importInfo.column_defination };

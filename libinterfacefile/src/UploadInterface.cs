@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Runtime.CompilerServices;
 using GemBox.Spreadsheet;
 using lib.data;
 using lib.service;
@@ -71,7 +70,6 @@ namespace lib.interfaceFile
         /// NoInlining keeps each of these methods as a separate frame in stack traces and profiles
         /// instead of being merged into its caller.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void initSetting(ParameterRow a_importInfo)
         {
             l_excel_header_row = int.Parse(a_importInfo.get("excel_header_row") ?? "1");
@@ -93,7 +91,6 @@ namespace lib.interfaceFile
         /// Entry point from the base worker, taking the file path, the system date and the import
         /// parameter row.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void processFile(String a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             initSetting(a_importInfo);
@@ -135,7 +132,6 @@ namespace lib.interfaceFile
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void processTxt(String a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             if (!l_parse_csv_instead_of_gembox)
@@ -152,7 +148,6 @@ namespace lib.interfaceFile
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void processExcel(String a_file, DateTime a_sysdate, ParameterRow a_importInfo)
         {
             ExcelFile l_excel = new ExcelFile();
@@ -172,7 +167,6 @@ namespace lib.interfaceFile
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         int get_csv_delimiter(String csv_delimiter)
         {
             if (String.IsNullOrEmpty(csv_delimiter))
@@ -185,7 +179,6 @@ namespace lib.interfaceFile
         /// <summary>
         /// Builds a JSON fragment from one column name and its value.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         String toJson(String column_name, String value)
         {
             return default(String);
@@ -200,7 +193,6 @@ namespace lib.interfaceFile
            A1C1:       column A1 of import excel
            
            */
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void updateSelfDefinedValue(DataRow a_dest_row, String a_col_name, String a_value_type, ParameterRow a_import_info, String a_format = "")
         {
             object l_value = null;

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 
 
@@ -13,7 +12,6 @@ namespace bos.report
         /// <summary>
         /// Call to statica the static method and class initialziation
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static public void load_class() { }
     }
 }
