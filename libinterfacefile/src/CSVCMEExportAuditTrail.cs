@@ -12,7 +12,7 @@ namespace lib.interfaceFile
 
 		private lib.data.ParameterRow importInfo;
 		private System.IO.FileInfo l_fileInfo;
-		private DateTime a_trade_date;
+		private DateTime tradeDate;
 		/// <summary>
 		/// Column headings for the audit trail export, kept in output column order.
 		/// </summary>
@@ -75,7 +75,7 @@ namespace lib.interfaceFile
 		public CSVCMEExportAuditTrail(string a_file, DateTime a_sysdate, lib.data.ParameterRow a_importInfo)
 		{
 			this.processFile = a_file;
-			this.a_trade_date = a_sysdate;
+			this.tradeDate = a_sysdate;
 			this.importInfo = a_importInfo;
 		}
 
@@ -84,7 +84,7 @@ namespace lib.interfaceFile
 		{
 			IDBEngine l_engine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
 			var l_params = l_engine.createParameterList();
-			l_params.Add(l_engine.createParameter("trade_date", a_trade_date.Date));
+			l_params.Add(l_engine.createParameter("trade_date", tradeDate.Date));
 			CSVUtil l_csv = new CSVUtil();
 			l_csv.setColumnSeperator(importInfo.column_seperator);
 			l_csv.setHeaderLine("Y");

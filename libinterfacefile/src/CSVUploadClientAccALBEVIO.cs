@@ -163,8 +163,8 @@ namespace lib.interfaceFile
 
                 }
 
-                bool b2 = checkClientAcc(dbEngine, row["client_control_acct"].ToString());
-                NotificationUtil.addLogParams("0168", new string[] { importInfo.import_table_name, "" }, "" + row["client_control_acct"].ToString() + " exist == " + b2, currentLogonUser, processFile);
+                bool clientAccExists = checkClientAcc(dbEngine, row["client_control_acct"].ToString());
+                NotificationUtil.addLogParams("0168", new string[] { importInfo.import_table_name, "" }, "" + row["client_control_acct"].ToString() + " exist == " + clientAccExists, currentLogonUser, processFile);
             }
 
             return dbEngine.bulkCopyData(tableImport, "csv_upload_clientacc");

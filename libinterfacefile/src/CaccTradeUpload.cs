@@ -42,7 +42,7 @@ namespace lib.interfaceFile
         /// <summary>
         /// Backing field for the fileInfo property.
         /// </summary>
-        FileInfo dd;
+        FileInfo _fileInfo;
 
         /// <summary>
         /// Database engine this upload uses for its writes.
@@ -53,11 +53,11 @@ namespace lib.interfaceFile
         {
             get
             {
-                return dd;
+                return _fileInfo;
             }
             set
             {
-                dd = value;
+                _fileInfo = value;
             }
         }
 
@@ -194,7 +194,7 @@ namespace lib.interfaceFile
         /// <summary>
         /// Backing field for the fileInfo property.
         /// </summary>
-        FileInfo de;
+        FileInfo _fileInfo;
 
         private IDBEngine dbEngine = (IDBEngine)ObjectRepository.getServerService(ServiceNames.DB_ENGINE);
 
@@ -202,11 +202,11 @@ namespace lib.interfaceFile
         {
             get
             {
-                return de;
+                return _fileInfo;
             }
             set
             {
-                de = value;
+                _fileInfo = value;
             }
         }
 
@@ -439,16 +439,16 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
 
-        FileInfo df;
+        FileInfo _fileInfo;
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return df;
+                return _fileInfo;
             }
             set
             {
-                df = value;
+                _fileInfo = value;
             }
         }
 
@@ -496,17 +496,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
         
-        FileInfo dg;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dg;
+                return _fileInfo;
             }
             set
             {
-                dg = value;
+                _fileInfo = value;
             }
         }
 
@@ -545,17 +545,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
         
-        FileInfo dh;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dh;
+                return _fileInfo;
             }
             set
             {
-                dh = value;
+                _fileInfo = value;
             }
         }
 
@@ -591,17 +591,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
         
-        FileInfo di;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return di;
+                return _fileInfo;
             }
             set
             {
-                di = value;
+                _fileInfo = value;
             }
         }
 
@@ -631,7 +631,7 @@ namespace lib.interfaceFile
     {
         private string processFile;
         private ParameterRow importInfo;
-        FileInfo dj;
+        FileInfo _fileInfo;
         
         /// <summary>
         /// These are set once per instance, so all rows from one file share the same audit values.
@@ -652,11 +652,11 @@ namespace lib.interfaceFile
         {
             get
             {
-                return dj;
+                return _fileInfo;
             }
             set
             {
-                dj = value;
+                _fileInfo = value;
             }
         }
 
@@ -710,17 +710,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
         
-        FileInfo dk;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dk;
+                return _fileInfo;
             }
             set
             {
-                dk = value;
+                _fileInfo = value;
             }
         }
 
@@ -758,17 +758,17 @@ namespace lib.interfaceFile
         }
         
 
-        FileInfo dl;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dl;
+                return _fileInfo;
             }
             set
             {
-                dl = value;
+                _fileInfo = value;
             }
         }
 
@@ -835,17 +835,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
         
-        FileInfo dm;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dm;
+                return _fileInfo;
             }
             set
             {
-                dm = value;
+                _fileInfo = value;
             }
         }
 
@@ -882,17 +882,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
 
-        FileInfo dn;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dn;
+                return _fileInfo;
             }
             set
             {
-                dn = value;
+                _fileInfo = value;
             }
         }
 
@@ -928,17 +928,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
 
-        FileInfo dp;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dp;
+                return _fileInfo;
             }
             set
             {
-                dp = value;
+                _fileInfo = value;
             }
         }
 
@@ -974,17 +974,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
        
-        FileInfo dq;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dq;
+                return _fileInfo;
             }
             set
             {
-                dq = value;
+                _fileInfo = value;
             }
         }
 
@@ -1020,17 +1020,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
        
-        FileInfo dr;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return dr;
+                return _fileInfo;
             }
             set
             {
-                dr = value;
+                _fileInfo = value;
             }
         }
 
@@ -1066,17 +1066,17 @@ namespace lib.interfaceFile
             importInfo = a_importInfo;
         }
         
-        FileInfo ds;
+        FileInfo _fileInfo;
 
         public System.IO.FileInfo fileInfo
         {
             get
             {
-                return ds;
+                return _fileInfo;
             }
             set
             {
-                ds = value;
+                _fileInfo = value;
             }
         }
 

@@ -130,25 +130,25 @@ namespace lib.interfaceFile
                     }
 
                     if (dt != null && dt.Rows.Count > 0) {
-                        ProductInfoRow p = new ProductInfoRow();
-                        ParameterRow pr = new ParameterRow();
+                        ProductInfoRow product = new ProductInfoRow();
+                        ParameterRow queueRow = new ParameterRow();
                         // When several products match, only the first row is used.
-                        p.fromRow(dt.Rows[0]);
-                        pr.product_id = p.product_id;
-                        pr.transact_type = "O";
-                        pr.transact_date = settle_date;
-                        pr.settle_date = settle_date;
-                        pr.amount = qty;
-                        pr.broker_bic_code = dt1.Rows[i]["broker_ref"].ToString();
-                        pr.client_bic_code = GeneralUtility.GetMyBIC();
+                        product.fromRow(dt.Rows[0]);
+                        queueRow.product_id = product.product_id;
+                        queueRow.transact_type = "O";
+                        queueRow.transact_date = settle_date;
+                        queueRow.settle_date = settle_date;
+                        queueRow.amount = qty;
+                        queueRow.broker_bic_code = dt1.Rows[i]["broker_ref"].ToString();
+                        queueRow.client_bic_code = GeneralUtility.GetMyBIC();
 
-                        pr.gross_amt = cost_amt;
-                        pr.processed_flag = "N";
-                        pr.custodian_bic_code = "";
-                        pr.intermediary_bic_code = "";
-                        pr.create_by = "imp";
+                        queueRow.gross_amt = cost_amt;
+                        queueRow.processed_flag = "N";
+                        queueRow.custodian_bic_code = "";
+                        queueRow.intermediary_bic_code = "";
+                        queueRow.create_by = "imp";
 
-                        queue_process.addQueue(pr);
+                        queue_process.addQueue(queueRow);
                     }
 
 

@@ -20,8 +20,7 @@ namespace lib.interfaceFile
 
             ExcelExportUtil util = new ExcelExportUtil();
             util.setSheetName("Sheet 1");
-            var l_stream = util.generateStreamFromTable(tableExport, out MemoryStream formatFile);
-            return l_stream;
+            return util.generateStreamFromTable(tableExport, out MemoryStream formatFile);
         }
     }
 }

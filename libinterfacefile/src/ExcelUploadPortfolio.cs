@@ -150,7 +150,7 @@ namespace lib.interfaceFile
                     var trad_group_codes = trad_group_code.Split(',');
                     for (int k = 0; k < trad_group_codes.Length; k++) {
                         View_TradingGroup v1 = new View_TradingGroup(trad_group_codes[k]);
-                        ParameterRow p = new ParameterRow();
+                        ParameterRow pr_product = new ParameterRow();
 
                         DataTable dt3 = new DataTable();
 
@@ -166,24 +166,24 @@ namespace lib.interfaceFile
                         dt3 = product_query.getProductFromView(rec["product_id"].ToString(), rec["product_code"].ToString(),
                             rec["isin_code"].ToString());
                         // Only the first matching product row is used.
-                        p.fromTable(dt3, 0);
+                        pr_product.fromTable(dt3, 0);
 
                         // save holding
-                        rec["product_id"] = p.product_id;
-                        rec["product_code"] = p.product_code;
-                        rec["product_name"] = p.product_name;
+                        rec["product_id"] = pr_product.product_id;
+                        rec["product_code"] = pr_product.product_code;
+                        rec["product_name"] = pr_product.product_name;
 
-                        rec["product_type"] = p.product_sub_type_code;
-                        rec["region_id"] = p.region_id;
+                        rec["product_type"] = pr_product.product_sub_type_code;
+                        rec["region_id"] = pr_product.region_id;
                         rec["country_code"] = GeneralMapping.HK_CODE;
                         rec["city_code"] = GeneralMapping.HK_CODE;
-                        rec["ccy"] = p.ccy;
-                        rec["p_unit"] = p.iu;
+                        rec["ccy"] = pr_product.ccy;
+                        rec["p_unit"] = pr_product.iu;
                         rec["b_financed"] = GeneralMapping.FLAG_N;
                         rec["position_category"] = GeneralMapping.POSITION_CAT_QUANTITY;
                         rec["b_settled"] = GeneralMapping.FLAG_N;
                         rec["xtrade_flag"] = "W";
-                        rec["ast_class"] = productStringToAssetClass(p.product_group);
+                        rec["ast_class"] = productStringToAssetClass(pr_product.product_group);
 
                         rec["cost_amt"] = dt1.Rows[i]["cost_amt"]; // 0 number
                         rec["cost_prc"] = dt1.Rows[i]["cost_prc"]; // 0 number

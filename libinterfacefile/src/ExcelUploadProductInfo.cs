@@ -84,9 +84,9 @@ namespace lib.interfaceFile
             if (dt1 != null) {
                 DBProcess dataProcess = new DBProcess();
                 for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
-                    ProductInfoRow r = new ProductInfoRow();
-                    r.fromRow(dt1.Rows[i]);
-                    dataProcess.insert(r, importInfo.upload_table_name);
+                    ProductInfoRow row = new ProductInfoRow();
+                    row.fromRow(dt1.Rows[i]);
+                    dataProcess.insert(row, importInfo.upload_table_name);
                 }
                 count = dataProcess.commitTransaction();
             }

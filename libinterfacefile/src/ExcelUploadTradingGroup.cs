@@ -64,9 +64,9 @@ namespace lib.interfaceFile
             if (dt1 != null) {
                 DBProcess dataProcess = new DBProcess();
                 for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
-                    TradingGroupRow r = new TradingGroupRow();
-                    r.fromRow(dt1.Rows[i]);
-                    dataProcess.insert(r, TradingGroupRow.TABLE_NAME);
+                    TradingGroupRow row = new TradingGroupRow();
+                    row.fromRow(dt1.Rows[i]);
+                    dataProcess.insert(row, TradingGroupRow.TABLE_NAME);
 
                 }
                 // errFlag is never set to true here, so the commit always runs when the table is

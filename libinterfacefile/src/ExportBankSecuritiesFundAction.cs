@@ -19,9 +19,9 @@ namespace lib.interfaceFile
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             //Add your code here
-            var a_date = a_sysdate.ToString("yyyyMMdd");
+            var l_date = a_sysdate.ToString("yyyyMMdd");
             var tableExport = new DataTable();
-            tableExport = dbEngine.qeryDataTable("execute proc_Generate_BELRAREL_Ref_Action " + a_date);
+            tableExport = dbEngine.qeryDataTable("execute proc_Generate_BELRAREL_Ref_Action " + l_date);
             CSVUtil csv = new CSVUtil();
             return toStream(csv.generateStreamFromTable(tableExport, out var blankFile));
         }

@@ -39,13 +39,13 @@ namespace lib.interfaceFile
                 var tablInsert = new DataTable();
                 tablInsert = dbEngine.qeryDataTable(dbEngine.getCommandInformation("Client_ProductPosition_by_Currency")["command"].ToString());
 
-                var l_string_tw = a_sysdate.AddDays(-1).ToString("yyyyMMdd");
-                dbEngine.executeNonQueryStatement("delete from Export_ClientCashPosition where buss_date = '" + l_string_tw + "'");
+                var l_buss_date = a_sysdate.AddDays(-1).ToString("yyyyMMdd");
+                dbEngine.executeNonQueryStatement("delete from Export_ClientCashPosition where buss_date = '" + l_buss_date + "'");
 
                 int i;
                 for (i = 0; i < tablInsert.Rows.Count; i++)
                 {
-                    tablInsert.Rows[i]["buss_Date"] = l_string_tw;
+                    tablInsert.Rows[i]["buss_Date"] = l_buss_date;
                 }
 
                 dbEngine.bulkCopyData(tablInsert, "Export_ClientCashPosition");

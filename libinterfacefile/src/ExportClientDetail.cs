@@ -18,17 +18,15 @@ namespace lib.interfaceFile
         public override MemoryStream getStream(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
             //Add your code here
-            string a_client_code = a_exportInfo.get("client_code");
+            string l_client_code = a_exportInfo.get("client_code");
             var tableExport = new DataTable();
-            tableExport = dbEngine.qeryDataTable("exec proc_export_ClientDetails '" + (a_client_code ?? "").Replace("'", "''") + "'");
+            tableExport = dbEngine.qeryDataTable("exec proc_export_ClientDetails '" + (l_client_code ?? "").Replace("'", "''") + "'");
             CSVUtil csv = new CSVUtil();
 
-            MemoryStream l_stream;
             if(Path.GetExtension(a_file) == ".xlsx")
             {
                 ExcelExportUtil util = new ExcelExportUtil();
-                l_stream = util.generateStreamFromTable(tableExport, out MemoryStream formatFile);
-                return l_stream;
+                return util.generateStreamFromTable(tableExport, out MemoryStream formatFile);
             }
             else
             {

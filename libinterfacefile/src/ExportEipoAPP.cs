@@ -12,10 +12,10 @@ namespace lib.interfaceFile {
     /// Exports IPO application rows as a fixed-width file.
     /// </summary>
     public class ExportEipoAPP : InterfaceWorkerBase {
-        ParameterRow importInfo;
+        ParameterRow exportInfo;
 
-        public override MemoryStream getStream(String a_file, DateTime a_sysdate, ParameterRow a_importInfo) {
-            importInfo = a_importInfo;
+        public override MemoryStream getStream(String a_file, DateTime a_sysdate, ParameterRow a_exportInfo) {
+            exportInfo = a_exportInfo;
             var l_params = dbEngine.createParameterList();
             l_params.Add(dbEngine.createParameter("app_date", a_sysdate.Date));
             const string l_cols = "ipo_id, app_no, client_code, id_type, id_number, id_country, qty, amount";
@@ -32,7 +32,7 @@ namespace lib.interfaceFile {
         }
 
         public ParameterRow getParamRow() {
-            return importInfo;
+            return exportInfo;
         }
 
         private string PadRight(object obj, int totalWidth) {
@@ -46,13 +46,13 @@ namespace lib.interfaceFile {
         /// <summary>
         /// Maps the source ID type code to the one used in the export.
         /// </summary>
-        public string converterIDType(string idTYpe) {
-            switch (idTYpe) {
+        public string converterIDType(string idType) {
+            switch (idType) {
                 case "HKID": return "1";
                 case "PASSPORT": return "3";
                 case "CI": return "5";
                 case "BR": return "6";
-                default: return idTYpe;
+                default: return idType;
             }
         }
 

@@ -23,10 +23,10 @@ namespace lib.interfaceFile
 
         private void exportExchangeFeeRateResult(string a_file, DateTime a_sysdate, ParameterRow a_exportInfo)
         {
-            var form_path = a_exportInfo.from_path;
-            var export_file_name = form_path + a_file.Replace("<DATE>", a_sysdate.ToString("yyyyMMdd"));
+            var from_path = a_exportInfo.from_path;
+            var export_file_name = from_path + a_file.Replace("<DATE>", a_sysdate.ToString("yyyyMMdd"));
 
-            Directory.CreateDirectory(@form_path);
+            Directory.CreateDirectory(@from_path);
             if (!File.Exists(export_file_name))
             {
                 FileStream DefaultFile = File.Create(export_file_name);

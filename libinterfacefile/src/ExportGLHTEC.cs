@@ -27,17 +27,17 @@ namespace lib.interfaceFile
             csv.exportTable();
             MemoryStream l_stream;
 
-            var tableExportn2 = generateHeader2();
+            var tableExport2 = generateHeader2();
             var csv2 = new CSVUtil();
             csv2.setColumnSeperator("");
             csv2.export_file = a_file;
-            csv2.export_table = tableExportn2;
+            csv2.export_table = tableExport2;
             csv2.exportTableChksum();
 
             var bytes = Combine(File.ReadAllBytes(a_file), File.ReadAllBytes(a_file + ".header"));
             File.WriteAllBytes(a_file+".final", bytes);
 
-            l_stream = csv.generateStreamFromTable(tableExportn2, out var blankFile);
+            l_stream = csv.generateStreamFromTable(tableExport2, out var blankFile);
 
             return toStream(l_stream);
 
@@ -73,28 +73,28 @@ namespace lib.interfaceFile
                 // generate components
 
 
-                var f = 0;
+                var tierBreak = 0;
                 var exchgfeeStr = "";
                 var stampdutyStr = "";
 
-                f = tierStr.IndexOf("\r\n");
-                var n1 = exchgfee.IndexOf("\r\n");
-                var n2 = stampDuty.IndexOf("\r\n");
-                if (n1 == 0)
-                    exchgfee = exchgfee.Remove(n1, 2);
-                if (n2 == 0)
-                    stampDuty = stampDuty.Remove(n2, 2);
+                tierBreak = tierStr.IndexOf("\r\n");
+                var feeBreak = exchgfee.IndexOf("\r\n");
+                var dutyBreak = stampDuty.IndexOf("\r\n");
+                if (feeBreak == 0)
+                    exchgfee = exchgfee.Remove(feeBreak, 2);
+                if (dutyBreak == 0)
+                    stampDuty = stampDuty.Remove(dutyBreak, 2);
 
-                while (f != -1)
+                while (tierBreak != -1)
                 {
-                    f = tierStr.IndexOf("\r\n");
-                    if (f == -1)
+                    tierBreak = tierStr.IndexOf("\r\n");
+                    if (tierBreak == -1)
                         break;
-                    f = tierStr.IndexOf("\r\n");
-                    var n = tierStr.IndexOf("\r\n");
-                    if (n == 0)
-                        tierStr = tierStr.Remove(n, 2);
-                    else if(f > 0)
+                    tierBreak = tierStr.IndexOf("\r\n");
+                    var tierBreakIndex = tierStr.IndexOf("\r\n");
+                    if (tierBreakIndex == 0)
+                        tierStr = tierStr.Remove(tierBreakIndex, 2);
+                    else if(tierBreak > 0)
                     {
                         exchgfeeStr = exchgfee.Substring(0, exchgfee.IndexOf("\r\n"));
                         stampdutyStr = stampDuty.Substring(0, stampDuty.IndexOf("\r\n"));
@@ -120,12 +120,10 @@ namespace lib.interfaceFile
                     tierStr.Substring(2, tierStr.IndexOf(':')-2).Trim(),
                     exchgfeeStr.Substring(exchgfeeStr.IndexOf(':')+1).Trim()
                       };
-                    string
-                        exchgCode2 = fieldValues[0];
                     LineStoreData
                     l_line = new LineStoreData(new IFormatItem[]
                       {
-                            TransUtil.defaultFormatItem(null,exchgCode2),
+                            TransUtil.defaultFormatItem(null,fieldValues[0]),
                             TransUtil.defaultFormatItem(null, fieldValues[3]),
                             TransUtil.defaultFormatItem(null,fieldValues[1]),
                             TransUtil.defaultFormatItem(null, fieldValues[5]),

@@ -40,17 +40,17 @@ namespace lib.interfaceFile
 
 			// If the file was missing, this creates it empty; an exception before Close leaves the
 			// handle open.
-			System.IO.StreamWriter payrollFile = new System.IO.StreamWriter(@processFile);
+			System.IO.StreamWriter writer = new System.IO.StreamWriter(@processFile);
 
             if (lines != null)
             {
                 foreach (string line in lines)
                 {
-                    payrollFile.WriteLine(line);
+                    writer.WriteLine(line);
                 }
             }
             
-            payrollFile.Close();
+            writer.Close();
 			
 			return lines == null ? 0 : lines.Length;
 		}

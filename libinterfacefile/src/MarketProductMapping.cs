@@ -56,8 +56,7 @@ namespace lib.interfaceFile
                     rec["product_type"] = item[2].Trim();
                     rec["product_code"] = item[3].Trim();
 
-                    DateTime ret_dt = GeneralUtility.formatDate(item[4], format);
-                    rec["create_date"] = ret_dt;
+                    rec["create_date"] = GeneralUtility.formatDate(item[4], format);
 
                     dt.Rows.Add(rec);
                 }
@@ -98,12 +97,12 @@ namespace lib.interfaceFile
                         query.delete(res.settle_date, importInfo.get("interface_name"));
 
                         for (int i = 0; i < dt1.Rows.Count; i++) { // rows copied
-                            MarketProductMappingRow p = new MarketProductMappingRow();
-                            p.fromRow(dt1.Rows[i]);
-                            p["interface_name"] = importInfo.get("interface_name");
+                            MarketProductMappingRow mapping = new MarketProductMappingRow();
+                            mapping.fromRow(dt1.Rows[i]);
+                            mapping["interface_name"] = importInfo.get("interface_name");
                             // sMsg is overwritten on each row, so the log shows only the result of
                             // the last insert.
-                            var ret = query.insert(p);
+                            var ret = query.insert(mapping);
                             if (!ret.success) {
                                 sMsg = $"{this.processFile} failed";
                             } else {

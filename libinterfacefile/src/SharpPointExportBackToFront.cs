@@ -55,12 +55,12 @@ namespace lib.interfacefile
         }
 
         /// <summary>
-        /// Pads l_data with padChar to a fixed length measured with the given Encoding, so
+        /// Pads data with padChar to a fixed length measured with the given Encoding, so
         /// multi-byte characters count by their encoded size.
         /// </summary>
-        private string fixLengthString(string l_data, int length, char padChar, Encoding encode)
+        private string fixLengthString(string data, int length, char padChar, Encoding encode)
         {
-            string l_text = l_data ?? "";
+            string l_text = data ?? "";
             while (encode.GetByteCount(l_text) > length)
                 l_text = l_text.Substring(0, l_text.Length - 1);
             return l_text + new string(padChar, length - encode.GetByteCount(l_text));

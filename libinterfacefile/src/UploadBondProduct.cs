@@ -63,7 +63,7 @@ namespace lib.interfaceFile
 					// Data starts at row 20, so rows 2 to 19 are never read.
 					for (int l_row = 20; l_row <= excelReader.WorkingWorksheetDimension.EndRow; l_row++)
 					{
-						String a_security_no = Convert.ToString(excelReader.getCellValue(l_row, 1));
+						String l_security_no = Convert.ToString(excelReader.getCellValue(l_row, 1));
 
 						if (excelReader.getCellType(l_row, 2).ToString() == "System.String")
                         {
@@ -75,7 +75,7 @@ namespace lib.interfaceFile
 							}
 						}
 
-						if (a_security_no.Trim().Length <= 0)
+						if (l_security_no.Trim().Length <= 0)
 						{
 							continue;
 						}
@@ -124,8 +124,8 @@ namespace lib.interfaceFile
 				{
 					lib.data.ParameterRow l_row_data = this.importInfo.addRow();
 
-					l_row_data["PRODUCT_ID"] = Convert.ToString(l_productId);
-					l_row_data["SECURITY_NO"] = Convert.ToString(l_security_no);
+					l_row_data["PRODUCT_ID"] = l_productId;
+					l_row_data["SECURITY_NO"] = l_security_no;
 					l_row_data["HISTORICAL_DATE"] = l_date;
 
 					l_row_data["INDICATIVE_YIELD"] = filterValue(excelReader.getCellValue(l_row, 1));

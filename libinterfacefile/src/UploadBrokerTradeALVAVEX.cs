@@ -46,10 +46,10 @@ namespace lib.interfaceFile
         {
             DataTable mainTable = BrokerTradeTable();
             DataTable tempTable = BrokerTradeTable();
-            var temp = new DataTable();
-            string filename = Path.GetFileName(fileName).Substring(6, 6);
-            filename = "20" + filename.Substring(4, 2) + filename.Substring(2, 2) + filename.Substring(0, 2);
-            var client_code = dbEngine.qeryDataTable("SELECT * FROM Client WHERE client_code in ('" + (dbEngine.qeryDataTable("SELECT * FROM Client_account WHERE control_acct_no='101000060'").Rows[0])["client_code"] + "')");            
+            var summary = new DataTable();
+            string fileDate = Path.GetFileName(fileName).Substring(6, 6);
+            fileDate = "20" + fileDate.Substring(4, 2) + fileDate.Substring(2, 2) + fileDate.Substring(0, 2);
+            var clients = dbEngine.qeryDataTable("SELECT * FROM Client WHERE client_code in ('" + (dbEngine.qeryDataTable("SELECT * FROM Client_account WHERE control_acct_no='101000060'").Rows[0])["client_code"] + "')");            
             var nameAndCode = dbEngine.qeryDataTable("SELECT * FROM Product_v");
             var fileRows = File.ReadAllLines(fileName);
             
@@ -57,7 +57,7 @@ namespace lib.interfaceFile
             {
                 DataRow row = tempTable.NewRow();
                 DataRow calc_row;
-                DataRow calcRow2;
+                DataRow productRow;
                 row["createby"] = "001";
                 row["createtime"] = DateTime.Now;
 
@@ -74,29 +74,29 @@ namespace lib.interfaceFile
 
                 row["Tran_type"] = fileRow.Substring(22, 1).Equals("B") ? "C" : "";
                 row["B_client_code"] = "G01001";
-                row["Client_type"] = DataTableUtils.filter(client_code, new string[] { "Main_Acct_Ind" }, new string[] { "1" }).Rows[0]["broker_type"];
-                row["Trade_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
+                row["Client_type"] = DataTableUtils.filter(clients, new string[] { "Main_Acct_Ind" }, new string[] { "1" }).Rows[0]["broker_type"];
+                row["Trade_date"] = DateTime.ParseExact(fileDate, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
                 row["Specfic_cls"] = DataTableUtils.filter(nameAndCode, new string[] { "Product_code" }, new string[] { fileRow.Substring(107, 6) }).Rows[0]["stockConnectInd"];
                 row["Accroud_int"] = calcAccruedInterest(fileRow.Substring(107, 6), (decimal)row["Qty"], (decimal)row["Principal_amt"], DateTime.ParseExact(fileRow.Substring(89, 8), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
                 row["Settle_date"] = fileRow.Substring(89, 8);
                 row["Hkcciss_crf"] = "";
                 row["MPF_fund_type"] = "";
-                calcRow2 = dbEngine.qerySingleDataStatement("SELECT stamp_duty_ind,HK_broker_type,US_broker_type FROM Product WHERE product_code = " + dbEngine.toSqlValue(fileRow.Substring(107, 6)));
-                row["Stamp_duty_ind"] = calcRow2["stamp_duty_ind"];
+                productRow = dbEngine.qerySingleDataStatement("SELECT stamp_duty_ind,HK_broker_type,US_broker_type FROM Product WHERE product_code = " + dbEngine.toSqlValue(fileRow.Substring(107, 6)));
+                row["Stamp_duty_ind"] = productRow["stamp_duty_ind"];
                 //Account Type
-                if ((client_code.Rows[0]["main_Acct_Ind"].ToString() == "1") && (client_code.Rows[0]["account_class"].ToString() == "1" || client_code.Rows[0]["account_class"].ToString() == "4")
-                        && (client_code.Rows[0]["account_cat_code"].ToString() == "1" || client_code.Rows[0]["account_cat_code"].ToString() == "2")
-                        && (client_code.Rows[0]["SPSA_Ind"].ToString().ToUpper() != "Y")
-                        && (client_code.Rows[0]["account_status"].ToString() == "1" || client_code.Rows[0]["account_status"].ToString() == "2" || client_code.Rows[0]["account_status"].ToString() == "9"))
+                if ((clients.Rows[0]["main_Acct_Ind"].ToString() == "1") && (clients.Rows[0]["account_class"].ToString() == "1" || clients.Rows[0]["account_class"].ToString() == "4")
+                        && (clients.Rows[0]["account_cat_code"].ToString() == "1" || clients.Rows[0]["account_cat_code"].ToString() == "2")
+                        && (clients.Rows[0]["SPSA_Ind"].ToString().ToUpper() != "Y")
+                        && (clients.Rows[0]["account_status"].ToString() == "1" || clients.Rows[0]["account_status"].ToString() == "2" || clients.Rows[0]["account_status"].ToString() == "9"))
                         row["Account_type"] = "17";
                 else
                     row["Account_type"] = "";
                 row["Group_code"] = "";
                 //Ccass Instn Id
                 row["CCASS_instt_ID"] = "";
-                if (! VisionUtil.isNull(calcRow2["stamp_duty_ind"] as string))
+                if (! VisionUtil.isNull(productRow["stamp_duty_ind"] as string))
                 {
-                    switch (calcRow2["stamp_duty_ind"] as string)
+                    switch (productRow["stamp_duty_ind"] as string)
                     {
                         case "a":
                         case "A":
@@ -110,12 +110,12 @@ namespace lib.interfaceFile
                             break;
                     }
                 }
-                switch(calcRow2["HK_broker_type"] as string){
+                switch(productRow["HK_broker_type"] as string){
                     case "1": row["Broker_no"] = "_383"; break;
                     case "2": row["Broker_no"] = "_493"; break;
                     case "3": row["Broker_no"] = "_493"; break;
                     case "4": row["Broker_no"] = "_493"; break;
-                    default: switch(calcRow2["US_broker_type"] as string)
+                    default: switch(productRow["US_broker_type"] as string)
                     {
                         case "1": row["Broker_no"] = "_334"; break;
                         case "2": row["Broker_no"] = "_334"; break;
@@ -130,7 +130,7 @@ namespace lib.interfaceFile
                 row["Settle_prefix_id"] = "";
                 row["Remarks"] = "";
                 row["Status"] = "0";
-                row["file_date"] = filename;
+                row["file_date"] = fileDate;
                 row["Matched"] = "0";
                 row["upload_filename"] = Path.GetFileName(fileName);
                 row["QtyOutReversal"] = row["Qty"];
@@ -147,8 +147,8 @@ namespace lib.interfaceFile
             var combined = new Dictionary<Tuple<string, string>, string>();
             combined.Add(new Tuple<string, string>("Qty", "Qty"), "sum");
             combined.Add(new Tuple<string, string>("Principal_amt", "Principal_amt"), "sum");
-            temp = tempTable.summarize(groups, combined);
-            foreach (DataRow row in temp.Rows)
+            summary = tempTable.summarize(groups, combined);
+            foreach (DataRow row in summary.Rows)
             {
                 DataRow mainTableRow = mainTable.NewRow();
                 if ((decimal)row["Qty"] != 0) {
@@ -218,8 +218,8 @@ namespace lib.interfaceFile
 
             int index = 0;
             foreach(DataRow row in tempTable.Rows){
-                tempTable.Rows[index]["ref_trade_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
-                tempTable.Rows[index]["ref_Settle_date"] = DateTime.ParseExact(filename, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
+                tempTable.Rows[index]["ref_trade_date"] = DateTime.ParseExact(fileDate, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
+                tempTable.Rows[index]["ref_Settle_date"] = DateTime.ParseExact(fileDate, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMdd");
                 index++;
             }
 
@@ -227,23 +227,23 @@ namespace lib.interfaceFile
             return mainTable;
         }
 
-        private decimal calcAccruedInterest(string product_id, decimal qty, decimal l_amt, DateTime settle_date)
+        private decimal calcAccruedInterest(string product_id, decimal qty, decimal amt, DateTime settle_date)
         {
-            var productCode = dbEngine.qerySingleDataStatement("SELECT * FROM Product_v WHERE product_code = " + dbEngine.toSqlValue(product_id));
+            var productRow = dbEngine.qerySingleDataStatement("SELECT * FROM Product_v WHERE product_code = " + dbEngine.toSqlValue(product_id));
             string l_calcu_query = "SELECT isnull(dbo.calcAccruedInterest('" + settle_date.ToString("yyyy-MM-dd") + "',"
             + dbEngine.toSqlValue(product_id) + ","
-            + "'" + (productCode["currency_code"]) + "',"
+            + "'" + (productRow["currency_code"]) + "',"
             + Math.Abs(qty) + ","
-            + (l_amt == 0 ? "0" : Math.Abs(l_amt) + "") + ","
-            + "'" + (productCode["MPF_type"]) + "',"
-            + "'" + (productCode["MPF_fund_type"]) + "',"
-            + "'" + (productCode["product_type"]) + "',"
-            + "'" + (productCode["product_class"]) + "',"
-            + "'" + (productCode["CMBSInd"]) + "',"
-            + "'" + (productCode["local_market_type"]) + "',"
-            + "'" + (productCode["current_factor"]) + "',"
-            + "'" + (productCode["last_amt_decimal_point"]) + "',"
-            + (double.Parse((productCode["Multiple"].ToString() != "" ? Convert.ToDouble(productCode["Multiple"])
+            + (amt == 0 ? "0" : Math.Abs(amt) + "") + ","
+            + "'" + (productRow["MPF_type"]) + "',"
+            + "'" + (productRow["MPF_fund_type"]) + "',"
+            + "'" + (productRow["product_type"]) + "',"
+            + "'" + (productRow["product_class"]) + "',"
+            + "'" + (productRow["CMBSInd"]) + "',"
+            + "'" + (productRow["local_market_type"]) + "',"
+            + "'" + (productRow["current_factor"]) + "',"
+            + "'" + (productRow["last_amt_decimal_point"]) + "',"
+            + (double.Parse((productRow["Multiple"].ToString() != "" ? Convert.ToDouble(productRow["Multiple"])
                 : 0) + "")) + "),0)accrou_int";
             return (decimal)dbEngine.qerySingleDataStatement(l_calcu_query)["accrou_int"];
         }

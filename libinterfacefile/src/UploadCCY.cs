@@ -28,10 +28,10 @@ namespace lib.interfaceFile
         /// Scans a CSV for the header line whose first cell is "CURRENCY CODE", then loads every
         /// following line with a non-empty first cell as a row keyed by those headers.
         /// </summary>
-        public DataTable process_abc_csv(string fileName) {
+        public DataTable process_csv(string fileName) {
             DataTable dt = new DataTable();
             int itemCounter = 0;
-            int temp = 0;
+            int headerLineIndex = 0;
             List<string> lstHeader = new List<string>();
 
             //Read File input
@@ -47,8 +47,8 @@ namespace lib.interfaceFile
                 // The match is exact and case-sensitive; a padded or lower-case header is not
                 // found and the scan runs to end of file.
                 if ("CURRENCY CODE" == item[0]) {
-                    // temp keeps the zero-based line index of the header.
-                    temp = itemCounter;
+                    // headerLineIndex keeps the zero-based line index of the header.
+                    headerLineIndex = itemCounter;
                     break;
                 } else {
                     item = csvFile.readLine();
@@ -89,7 +89,7 @@ namespace lib.interfaceFile
 
             return dt;
 
-        } // process_abc_csv
+        } // process_csv
 
         public int process() {
             FileManager fm_data = new FileManager();
@@ -101,7 +101,7 @@ namespace lib.interfaceFile
             Boolean errFlag = false;
             int count = 0;
 
-            DataTable dt1 = process_abc_csv(this.processFile);
+            DataTable dt1 = process_csv(this.processFile);
             if (dt1 != null) {
                 DBProcess dataProcess = new DBProcess();
                 for (int i = 0; i < dt1.Rows.Count; i++) {

@@ -30,7 +30,7 @@ namespace lib.interfaceFile
 
 
 		//-----------------------------------------------------------------------
-		public System.Data.DataTable process_abc_csv(String fileName)
+		public System.Data.DataTable process_csv(String fileName)
 		{
 			DataTable dt = new DataTable();
 			lib.common.FileManager csvFile = new lib.common.FileManager();
@@ -50,7 +50,7 @@ namespace lib.interfaceFile
 		public int process()
 		{
 			lib.service.IDBEngine l_engine = (lib.service.IDBEngine)lib.service.ObjectRepository.getServerService(lib.service.ServiceNames.DB_ENGINE);
-			return l_engine.bulkCopyData(process_abc_csv(this.processFile), this.importInfo.upload_table_name);
+			return l_engine.bulkCopyData(process_csv(this.processFile), this.importInfo.upload_table_name);
 		}
 
 		//-----------------------------------------------------------------------

@@ -48,8 +48,8 @@ namespace lib.interfaceFile
                 "debit_ccy",
                 "debit_amt",
                 "upload_file" };
-            var is_modified = _isFileAlreadyImported(dbEngine, DataLinkHelper.getUploadProvClsNameString(a_file) as string, colnames);
-            if (!is_modified)
+            var already_imported = _isFileAlreadyImported(dbEngine, DataLinkHelper.getUploadProvClsNameString(a_file), colnames);
+            if (!already_imported)
             {
                 csv.importAllToTable();
 
@@ -81,8 +81,8 @@ namespace lib.interfaceFile
                  "amt",
                  "buy_sell",
                  "upload_file" };
-            var is_modified = _isFileAlreadyImported(dbEngine, DataLinkHelper.getUploadProvClsNameString(a_file) as string, colnames);
-            if (!is_modified)
+            var already_imported = _isFileAlreadyImported(dbEngine, DataLinkHelper.getUploadProvClsNameString(a_file), colnames);
+            if (!already_imported)
             {
                 csv.importAllToTable();
 

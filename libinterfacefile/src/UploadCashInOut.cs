@@ -67,14 +67,14 @@ namespace lib.interfaceFile
             public List<Section> sectionList = new List<Section>();
             public List<string> errorLines;
 
-            public FixLengthSection(string partString, string[] ls, string outputString)
+            public FixLengthSection(string partString, string[] fileLines, string outputString)
             {
                 parts = partString.Split(',');
-                lines = ls;
+                lines = fileLines;
                 this.outputString = outputString;
                 errorLines = new List<string>();
                 // a line of the first part starts a section; lines before the first section are errors
-                foreach (string line in ls)
+                foreach (string line in fileLines)
                 {
                     if (line.Trim().Length == 0)
                     {
@@ -107,11 +107,11 @@ namespace lib.interfaceFile
             public List<string> lines;
             public List<string> otherParts;
 
-            public Section(string[] p)
+            public Section(string[] partNames)
             {
-                parts = p;
+                parts = partNames;
                 partDict = new Dictionary<string, List<string>>();
-                foreach (string part in p)
+                foreach (string part in partNames)
                 {
                     partDict[part] = new List<string>();
                 }

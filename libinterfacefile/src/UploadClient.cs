@@ -55,7 +55,7 @@ namespace lib.interfacefile
         }
 
         /// <summary>Stores a cell as text, trimmed; a blank cell is stored as null.</summary>
-        private object handlehandleImportExcelDataCell(int a_row, int a_column, object a_value)
+        private object handleImportExcelDataCell(int a_row, int a_column, object a_value)
         {
             return convertToStringEmptyStringReturnNull(a_value);
         }
@@ -124,11 +124,11 @@ namespace lib.interfacefile
             }
         }
 
-        private void processUploadClient(string a_file, DateTime a_sysdate, ParameterRow a_importInfo, string l_user)
+        private void processUploadClient(string a_file, DateTime a_sysdate, ParameterRow a_importInfo, string a_user)
         {
             // Takes the column limit from the number of record definitions in the profile, not
             // from the sheet.
-            int rowCount = a_importInfo.Profile.RecordInfo.Rows.Count;
+            int columnCount = a_importInfo.Profile.RecordInfo.Rows.Count;
             DataTable importData = constructImportClientDataTable();
 
             ImportExcelUploadSetting settings = new ImportExcelUploadSetting();
@@ -137,9 +137,9 @@ namespace lib.interfacefile
             settings.ignoreRows = 0;
             settings.maxRows = 999999;
             settings.defaultExcelType = typeof(string);
-            settings.maxColumns = rowCount;
+            settings.maxColumns = columnCount;
             settings.errorExcelDelegate = new EventHandler<ExtractDataDelegateEventArgs>(handleImportExcelError);
-            settings.handleExcelDataCell = new HandleImportExcelDataCell(handlehandleImportExcelDataCell);
+            settings.handleExcelDataCell = new HandleImportExcelDataCell(handleImportExcelDataCell);
             // The success message is logged whatever was read.
             importData = importExcelByRange(a_file,importData,settings);
             dbEngine.bulkCopyData(importData, importData.TableName);
@@ -153,19 +153,19 @@ namespace lib.interfacefile
             WriteLogFile(logMsg.ToString());
         }
 
-        private void processUploadCLIDATA(string a_file, DateTime a_sysdate, ParameterRow a_importInfo, string l_user)
+        private void processUploadCLIDATA(string a_file, DateTime a_sysdate, ParameterRow a_importInfo, string a_user)
         {
             // Same setup as the client import, but with the table built for this file type.
-            int rowCount = a_importInfo.Profile.RecordInfo.Rows.Count;
+            int columnCount = a_importInfo.Profile.RecordInfo.Rows.Count;
             DataTable importData = constructUpload_client2_Datatable();
 
             ImportExcelUploadSetting settings = new ImportExcelUploadSetting();
             settings.ignoreRows = 0;
             settings.maxRows = 999999;
             settings.defaultExcelType = typeof(string);
-            settings.maxColumns = rowCount;
+            settings.maxColumns = columnCount;
             settings.errorExcelDelegate = new EventHandler<ExtractDataDelegateEventArgs>(handleImportExcelError);
-            settings.handleExcelDataCell = new HandleImportExcelDataCell(handlehandleImportExcelDataCell);
+            settings.handleExcelDataCell = new HandleImportExcelDataCell(handleImportExcelDataCell);
             importData = importExcelByRange(a_file, importData, settings);
             dbEngine.bulkCopyData(importData, importData.TableName);
 
@@ -178,19 +178,19 @@ namespace lib.interfacefile
             WriteLogFile(logMsg.ToString());
         }
 
-        private void processUploadClientSCNAutoGenID(string a_file, DateTime a_sysdate, ParameterRow a_importInfo, string l_user)
+        private void processUploadClientSCNAutoGenID(string a_file, DateTime a_sysdate, ParameterRow a_importInfo, string a_user)
         {
             // Same setup as the client import, but with the table built for this file type.
-            int rowCount = a_importInfo.Profile.RecordInfo.Rows.Count;
+            int columnCount = a_importInfo.Profile.RecordInfo.Rows.Count;
             DataTable importData = constructUpload_client_acc2_Datatable();
 
             ImportExcelUploadSetting settings = new ImportExcelUploadSetting();
             settings.ignoreRows = 0;
             settings.maxRows = 999999;
             settings.defaultExcelType = typeof(string);
-            settings.maxColumns = rowCount;
+            settings.maxColumns = columnCount;
             settings.errorExcelDelegate = new EventHandler<ExtractDataDelegateEventArgs>(handleImportExcelError);
-            settings.handleExcelDataCell = new HandleImportExcelDataCell(handlehandleImportExcelDataCell);
+            settings.handleExcelDataCell = new HandleImportExcelDataCell(handleImportExcelDataCell);
             importData = importExcelByRange(a_file, importData, settings);
             dbEngine.bulkCopyData(importData, importData.TableName);
 
@@ -242,7 +242,7 @@ namespace lib.interfacefile
             return l_text.Length == 0 ? null : l_text;
         }
 
-        static Dictionary<string, string> CreateMappingDict(ParameterRow l_importinfo, string l_dict_name)
+        static Dictionary<string, string> CreateMappingDict(ParameterRow a_importInfo, string a_dict_name)
         {
 
 

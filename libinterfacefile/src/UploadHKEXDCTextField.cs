@@ -31,8 +31,7 @@ namespace lib.interfaceFile
 
         public ParameterRow getParamRow()
         {
-            var parameterRow = dbEngine.qerySingleDataParameter("select * from Params_UploadExportFile where type = 'UPLOAD' and interface_id = 'UploadHKEXDCTextField'", dbEngine.createParameterList());
-            return parameterRow;
+            return dbEngine.qerySingleDataParameter("select * from Params_UploadExportFile where type = 'UPLOAD' and interface_id = 'UploadHKEXDCTextField'", dbEngine.createParameterList());
         }
     }
 }

@@ -62,11 +62,11 @@ namespace lib.interfaceFile {
         }
 
         // a result file of either kind, its rows marked with the kind (upload_type)
-        private void processRptResult(String a_file, String l_upload_type, DateTime a_sysdate, ParameterRow a_importInfo) {
+        private void processRptResult(String a_file, String a_upload_type, DateTime a_sysdate, ParameterRow a_importInfo) {
             CSVUtil l_csv = new CSVUtil { import_file = a_file };
             l_csv.setHeaderLine("Y");
             DataTable l_table = l_csv.createColDefinationTable();
-            l_table.Columns.Add("upload_type", typeof(string)).DefaultValue = l_upload_type;
+            l_table.Columns.Add("upload_type", typeof(string)).DefaultValue = a_upload_type;
             l_csv.importToTable(l_table);
             dbEngine.bulkCopyData(l_table, "hkidr_result");
         }

@@ -71,7 +71,7 @@ namespace lib.interfacefile
         /// Handles subscription records in the pending state.
         /// </summary>
         public void processPendingRecord(
-            DataTable l_product_app,
+            DataTable a_product_app,
             DataTable a_csv_data,
             DataTable a_ipo_info,
             ParameterRow a_importInfo)
@@ -80,11 +80,11 @@ namespace lib.interfacefile
             {
                 if (GetSubFlowStatus(l_csv["status"].ToString()) == "P")
                 {
-                    DataRow l_app = l_product_app.NewRow();
+                    DataRow l_app = a_product_app.NewRow();
                     TransUtil.fromDataRowToDataRow(l_csv, l_app);
                     l_app["status"] = "P";
                     l_app["amount"] = Convert.ToDecimal(l_csv["qty"]) * Convert.ToDecimal(DataTableUtils.filter(a_ipo_info, new[] { "ipo_code" }, new[] { l_csv["ipo_id"].ToString() }).Rows[0]["offer_price"]);
-                    l_product_app.Rows.Add(l_app);
+                    a_product_app.Rows.Add(l_app);
                 }
             }
         } // end of processPendingRecord
@@ -93,7 +93,7 @@ namespace lib.interfacefile
         /// Handles subscription records in the authorised state.
         /// </summary>
         public void processAuthorisedRecord(
-            DataTable l_product_app,
+            DataTable a_product_app,
             DataTable a_csv_data,
             DataTable a_ipo_info,
             ParameterRow a_importInfo)
@@ -102,11 +102,11 @@ namespace lib.interfacefile
             {
                 if (GetSubFlowStatus(l_csv["status"].ToString()) == "A")
                 {
-                    DataRow l_app = l_product_app.NewRow();
+                    DataRow l_app = a_product_app.NewRow();
                     TransUtil.fromDataRowToDataRow(l_csv, l_app);
                     l_app["status"] = "A";
                     l_app["amount"] = Convert.ToDecimal(l_csv["qty"]) * Convert.ToDecimal(DataTableUtils.filter(a_ipo_info, new[] { "ipo_code" }, new[] { l_csv["ipo_id"].ToString() }).Rows[0]["offer_price"]);
-                    l_product_app.Rows.Add(l_app);
+                    a_product_app.Rows.Add(l_app);
                 }
             }
         } // end of processAuthorisedRecord
@@ -115,7 +115,7 @@ namespace lib.interfacefile
         /// Handles subscription records in the invalidated state.
         /// </summary>
         public void processInvalidatedRecord(
-            DataTable l_product_app,
+            DataTable a_product_app,
             DataTable a_csv_data,
             DataTable a_ipo_info,
             ParameterRow a_importInfo)
@@ -124,11 +124,11 @@ namespace lib.interfacefile
             {
                 if (GetSubFlowStatus(l_csv["status"].ToString()) == "I")
                 {
-                    DataRow l_app = l_product_app.NewRow();
+                    DataRow l_app = a_product_app.NewRow();
                     TransUtil.fromDataRowToDataRow(l_csv, l_app);
                     l_app["status"] = "I";
                     l_app["amount"] = Convert.ToDecimal(l_csv["qty"]) * Convert.ToDecimal(DataTableUtils.filter(a_ipo_info, new[] { "ipo_code" }, new[] { l_csv["ipo_id"].ToString() }).Rows[0]["offer_price"]);
-                    l_product_app.Rows.Add(l_app);
+                    a_product_app.Rows.Add(l_app);
                 }
             }
         } // end of processInvalidatedRecord
