@@ -211,9 +211,9 @@ namespace obmeno.control2
                  if (_last_valid_id.IndexOf('#') > -1)
                   {
                     // Assumes an "exchange:code" id; without a ':' the index 1 access throws.
-                    String exch = _last_valid_id.ToString().Split(':')[0];
+                    String exch = _last_valid_id.Split(':')[0];
 
-                    String code = _last_valid_id.ToString().Split(':')[1];
+                    String code = _last_valid_id.Split(':')[1];
 
                     row = OBMENOClientInfo.getProductById(exch + ":" + OBMENOClientInfo.getProductCodeFromShortcut(exch, code));
 
@@ -408,19 +408,19 @@ namespace obmeno.control2
 
             System.Data.DataRow l_row = null;
 
-            ViewLookupProduct l = new ViewLookupProduct(isUniqueByCode);
+            ViewLookupProduct l_lookup = new ViewLookupProduct(isUniqueByCode);
 
             if (!String.IsNullOrEmpty(lookupExchangeKey))
             {
-                l.setLookupExchangeKey(lookupExchangeKey);
+                l_lookup.setLookupExchangeKey(lookupExchangeKey);
             }
 
             if (!String.IsNullOrEmpty(lookupProductKey))
             {
-                l.setLookupProductKey(lookupProductKey);
+                l_lookup.setLookupProductKey(lookupProductKey);
             }
 
-            l_row = l.showLookup(this, this.exchangeCode);
+            l_row = l_lookup.showLookup(this, this.exchangeCode);
 
             if (l_row != null)
             {

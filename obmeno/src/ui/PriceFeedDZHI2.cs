@@ -91,9 +91,9 @@ namespace obmeno.ui
 
         public string getChartUrl()
         {
-            OBMENOCommonClientSetting o = OBMENOClientInfo.CurrentCommonClientSetting;
-            string chartSessionUrl = o.ServerSetting.UrlDZHIChartSession;
-            string chartUrl = o.ServerSetting.UrlDZHIChart;
+            OBMENOCommonClientSetting commonSetting = OBMENOClientInfo.CurrentCommonClientSetting;
+            string chartSessionUrl = commonSetting.ServerSetting.UrlDZHIChartSession;
+            string chartUrl = commonSetting.ServerSetting.UrlDZHIChart;
 
             ISecurityService security = ObjectRepository.getServerService(ServiceNames.SECURITY) as ISecurityService;
             IDictionary remarks = security.getUserRemarks();
@@ -121,19 +121,19 @@ namespace obmeno.ui
             request.Method = "POST";
             request.ContentType = "application/x-www-form-urlencoded";
             Stream reqstrm = request.GetRequestStream();
-            string _postStr = String.Format("pid={0}&RHSID={1}&ex={2}&symbol={3}&type=0", a_pid, a_RHSID, mappingExchange, mappingProductID);
+            string postStr = String.Format("pid={0}&RHSID={1}&ex={2}&symbol={3}&type=0", a_pid, a_RHSID, mappingExchange, mappingProductID);
 
             if (OBMENOClientInfo.CurrentFeature.EnableNewDzhiChartParam)
             {
-                _postStr = String.Format("pid={0}&RHSID={1}&ex={2}&ctrCd={3}&infTy=0", a_pid, a_RHSID, mappingExchange, (mappingProductID + "." + mappingExchange));
+                postStr = String.Format("pid={0}&RHSID={1}&ex={2}&ctrCd={3}&infTy=0", a_pid, a_RHSID, mappingExchange, (mappingProductID + "." + mappingExchange));
             }
             else if (mappingExchange == "BD")
             {
-                _postStr = String.Format("pid={0}&RHSID={1}&ex={2}&ctrCd={3}&infTy=0", a_pid, a_RHSID, mappingExchange, (mappingProductID + "." + mappingExchange));
+                postStr = String.Format("pid={0}&RHSID={1}&ex={2}&ctrCd={3}&infTy=0", a_pid, a_RHSID, mappingExchange, (mappingProductID + "." + mappingExchange));
             }
 
-            byte[] postStr = System.Text.Encoding.ASCII.GetBytes(_postStr);
-            reqstrm.Write(postStr, 0, postStr.Length);
+            byte[] postBytes = System.Text.Encoding.ASCII.GetBytes(postStr);
+            reqstrm.Write(postBytes, 0, postBytes.Length);
             reqstrm.Close();
 
             using (StreamReader reader = new StreamReader(request.GetResponse().GetResponseStream()))

@@ -36,7 +36,7 @@ namespace obmeno.ui
 
         OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
 
-        string command_this = "DONE";
+        string command_pending = "DONE";
 
         public ViewPriceFeedAAStockHTML5(string a_size) : this()
         {
@@ -135,22 +135,22 @@ namespace obmeno.ui
                 debugOut("exception {0}", ex.Message);
             }
 
-            pc = new Thread(new ThreadStart(processCommandCron));
-            pc.Start();
+            commandThread = new Thread(new ThreadStart(processCommandCron));
+            commandThread.Start();
         }
         
-        Thread pc;
+        Thread commandThread;
 
         public void processCommandCron()
         {
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
-                if (command_this != "DONE")
+                if (command_pending != "DONE")
                 {
                     quotingPriceToOrder = true;
                     this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() =>
                     {
-                        string tmpCommand = Interlocked.Exchange(ref command_this, "DONE");
+                        string tmpCommand = Interlocked.Exchange(ref command_pending, "DONE");
                         processCommand(tmpCommand);
                         quotingPriceToOrder = false;
                     }));
@@ -162,7 +162,7 @@ namespace obmeno.ui
 
         public void updateCommand(string a_command)
         {
-            this.command_this = a_command;
+            this.command_pending = a_command;
         }
 
 private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("IV_PLACEHOLDER16");
@@ -187,8 +187,7 @@ private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("IV_PLA
                         {
                             cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
                             cryptoStream.FlushFinalBlock();
-                            string cipherText = Convert.ToBase64String(memoryStream.ToArray());
-                            return cipherText;
+                            return Convert.ToBase64String(memoryStream.ToArray());
                         }
                     }
                 }
@@ -206,9 +205,9 @@ private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("IV_PLA
 
         private void ViewPriceFeedAAStockHTML5_BeforeExit(object sender, CancelEventArgs e)
         {
-            if (pc != null && pc.IsAlive)
+            if (commandThread != null && commandThread.IsAlive)
             {
-                pc.Abort();
+                commandThread.Abort();
             }
         }
 
@@ -220,17 +219,17 @@ private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("IV_PLA
             // Salt bytes must be at least 8 bytes.
             string iv = "IV_PLACEHOLDER16";
 
-            byte[] iivv, saltValueBytes;
+            byte[] ivBytes, saltValueBytes;
 
             saltValueBytes = Encoding.UTF8.GetBytes(saltValue);
 
             Rfc2898DeriveBytes keyBytes = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(key), saltValueBytes, 65536);
 
-            byte[] keyy = keyBytes.GetBytes(16);
-            iivv = Encoding.UTF8.GetBytes(iv);
+            byte[] aesKey = keyBytes.GetBytes(16);
+            ivBytes = Encoding.UTF8.GetBytes(iv);
 
-            csp.IV = iivv;
-            csp.Key = keyy;
+            csp.IV = ivBytes;
+            csp.Key = aesKey;
 
             if (encrypting)
             {
@@ -306,14 +305,14 @@ private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("IV_PLA
 
     public class ProcessComdClass
     {
-        ViewPriceFeedAAStockHTML5 me;
-        public ProcessComdClass(ViewPriceFeedAAStockHTML5 me)
+        ViewPriceFeedAAStockHTML5 view;
+        public ProcessComdClass(ViewPriceFeedAAStockHTML5 view)
         {
-            this.me = me;
+            this.view = view;
         }
         public void processCommand(string a_command)
         {
-            me.updateCommand(a_command);
+            view.updateCommand(a_command);
         }
     }
 

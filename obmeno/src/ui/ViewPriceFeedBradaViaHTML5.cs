@@ -72,19 +72,19 @@ namespace obmeno.ui
 
                 string qsUser = "";
                 string qsPwd = "";
-                string qsId = "";
+                string qsToken = "";
                 String qsLang = "";
 
                 qsUser = AESEncrypt(lib.util.Library.toString(id_strlist["BRADAVIA_RTQUOTE_USER"]), "YOUR_QUOTE_PASSPHRASE");
                 qsPwd = AESEncrypt(lib.util.Library.toString(lib.util.Library.isEmpty(id_strlist["BRADAVIA_RTQUOTE_PWD"]) ? "" : id_strlist["BRADAVIA_RTQUOTE_PWD"]), "YOUR_QUOTE_PASSPHRASE");
                 qsLang = AESEncrypt(lib.info.ClientInfo.CurrentLanguage, "YOUR_QUOTE_PASSPHRASE");
 
-                qsId = strxmlGetToken + "#####" + qsUser + "#####" + qsPwd + "#####" + qsLang;
-                qsId = AESEncrypt(qsId, "YOUR_QUOTE_PASSPHRASE");
+                qsToken = strxmlGetToken + "#####" + qsUser + "#####" + qsPwd + "#####" + qsLang;
+                qsToken = AESEncrypt(qsToken, "YOUR_QUOTE_PASSPHRASE");
 
-                vWebControlBaseUrl = vWebControlBaseUrl + "?site=" + lib.info.AppInfo.CurrentSecuritySession.site_id + "&iv=BRADAVIA&GTSToken=" + Uri.EscapeDataString(qsId);
+                vWebControlBaseUrl = vWebControlBaseUrl + "?site=" + lib.info.AppInfo.CurrentSecuritySession.site_id + "&iv=BRADAVIA&GTSToken=" + Uri.EscapeDataString(qsToken);
                 String html5url = base.getBaseWebUrl() + vWebControlBaseUrl;
-                debugOut("on load url = " + html5url.Replace(Uri.EscapeDataString(qsId), "***"));
+                debugOut("on load url = " + html5url.Replace(Uri.EscapeDataString(qsToken), "***"));
 
                 this.CBrowser.Load(html5url);
             }
@@ -93,19 +93,19 @@ namespace obmeno.ui
                 debugOut("exception {0}", e.Message);
             }
 
-            this.pc = new Thread((new ThreadStart(processCommandCron)));
-            this.pc.Start();
+            this.commandThread = new Thread((new ThreadStart(processCommandCron)));
+            this.commandThread.Start();
         }
 
         public void processCommandCron()
         {
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
-                if (this.command_this != "DONE")
+                if (this.command_pending != "DONE")
                 {
                     this.BeginInvoke((MethodInvoker)(() =>
                     {
-                        var command = Interlocked.Exchange(ref this.command_this, "DONE");
+                        var command = Interlocked.Exchange(ref this.command_pending, "DONE");
                         {
                             this.processCommand(command);
                         }
@@ -117,7 +117,7 @@ namespace obmeno.ui
 
         public void updateCommand(String a_command)
         {
-            this.command_this = a_command;
+            this.command_pending = a_command;
         }
 
         public string sEncrypt(string plainText, string passPhrase)
@@ -143,9 +143,9 @@ namespace obmeno.ui
 
         void ViewPriceFeedQuotePowerHTML5_BeforeExit(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (this.pc.IsAlive)
+            if (this.commandThread.IsAlive)
             {
-                this.pc.Abort();
+                this.commandThread.Abort();
             }
         }
         private void tableLayoutPanel_SizeChanged(object sender, EventArgs e)
@@ -171,10 +171,9 @@ namespace obmeno.ui
 
             using (var csp = new System.Security.Cryptography.AesCryptoServiceProvider())
             {
-                var e = GetCryptoTransform(csp, true, key);
+                var encryptor = GetCryptoTransform(csp, true, key);
                 var inputBuffer = System.Text.Encoding.UTF8.GetBytes(raw);
-                var output = Convert.ToBase64String(e.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length));
-                return output;
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length));
             }
         }
 

@@ -29,10 +29,10 @@ namespace obmeno.ui
     {
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         private ChromiumWebBrowser CBrowser;
-        private System.Threading.Thread pc;
+        private System.Threading.Thread commandThread;
         private System.ComponentModel.IContainer components;
         private OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
-        private string command_this = "DONE";
+        private string command_pending = "DONE";
         public ViewPriceFeedBradaVia_SS_HTML5(String a_size) : this()
         {
             init(lib.util.Library.toInt(a_size.Split(new char[]{','})[0]), lib.util.Library.toInt(a_size.Split(new char[]{','})[1]));
@@ -98,22 +98,22 @@ namespace obmeno.ui
 
             }
            
-            pc = new System.Threading.Thread(new System.Threading.ThreadStart(this.processCommandCron));
-            pc.Start();
+            commandThread = new System.Threading.Thread(new System.Threading.ThreadStart(this.processCommandCron));
+            commandThread.Start();
         }
 
 
         public void processCommandCron()
         {
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
 
-                if (command_this != "DONE")
+                if (command_pending != "DONE")
                 {
                     this.BeginInvoke(new MethodInvoker(
                     delegate()
                     {
-                        String command_tmp = System.Threading.Interlocked.Exchange(ref command_this, "DONE");
+                        String command_tmp = System.Threading.Interlocked.Exchange(ref command_pending, "DONE");
                         processCommand(command_tmp);
                         return;
                     }
@@ -125,7 +125,7 @@ namespace obmeno.ui
 
         public void updateCommand(String a_command)
         {
-            command_this = a_command;
+            command_pending = a_command;
         }
 
         public string sEncrypt(string plainText, string passPhrase)
@@ -158,9 +158,9 @@ namespace obmeno.ui
 
         private void ViewPriceFeedQuotePowerHTML5_BeforeExit(object sender, CancelEventArgs e)
         {
-            if (pc != null && pc.IsAlive)
+            if (commandThread != null && commandThread.IsAlive)
             {
-                pc.Abort();
+                commandThread.Abort();
             }
         }
 
@@ -261,16 +261,16 @@ namespace obmeno.ui
 
     public class ProcessComdClassBradaVia_SS
     {
-        private ViewPriceFeedBradaVia_SS_HTML5 me;
+        private ViewPriceFeedBradaVia_SS_HTML5 view;
 
-        public ProcessComdClassBradaVia_SS(ViewPriceFeedBradaVia_SS_HTML5 me)
+        public ProcessComdClassBradaVia_SS(ViewPriceFeedBradaVia_SS_HTML5 view)
         {
-            this.me = me;
+            this.view = view;
         }
 
         public void processCommand(string a_command)
         {
-            me.updateCommand(a_command);
+            view.updateCommand(a_command);
         }
     }
 }

@@ -27,10 +27,10 @@ namespace obmeno.ui
     {
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         private ChromiumWebBrowser CBrowser;
-        private System.Threading.Thread pc;
+        private System.Threading.Thread commandThread;
         private System.ComponentModel.IContainer components;
         private OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
-        private string command_this = "DONE";
+        private string command_pending = "DONE";
         public ViewPriceFeedDZHIHTML5(String a_size) : this()
         {
             init(lib.util.Library.toInt(a_size.Split(new char[]{','})[0]), lib.util.Library.toInt(a_size.Split(new char[]{','})[1]));
@@ -59,8 +59,7 @@ namespace obmeno.ui
 
                 string ls_url = OBMENOClientInfo.CurrentCommonClientSetting.ServerSetting.UrlRTQuotes;
 
-                int il_security_protocol = (int)SecurityProtocolType.Tls12;
-                ServicePointManager.SecurityProtocol = (SecurityProtocolType)il_security_protocol;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                 string ls_url_token = getBaseWebUrl() + "/obmeno.web/Web2/app/probe.aspx?action=PelvodexQuoteGetToken";
 
@@ -75,19 +74,19 @@ namespace obmeno.ui
                 service.getUserRemarks();
                 DataTable dt_setting = new DataTable();
 
-                ParameterRow p = new ParameterRow();
+                ParameterRow parameter = new ParameterRow();
 
-                p.addParameter("cacc_user_code", ClientInfo.CurrentLogonUser);
+                parameter.addParameter("cacc_user_code", ClientInfo.CurrentLogonUser);
 
                 if (Library.isEmpty("") == true)
-                    p.addNullParameter("cacc_user_type");
+                    parameter.addNullParameter("cacc_user_type");
                 else
-                    p.addParameter("cacc_user_type", "");
+                    parameter.addParameter("cacc_user_type", "");
                                 
 
                 DataTable dt_quote_request_response;
 
-                dt_quote_request_response = ClientInfo.CurrentDBEngine.retrieveTable("DzhiMktData.GetPriceQuoteAccess", p);
+                dt_quote_request_response = ClientInfo.CurrentDBEngine.retrieveTable("DzhiMktData.GetPriceQuoteAccess", parameter);
 
                 //Row Select
                 DataRow dr_quote_request_response = null;
@@ -125,13 +124,13 @@ namespace obmeno.ui
                 }
                 else
                 {
-                    p = new ParameterRow();
+                    parameter = new ParameterRow();
 
-                    p.addParameter("iv_code", "DZHI");
-                    p.addParameter("rank", "1");
-                    p.addParameter("exchange_code", "HKEX");
+                    parameter.addParameter("iv_code", "DZHI");
+                    parameter.addParameter("rank", "1");
+                    parameter.addParameter("exchange_code", "HKEX");
 
-                    dr_quote_request_response = ClientInfo.CurrentDBEngine.retrieveTable("RTQuotes.GetURL", p).Rows[0];
+                    dr_quote_request_response = ClientInfo.CurrentDBEngine.retrieveTable("RTQuotes.GetURL", parameter).Rows[0];
 
                     string ls_url_token_full = "";
 
@@ -168,21 +167,21 @@ namespace obmeno.ui
 
             }
 
-            pc = new System.Threading.Thread(new System.Threading.ThreadStart(this.processCommandCron));
-            pc.Start();
+            commandThread = new System.Threading.Thread(new System.Threading.ThreadStart(this.processCommandCron));
+            commandThread.Start();
         }
 
         public void processCommandCron()
         {
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
 
-                if (command_this != "DONE")
+                if (command_pending != "DONE")
                 {
                     this.BeginInvoke(new MethodInvoker(
                     delegate()
                     {
-                        String command_tmp = System.Threading.Interlocked.Exchange(ref command_this, "DONE");
+                        String command_tmp = System.Threading.Interlocked.Exchange(ref command_pending, "DONE");
                         processCommand(command_tmp);
                         return;
                     }
@@ -194,7 +193,7 @@ namespace obmeno.ui
 
         public void updateCommand(String a_command)
         {
-            command_this = a_command;
+            command_pending = a_command;
         }
 
         public string sEncrypt(string plainText, string passPhrase)
@@ -227,9 +226,9 @@ namespace obmeno.ui
 
         private void ViewPriceFeedDZHIHTML5_BeforeExit(object sender, CancelEventArgs e)
         {
-            if (pc != null && pc.IsAlive)
+            if (commandThread != null && commandThread.IsAlive)
             {
-                pc.Abort();
+                commandThread.Abort();
             }
         }
 
@@ -322,16 +321,16 @@ namespace obmeno.ui
 
     public class ProcessDZHIComdClass
     {
-        private ViewPriceFeedDZHIHTML5 me;
+        private ViewPriceFeedDZHIHTML5 view;
 
-        public ProcessDZHIComdClass(ViewPriceFeedDZHIHTML5 me)
+        public ProcessDZHIComdClass(ViewPriceFeedDZHIHTML5 view)
         {
-            this.me = me;
+            this.view = view;
         }
 
         public void processCommand(string a_command)
         {
-            me.updateCommand(a_command);
+            view.updateCommand(a_command);
         }
     }
 

@@ -23,10 +23,10 @@ namespace obmeno.ui
     {
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         private ChromiumWebBrowser CBrowser;
-        private System.Threading.Thread pc;
+        private System.Threading.Thread commandThread;
         private System.ComponentModel.IContainer components;
         private OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
-        private string command_this = "DONE";
+        private string command_pending = "DONE";
         public ViewPriceFeedDelayedHTML5(String a_size) : this()
         {
             init(lib.util.Library.toInt(a_size.Split(new char[]{','})[0]),lib.util.Library.toInt(a_size.Split(new char[]{','})[1]));
@@ -79,21 +79,21 @@ namespace obmeno.ui
 
             }
            
-            pc = new System.Threading.Thread(new System.Threading.ThreadStart(this.processCommandCron));
-            pc.Start();
+            commandThread = new System.Threading.Thread(new System.Threading.ThreadStart(this.processCommandCron));
+            commandThread.Start();
         }
 
         public void processCommandCron()
         {
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
 
-                if (command_this != "DONE")
+                if (command_pending != "DONE")
                 {
                     this.BeginInvoke(new MethodInvoker(
                     delegate()
                     {
-                        String command_tmp = System.Threading.Interlocked.Exchange(ref command_this, "DONE");
+                        String command_tmp = System.Threading.Interlocked.Exchange(ref command_pending, "DONE");
                         processCommand(command_tmp);
                         return;
                     }
@@ -105,7 +105,7 @@ namespace obmeno.ui
 
         public void updateCommand(String a_command)
         {
-            command_this = a_command;
+            command_pending = a_command;
         }
 
         public string sEncrypt(string plainText, string passPhrase)
@@ -138,9 +138,9 @@ namespace obmeno.ui
 
         private void ViewPriceFeedDelayedHTML5_BeforeExit(object sender, CancelEventArgs e)
         {
-            if (pc != null && pc.IsAlive)
+            if (commandThread != null && commandThread.IsAlive)
             {
-                pc.Abort();
+                commandThread.Abort();
             }
         }
 

@@ -8,8 +8,8 @@ namespace obmeno.ui
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         private CefSharp.WinForms.ChromiumWebBrowser CBrowser;
-        private System.Threading.Thread pc;
-        private string command_this = "DONE";
+        private System.Threading.Thread commandThread;
+        private string command_pending = "DONE";
 
 
         /// <summary> 

@@ -35,7 +35,7 @@ namespace obmeno.ui
 
         OrderInputFormFactory orderInputViewFactory = new OrderInputFormFactory();
 
-        string command_this = "DONE";
+        string command_pending = "DONE";
 
         public ViewPriceFeedPelvodexHTML5(string a_size) : this()
         {
@@ -98,14 +98,14 @@ namespace obmeno.ui
                     
                     string message = "";
                     //break into token, userid, pwd, language
-                    string aastock_rtquote_username = AESEncrypt(Library.toString(row["login_id"]), "AES_KEY_PLACEHOLDER");
-                    string aastock_rtquote_pwd = AESEncrypt(Library.toString(row["password"]), "AES_KEY_PLACEHOLDER");
-                    string aastock_language = AESEncrypt(ClientInfo.CurrentLanguage, "AES_KEY_PLACEHOLDER");
+                    string rtquote_username = AESEncrypt(Library.toString(row["login_id"]), "AES_KEY_PLACEHOLDER");
+                    string rtquote_pwd = AESEncrypt(Library.toString(row["password"]), "AES_KEY_PLACEHOLDER");
+                    string rtquote_language = AESEncrypt(ClientInfo.CurrentLanguage, "AES_KEY_PLACEHOLDER");
                     string broker_code = AESEncrypt(Library.toString(row["iv_broker_code"]), "AES_KEY_PLACEHOLDER");
                     string quote_form_param = AESEncrypt(Library.toString(row["iv_param"]), "AES_KEY_PLACEHOLDER");
 
                     string page_url = Library.toString(row["rt_quote_page_url"]);
-                    message = getTokenResponse + "#####" + aastock_rtquote_username + "#####" + aastock_rtquote_pwd + "#####" + aastock_language + "#####" + broker_code + "#####" + quote_form_param;
+                    message = getTokenResponse + "#####" + rtquote_username + "#####" + rtquote_pwd + "#####" + rtquote_language + "#####" + broker_code + "#####" + quote_form_param;
                     message = AESEncrypt(message, "AES_KEY_PLACEHOLDER");
 
                     url = url + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=AYERSQUOTES&loginurl=" + Uri.EscapeDataString(page_url) + "&GTSToken=" + Uri.EscapeDataString(message);
@@ -119,22 +119,22 @@ namespace obmeno.ui
                 debugOut("exception {0}",ex.Message);
             }
 
-            pc = new Thread(new ThreadStart(processCommandCron));
-            pc.Start();
+            commandThread = new Thread(new ThreadStart(processCommandCron));
+            commandThread.Start();
         }
 
-        Thread pc;
+        Thread commandThread;
 
         public void processCommandCron()
         {
 
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
-                if (command_this != "DONE")
+                if (command_pending != "DONE")
                 {
                     this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() =>
                     {
-                        string tmpCommand = Interlocked.Exchange(ref command_this, "DONE");
+                        string tmpCommand = Interlocked.Exchange(ref command_pending, "DONE");
                         processCommand(tmpCommand);
 
                     }));
@@ -146,7 +146,7 @@ namespace obmeno.ui
 
         public void updateCommand(string a_command)
         {
-            this.command_this = a_command;
+            this.command_pending = a_command;
         }
 
         private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("IV_PLACEHOLDER16");
@@ -171,8 +171,7 @@ namespace obmeno.ui
                         {
                             cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
                             cryptoStream.FlushFinalBlock();
-                            string cipherText = Convert.ToBase64String(memoryStream.ToArray());
-                            return cipherText;
+                            return Convert.ToBase64String(memoryStream.ToArray());
                         }
                     }
                 }
@@ -190,9 +189,9 @@ namespace obmeno.ui
 
         private void ViewPriceFeedPelvodexHTML5_BeforeExit(object sender, CancelEventArgs e)
         {
-            if (pc != null && pc.IsAlive)
+            if (commandThread != null && commandThread.IsAlive)
             {
-                pc.Abort();
+                commandThread.Abort();
             }
         }
 
@@ -204,18 +203,18 @@ namespace obmeno.ui
             // Salt bytes must be at least 8 bytes.
             string iv = "IV_PLACEHOLDER16";
 
-            byte[] iivv, saltValueBytes;
+            byte[] ivBytes, saltValueBytes;
 
             saltValueBytes = Encoding.UTF8.GetBytes(saltValue);
 
             Rfc2898DeriveBytes keyBytes = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(key), saltValueBytes, 65536);
 
 
-            byte[] keyy = keyBytes.GetBytes(16);
-            iivv = Encoding.UTF8.GetBytes(iv);
+            byte[] aesKey = keyBytes.GetBytes(16);
+            ivBytes = Encoding.UTF8.GetBytes(iv);
 
-            csp.IV = iivv;
-            csp.Key = keyy;
+            csp.IV = ivBytes;
+            csp.Key = aesKey;
 
             if (encrypting)
             {
@@ -283,14 +282,14 @@ namespace obmeno.ui
 
     public class ProcessPelvodexComdClass
     {
-        ViewPriceFeedPelvodexHTML5 me;
-        public ProcessPelvodexComdClass(ViewPriceFeedPelvodexHTML5 me)
+        ViewPriceFeedPelvodexHTML5 view;
+        public ProcessPelvodexComdClass(ViewPriceFeedPelvodexHTML5 view)
         {
-            this.me = me;
+            this.view = view;
         }
         public void processCommand(string a_command)
         {
-            me.updateCommand(a_command);
+            view.updateCommand(a_command);
         }
     }
 

@@ -8,8 +8,8 @@ namespace obmeno.ui
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         private CefSharp.WinForms.ChromiumWebBrowser CBrowser;
-        private System.Threading.Thread pc;
-        private string command_this = "DONE";
+        private System.Threading.Thread commandThread;
+        private string command_pending = "DONE";
 
 
         /// <summary> 
@@ -71,16 +71,16 @@ namespace obmeno.ui
 
     public class ProcessComdClassMegaHub
     {
-        private ViewPriceFeedPowerTickerHTML5 me;
+        private ViewPriceFeedPowerTickerHTML5 view;
 
-        public ProcessComdClassMegaHub(ViewPriceFeedPowerTickerHTML5 me)
+        public ProcessComdClassMegaHub(ViewPriceFeedPowerTickerHTML5 view)
         {
-            this.me = me;
+            this.view = view;
         }
 
         public void processCommand(string a_command)
         {
-            this.me.updateCommand(a_command);
+            this.view.updateCommand(a_command);
         }
     }
 }

@@ -91,19 +91,19 @@ namespace obmeno.ui
                 debugOut("exception {0}", e.Message);
             }
 
-            this.pc = new Thread((new ThreadStart(processCommandCron)));
-            this.pc.Start();
+            this.commandThread = new Thread((new ThreadStart(processCommandCron)));
+            this.commandThread.Start();
         }
 
         public void processCommandCron()
         {
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
-                if (this.command_this != "DONE")
+                if (this.command_pending != "DONE")
                 {
                     this.BeginInvoke((MethodInvoker)(() =>
                     {
-                        var command = Interlocked.Exchange(ref this.command_this, "DONE");
+                        var command = Interlocked.Exchange(ref this.command_pending, "DONE");
                         {
                             if (command != command_last)
                             {
@@ -119,7 +119,7 @@ namespace obmeno.ui
 
         public void updateCommand(String a_command)
         {
-            this.command_this = a_command;
+            this.command_pending = a_command;
         }
 
 
@@ -146,9 +146,9 @@ namespace obmeno.ui
 
         void ViewPriceFeedPowerTickerHTML5_BeforeExit(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (this.pc.IsAlive)
+            if (this.commandThread.IsAlive)
             {
-                this.pc.Abort();
+                this.commandThread.Abort();
             }
         }
         private void tableLayoutPanel_SizeChanged(object sender, EventArgs e)
@@ -174,10 +174,9 @@ namespace obmeno.ui
 
             using (var csp = new System.Security.Cryptography.AesCryptoServiceProvider())
             {
-                var e = GetCryptoTransform(csp, true, key);
+                var encryptor = GetCryptoTransform(csp, true, key);
                 var inputBuffer = System.Text.Encoding.UTF8.GetBytes(raw);
-                var output = Convert.ToBase64String(e.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length));
-                return output;
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length));
             }
         }
     }

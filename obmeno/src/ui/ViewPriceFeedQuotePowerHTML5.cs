@@ -29,8 +29,8 @@ namespace obmeno.ui
 
         private const int keysize = 256;
 
-        private String command_this = "DONE";
-        private Thread pc = null;
+        private String command_pending = "DONE";
+        private Thread commandThread = null;
 
         public ViewPriceFeedQuotePowerHTML5(String a_size) : this()
         {
@@ -73,20 +73,20 @@ namespace obmeno.ui
 
                 IDictionary usersetting = ((ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY)).getUserRemarks();
 
-                String chk_user = "";
-                String chk_token = "";
-                String chk_user2 = "";
-                String chk_token2 = "";
+                String gts_token = "";
+                String enc_lang = "";
+                String enc_user = "";
+                String enc_pwd = "";
 
-                chk_user2 = AESEncrypt(Library.toString(usersetting["QPOWER_RTQUOTE_USER"]), "ENCRYPTION_KEY_PLACEHOLDER");
-                chk_token2 = AESEncrypt(Library.toString(usersetting["QPOWER_RTQUOTE_PWD"]), "ENCRYPTION_KEY_PLACEHOLDER");
-                chk_token = AESEncrypt(ClientInfo.CurrentLanguage, "ENCRYPTION_KEY_PLACEHOLDER");
+                enc_user = AESEncrypt(Library.toString(usersetting["QPOWER_RTQUOTE_USER"]), "ENCRYPTION_KEY_PLACEHOLDER");
+                enc_pwd = AESEncrypt(Library.toString(usersetting["QPOWER_RTQUOTE_PWD"]), "ENCRYPTION_KEY_PLACEHOLDER");
+                enc_lang = AESEncrypt(ClientInfo.CurrentLanguage, "ENCRYPTION_KEY_PLACEHOLDER");
 
-                chk_user = tokenStr + "#####" + chk_user2 + "#####" + chk_token2 + "#####" + chk_token;
+                gts_token = tokenStr + "#####" + enc_user + "#####" + enc_pwd + "#####" + enc_lang;
 
-                chk_user = AESEncrypt(chk_user, "ENCRYPTION_KEY_PLACEHOLDER");
+                gts_token = AESEncrypt(gts_token, "ENCRYPTION_KEY_PLACEHOLDER");
 
-                targetUrl = targetUrl + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=QPOWER&GTSToken=" + Uri.EscapeDataString(chk_user);
+                targetUrl = targetUrl + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=QPOWER&GTSToken=" + Uri.EscapeDataString(gts_token);
 
                 String full_url = this.getBaseWebUrl() + targetUrl;
                 debugOut("on load url = " + full_url.Split('?')[0]);
@@ -97,22 +97,22 @@ namespace obmeno.ui
                 debugOut("exception {0}", ex.Message);
             }
 
-            pc = new Thread(processCommandCron);
-            pc.Start();
+            commandThread = new Thread(processCommandCron);
+            commandThread.Start();
         }
 
         public void processCommandCron()
         {
 
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
 
-                if (this.command_this != "DONE")
+                if (this.command_pending != "DONE")
                 {
                     this.BeginInvoke((MethodInvoker)delegate ()
                     {
-                        String ref_command_this = Interlocked.Exchange(ref this.command_this, "DONE");
-                        this.processCommand(ref_command_this);
+                        String command = Interlocked.Exchange(ref this.command_pending, "DONE");
+                        this.processCommand(command);
                     });
                 }
 
@@ -122,7 +122,7 @@ namespace obmeno.ui
 
         public void updateCommand(String a_command)
         {
-            this.command_this = a_command;
+            this.command_pending = a_command;
         }
 
         private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("tu89geji340t89u2");
@@ -161,9 +161,9 @@ namespace obmeno.ui
         private void ViewPriceFeedQuotePowerHTML5_BeforeExit(object sender, System.ComponentModel.CancelEventArgs e)
         {
 
-            if (pc.IsAlive)
+            if (commandThread.IsAlive)
             {
-                pc.Abort();
+                commandThread.Abort();
             }
         }
 
@@ -196,8 +196,8 @@ namespace obmeno.ui
             using (AesCryptoServiceProvider csp = new AesCryptoServiceProvider())
             {
                 ICryptoTransform encrypter = GetCryptoTransform(csp, true, key);
-                byte[] encrypted = Encoding.UTF8.GetBytes(raw);
-                return Convert.ToBase64String(encrypter.TransformFinalBlock(encrypted, 0, encrypted.Length));
+                byte[] rawBytes = Encoding.UTF8.GetBytes(raw);
+                return Convert.ToBase64String(encrypter.TransformFinalBlock(rawBytes, 0, rawBytes.Length));
             }
         }
 
@@ -206,8 +206,8 @@ namespace obmeno.ui
             if (CBrowser != null)
             {
                 String safe_code = (a_product_code ?? "").Replace("\\", "\\\\").Replace("'", "\\'");
-                String a_xml = "ChangeStock('" + safe_code + "');";
-                CBrowser.ExecuteScriptAsync(a_xml);
+                String script = "ChangeStock('" + safe_code + "');";
+                CBrowser.ExecuteScriptAsync(script);
             }
         }
 
@@ -270,13 +270,13 @@ namespace obmeno.ui
 
     public class ProcessComdClassQPI
     {
-        private ViewPriceFeedQuotePowerHTML5 me;
+        private ViewPriceFeedQuotePowerHTML5 view;
         /// <summary>
         /// Construtor
         /// </summary>
-        public ProcessComdClassQPI(ViewPriceFeedQuotePowerHTML5 me)
+        public ProcessComdClassQPI(ViewPriceFeedQuotePowerHTML5 view)
         {
-            this.me = me;
+            this.view = view;
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace obmeno.ui
         /// </summary>
         public void processCommand(string a_command)
         {
-            me.updateCommand(a_command);
+            view.updateCommand(a_command);
         }
     }
 }

@@ -33,8 +33,8 @@ namespace obmeno.ui
 
         private String Dest_Url;
 
-        private String command_this = "DONE";
-        private Thread pc = null;
+        private String command_pending = "DONE";
+        private Thread commandThread = null;
 
         public ViewPriceFeedTSCIHTML5(String a_size) : this()
         {
@@ -70,20 +70,20 @@ namespace obmeno.ui
 
                 IDictionary usersetting = ((ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY)).getUserRemarks();
 
-                String chk_user = "";
-                String chk_token = "";
-                String chk_user2 = "";
-                String chk_token2 = "";
+                String gts_token = "";
+                String enc_lang = "";
+                String enc_user = "";
+                String enc_pwd = "";
 
-                chk_user2 = AESEncrypt(Library.toString(usersetting["TSCI_USER"]), "ENCRYPTION_KEY_PLACEHOLDER");
-                chk_token2 = AESEncrypt(Library.toString(usersetting["TSCI_PWD"]), "ENCRYPTION_KEY_PLACEHOLDER");
-                chk_token = AESEncrypt(ClientInfo.CurrentLanguage, "ENCRYPTION_KEY_PLACEHOLDER");
+                enc_user = AESEncrypt(Library.toString(usersetting["TSCI_USER"]), "ENCRYPTION_KEY_PLACEHOLDER");
+                enc_pwd = AESEncrypt(Library.toString(usersetting["TSCI_PWD"]), "ENCRYPTION_KEY_PLACEHOLDER");
+                enc_lang = AESEncrypt(ClientInfo.CurrentLanguage, "ENCRYPTION_KEY_PLACEHOLDER");
 
-                chk_user = tokenStr + "#####" + chk_user2 + "#####" + chk_token2 + "#####" + chk_token;
+                gts_token = tokenStr + "#####" + enc_user + "#####" + enc_pwd + "#####" + enc_lang;
 
-                chk_user = AESEncrypt(chk_user, "ENCRYPTION_KEY_PLACEHOLDER");
+                gts_token = AESEncrypt(gts_token, "ENCRYPTION_KEY_PLACEHOLDER");
 
-                targetUrl = targetUrl + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=TSCI&GTSToken=" + Uri.EscapeDataString(chk_user);
+                targetUrl = targetUrl + "?site=" + AppInfo.CurrentSecuritySession.site_id + "&iv=TSCI&GTSToken=" + Uri.EscapeDataString(gts_token);
 
                 String full_url = this.getBaseWebUrl() + targetUrl;
                 debugOut("on load url = " + full_url.Split('?')[0]);
@@ -96,8 +96,8 @@ namespace obmeno.ui
                 debugOut("exception {0}", ex.Message);
             }
 
-            pc = new Thread(processCommandCron);
-            pc.Start();
+            commandThread = new Thread(processCommandCron);
+            commandThread.Start();
         }
 
         private void OpenUrlByBrowser()
@@ -150,15 +150,15 @@ namespace obmeno.ui
         public void processCommandCron()
         {
 
-            while (pc.IsAlive)
+            while (commandThread.IsAlive)
             {
 
-                if (this.command_this != "DONE")
+                if (this.command_pending != "DONE")
                 {
                     this.BeginInvoke((MethodInvoker)delegate ()
                     {
-                        String ref_command_this = Interlocked.Exchange(ref this.command_this, "DONE");
-                        this.processCommand(ref_command_this);
+                        String command = Interlocked.Exchange(ref this.command_pending, "DONE");
+                        this.processCommand(command);
                     });
                 }
 
@@ -168,7 +168,7 @@ namespace obmeno.ui
 
         public void updateCommand(String a_command)
         {
-            this.command_this = a_command;
+            this.command_pending = a_command;
         }
 
         private static readonly byte[] initVectorBytes = Encoding.ASCII.GetBytes("tu89geji340t89u2");
@@ -207,9 +207,9 @@ namespace obmeno.ui
         private void ViewPriceFeedTSCIHTML5_BeforeExit(object sender, System.ComponentModel.CancelEventArgs e)
         {
 
-            if (pc.IsAlive)
+            if (commandThread.IsAlive)
             {
-                pc.Abort();
+                commandThread.Abort();
             }
         }
 
@@ -242,8 +242,8 @@ namespace obmeno.ui
             using (AesCryptoServiceProvider csp = new AesCryptoServiceProvider())
             {
                 ICryptoTransform encrypter = GetCryptoTransform(csp, true, key);
-                byte[] encrypted = Encoding.UTF8.GetBytes(raw);
-                return Convert.ToBase64String(encrypter.TransformFinalBlock(encrypted, 0, encrypted.Length));
+                byte[] rawBytes = Encoding.UTF8.GetBytes(raw);
+                return Convert.ToBase64String(encrypter.TransformFinalBlock(rawBytes, 0, rawBytes.Length));
             }
         }
 
@@ -307,13 +307,13 @@ namespace obmeno.ui
 
     public class ProcessComdClassTSCI
     {
-        private ViewPriceFeedTSCIHTML5 me;
+        private ViewPriceFeedTSCIHTML5 view;
         /// <summary>
         /// Construtor
         /// </summary>
-        public ProcessComdClassTSCI(ViewPriceFeedTSCIHTML5 me)
+        public ProcessComdClassTSCI(ViewPriceFeedTSCIHTML5 view)
         {
-            this.me = me;
+            this.view = view;
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace obmeno.ui
         /// </summary>
         public void processCommand(string a_command)
         {
-            me.updateCommand(a_command);
+            view.updateCommand(a_command);
         }
     }
 }

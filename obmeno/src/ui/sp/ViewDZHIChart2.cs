@@ -196,10 +196,8 @@ namespace obmeno.ui.sp
                 setupExchangeInfo(a_exchg);
 
 
-            string url = feed.getChartUrl();
-
             // Loading happens on every call, even if the market and product are unchanged.
-            CBrowser.Load(url);
+            CBrowser.Load(feed.getChartUrl());
         }
 
 
