@@ -418,7 +418,7 @@ namespace lib.interfaceFile
         }
         public DataTable FounderImportTable2()
         {
-            return default(DataTable);
+            return null;
         }
     }
 

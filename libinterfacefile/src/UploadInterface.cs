@@ -181,7 +181,7 @@ namespace lib.interfaceFile
         /// </summary>
         String toJson(String column_name, String value)
         {
-            return default(String);
+            return null;
         }
 
         /* update self defined value 
